@@ -1,0 +1,5 @@
+namespace DragonBones
+{
+    /// <exclude/>
+    public delegate void ListenerDelegate<T>(string type, T eventObject);
+}

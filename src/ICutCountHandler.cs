@@ -1,0 +1,9 @@
+/// <summary>
+/// Neither event carries the count, so implementers keep their own state.
+/// </summary>
+public interface ICutCountHandler {
+
+	void OnCountOutOfMaxEvent();
+	void OnCountEvent();
+
+}

@@ -1,0 +1,13 @@
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public interface Stats
+    {
+        /// <summary>
+        /// The stats arrive through a PendingResult, not in the return value.
+        /// </summary>
+        Com.Google.Android.Gms.Common.Api.PendingResult<Stats_LoadPlayerStatsResultObject>
+            loadPlayerStats(Com.Google.Android.Gms.Common.Api.GoogleApiClient
+                arg_GoogleApiClient_1, bool
+                arg_bool_2);
+    }
+}

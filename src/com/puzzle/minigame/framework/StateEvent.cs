@@ -1,0 +1,7 @@
+namespace com.puzzle.minigame.framework
+{
+	/// <summary>
+	/// The delegate is parameterless and void, so handlers receive no state data.
+	/// </summary>
+	public delegate void StateEvent();
+}
