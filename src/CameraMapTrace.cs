@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using com.puzzle.minigame.modules;
 public class CameraMapTrace : MonoBehaviour
 {
     public SpriteRenderer Map;

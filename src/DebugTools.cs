@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using UnityEngine;
 using System.Text;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// 

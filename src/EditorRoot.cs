@@ -1,14 +1,9 @@
 using System.Collections;
-using LevelEditor.Project;
 using UnityEngine;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.CatActor;
-using com.puzzle.minigame.enums;
-using com.puzzle.minigame.framework.configs;
 using com.puzzle.minigame.framework.models;
-using com.puzzle.minigame.framework.viewers;
 using com.puzzle.minigame.manager;
-using com.puzzle.minigame.SliceroidsPro_Toolkit.Scripts.Components;
 using com.puzzle.minigame.tools;
 
 public class EditorRoot : MonoBehaviour

@@ -79,7 +79,7 @@ public enum SkinNodeTurnType
 /// Playing is 0, so a fresh PlayState reads as Playing, not Preparing.
 /// </summary>
 public enum PlayState {
-    Playing,    Victory,    Fail,   Preparing
+    Playing,    Victory,    Fail,   Preparing,  Created
 }
 
 

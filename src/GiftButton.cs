@@ -104,7 +104,7 @@ public class GiftButton : MonoBehaviour {
         }
 
         var isSucces = Model<MyUserData>.Instance.AddGold(addGold,
-            new CoinGetArgs(addGold, doubleBonus ? FromType.RewardVideo : FromType.Free, ViewType.DailyGiftView), null);
+            new CoinGetArgs(addGold, doubleBonus ? FromType.Rewarded : FromType.Free, ViewType.DailyGiftView), null);
 
         if (null != gold_effect)
         {

@@ -160,7 +160,7 @@ public class GoldAddEffect : MonoBehaviour {
         SetTween(go);
         // Its own sorting canvas lets the coin draw in the UIFront layer above its parent.
         go.AddComponent<Canvas>().overrideSorting = true;
-        Model<LayerManager>.Instance.SetLayer(go.GetComponent<Canvas>(), LayerGroup.UIFront);
+        Model<LayerManager>.Instance.SetLayer(go.GetComponent<Canvas>(), LayerGroup.UIFront, true);
     }
 
     private void OnFinish()

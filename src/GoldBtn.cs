@@ -5,6 +5,7 @@ using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
+using com.puzzle.minigame.tools;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
@@ -120,7 +121,7 @@ public class GoldBtn : MonoBehaviour
     /// Copies the counter text as "-value", then fades it and moves it down 0.3 units over duration
     /// seconds.
     /// </summary>
-    public void ShowGoldTextEffect(float value, int duration)
+    public void ShowGoldTextEffect(float value, int duration = 1)
     {
         var goldBtn = this;
         if (null == goldBtn) return;

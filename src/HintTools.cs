@@ -63,7 +63,7 @@ public class HintTools : MonoBehaviour {
 		return lineObj;
     }
 
-    public static void AnimFollowHint(Vector2[] path,string iconPath,string fileName,float duration = 2f, float startPercent = 0, float endPercent = 1)
+    public static void AnimFollowHint(Vector2[] path,string iconPath = "views/UI_GAME_01",string fileName = "UI_game_finger@2x",float duration = 2f, float startPercent = 0, float endPercent = 1)
     {
 		if (path.Length == 0)
 		{

@@ -89,7 +89,7 @@ public class KnifeEffectController : MonoBehaviour
         if (null == _pointer)
             return;
 
-        if (MyCfgController.EGameState.Playing == Model<CuttingGameData>.Instance.PlayState)
+        if (PlayState.Playing == Model<CuttingGameData>.Instance.PlayState)
         {
             if ((Input.GetMouseButtonDown(0) || Input.GetMouseButton(0)))
             {

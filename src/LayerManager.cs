@@ -1,6 +1,5 @@
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.framework.models;
-using SK.Utility;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.CatActor;
-using com.puzzle.minigame.utility;
-using com.puzzle.minigame.modules;
-using com.puzzle.minigame.rule;
 using DG.Tweening;
 public class MoveFollow : MonoBehaviour
 {

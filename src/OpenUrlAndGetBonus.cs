@@ -1,4 +1,5 @@
 using com.puzzle.minigame.framework.models;
+using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
 using UnityEngine;
 using UnityEngine.UI;

@@ -5,7 +5,6 @@ using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ConfigSettings;
 using UnityEngine.Events;

@@ -46,7 +46,7 @@ public class TweenButton : Button
         // isInClick set.
         switch (style)
         {
-            case TweenButtonStyle.Simple:
+            case TweenButtonStyle.simpleStyle:
                 SimpleStyle(this.transform, result);
                 break;
         }

@@ -127,6 +127,47 @@ namespace ChapterConfig
 
         public System.Action OnLoadError;
 
+        /// <summary>
+        /// Reads the normal or the challenge table: the header line is skipped and each other line
+        /// is split on commas into one record. isReady is set at the end even when the file is
+        /// missing or a line fails, so waiters never hang; OnLoadError reports a missing file.
+        /// </summary>
+        public System.Collections.IEnumerator Load(bool isChallenge)
+        {
+            this.isChallenge = isChallenge;
+            isReady = false;
+            myData = new List<T>();
+            WWW www = new WWW(Utils.GetUrl(getFullPath));
+            yield return www;
+            if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text))
+            {
+                Debug.LogError("[ChapterDataTools]no chapter config at " + getFullPath);
+                if (OnLoadError != null)
+                {
+                    OnLoadError();
+                }
+            }
+            else
+            {
+                string[] lines = www.text.Split("\r\n".ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+                for (int i = 1; i < lines.Length; i++)
+                {
+                    boxsThisLine = lines[i].Split(',');
+                    curInfoPtr = boxsThisLine;
+                    curPtr = 0;
+                    try
+                    {
+                        myData.Add(LineStrings2Data(boxsThisLine));
+                    }
+                    catch (System.Exception e)
+                    {
+                        Debug.LogError("[ChapterDataTools]bad line " + i + " in " + getFullPath + ": " + e.Message);
+                    }
+                }
+            }
+            isReady = true;
+        }
+
         private bool CheckDataExists()
         {
             return true;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
-using com.puzzle.minigame.channel;
 
 namespace ConfigSettings
 {

@@ -4,7 +4,6 @@ using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.game;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
-using com.puzzle.minigame.Utils;
 using UnityEngine;
 namespace GameItem
 {

@@ -1,7 +1,6 @@
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.manager;
-using com.puzzle.minigame.messages;
 using com.puzzle.minigame.model;
 using GameItem;
 using System.Collections.Generic;
@@ -206,6 +205,5 @@ namespace Controller.Dressing
         
     }
 
-    public delegate bool CheckCharacter();
     #endregion
 }

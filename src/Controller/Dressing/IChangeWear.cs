@@ -13,4 +13,6 @@ namespace Controller.Dressing
     {
         T GetCurrentWear<T>();
     }
+
+    public interface IChangeWearHander : IChangeWear, IGetChangeWear {}
 }

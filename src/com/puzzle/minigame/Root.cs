@@ -5,12 +5,10 @@ using com.puzzle.minigame.framework.view;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
 using com.puzzle.minigame.Models;
-using com.puzzle.minigame.Scripts.Game.Tools;
 using com.puzzle.minigame.tools;
 using com.puzzle.minigame.views;
 using ConfigSettings;
 using ChapterConfig;
-using FirebaseSpace;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Spine.Unity;
 using com.puzzle.minigame.Models;
-using com.puzzle.minigame.View;
 namespace com.puzzle.minigame.CatActor
 {
     /// <summary>

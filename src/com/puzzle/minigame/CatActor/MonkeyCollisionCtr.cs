@@ -11,7 +11,7 @@ namespace com.puzzle.minigame.CatActor
     {
         public override void OnActorCollision(CollisionData data)
         {
-            if (data.actorType == E_collisionType.player)
+            if (data.actorType == E_collisionType.character)
             {
                 SendMessage("OnAttachPlayer");
             }

@@ -3,7 +3,6 @@ using com.puzzle.minigame.Models;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.game;
-using com.puzzle.minigame.View;
 using DG.Tweening;
 namespace com.puzzle.minigame.CatActor
 {

@@ -230,7 +230,7 @@ namespace com.puzzle.minigame.controllers
                     // through the callback.
                     if (item.day < GetLoginDays() || item.day == GetLoginDays())
                     {
-                        if (item.state == BonusState.CanAward)
+                        if (item.state == BonusState.UnAwarded)
                         {
                             _result = true;
                             break;

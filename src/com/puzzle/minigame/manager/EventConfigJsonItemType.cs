@@ -5,6 +5,6 @@ namespace com.puzzle.minigame.manager
     /// </summary>
     public enum EventConfigJsonItemType
     {
-        Spin, DailyGift, IAP, FreeCoin, UnlockChapter, DrawHat, DrawGlass, DrawWeapon, DrawRole, promote, SignIn
+        Spin, DailyGift, IAP, FreeCoin, UnlockChapter, DrawHat, DrawGlass, DrawWeapon, DrawRole, promote, SignIn, free, rewarded, paid
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.puzzle.minigame.Utils;
 using UnityEngine;
 using Spine.Unity;
 using UnityEngine.UI;
@@ -9,7 +8,6 @@ using GameItem;
 using com.puzzle.minigame.framework;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.manager;
-using com.puzzle.minigame.control;
 using com.puzzle.minigame.bases;
 
 namespace com.puzzle.minigame.model

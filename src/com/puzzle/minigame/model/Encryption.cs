@@ -25,6 +25,7 @@ namespace com.puzzle.minigame.model
             RijndaelManaged rijndael = new RijndaelManaged();
             rijndael.Key = keyBoya;
             rijndael.Mode = CipherMode.CBC;
+            rijndael.IV = new byte[16];
             // PKCS7 pads to the 16-byte block size. 5 input bytes give 16 bytes of ciphertext, and
             // 16 input bytes give 32.
             rijndael.Padding = PaddingMode.PKCS7;
@@ -64,6 +65,7 @@ namespace com.puzzle.minigame.model
             byte[] keyBoya = System.Text.Encoding.UTF8.GetBytes(_keyValue);
             rijndael.Key = keyBoya;
             rijndael.Mode = CipherMode.CBC;
+            rijndael.IV = new byte[16];
             // The key, mode and padding must match Encryption's settings, or the padding check
             // fails during the read.
             rijndael.Padding = PaddingMode.PKCS7;

@@ -410,7 +410,7 @@ namespace com.puzzle.minigame.model
         /// Returns false with nothing changed when the balance is short, so paying exactly the
         /// balance leaves 0. Unlike AddGold, it does not write the save file.
         /// </summary>
-        public bool ReleaseGold(int value, CoinPainForArgs painInfo, Text textComponent = null, float TextFadeTime = 1)
+        public bool ReleaseGold(int value, CoinPainForArgs painInfo = null, Text textComponent = null, float TextFadeTime = 1)
         {
             var prev = Model<MyUserData>.Instance.Gold;
             if (Model<MyUserData>.Instance.Gold >= value)

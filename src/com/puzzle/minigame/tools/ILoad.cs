@@ -1,4 +1,3 @@
-using MinigameModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

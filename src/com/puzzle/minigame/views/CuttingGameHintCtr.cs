@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using com.puzzle.minigame.bases;
+using com.puzzle.minigame.framework.view;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;

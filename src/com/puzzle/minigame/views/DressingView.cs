@@ -1,13 +1,10 @@
 using Assets.SimpleLocalization;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.CatActor;
-using com.puzzle.minigame.customize.Configs;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.framework.view;
 using com.puzzle.minigame.manager;
-using com.puzzle.minigame.messages;
 using com.puzzle.minigame.model;
-using com.puzzle.minigame.tool.buttonFunction;
 using com.puzzle.minigame.tools;
 using Controller.Dressing;
 using GameItem;

@@ -138,7 +138,7 @@ namespace com.puzzle.minigame.views
                 // 奖励描述, 可签到的时间到了
                 Text info = _go.transform.Find("BonusInfo").GetComponent<Text>();
                 info.text = LocalizationManager.Localize("LoginBonus.SkinInfo");
-                if (_data.type == BonusType.Coin)
+                if (_data.type == BonusType.coin)
                 {
                     info.text = LocalizationManager.Localize("LoginBonus.Get") + " " + _data.coin + " " + LocalizationManager.Localize("LoginBonus.Coins");
                 }

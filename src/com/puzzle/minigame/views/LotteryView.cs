@@ -181,7 +181,7 @@ namespace com.puzzle.minigame.views
                     datas = Utils.ItemDataBase.WhereAnd(SearchType.NotBelong, SearchType.IsCharacter, SearchType.IsSimpleItem);
                     foreach (BasicGameItemsData data in datas)
                     {
-                        if (data.itemJurisdiction == JursidictionIdentifier.LotteryItem)
+                        if (data.itemJurisdiction == ItemJurisdictionBelone.Simple)
                         {
                             itemIconList.Add(MonoSingleton<PoolManager>.instance.LoadSkin<Sprite>(data.resourcesName, E_imgPathType.headIcon));
                             _bonusDatasList.Add(data);

@@ -2,12 +2,9 @@ using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.view;
 using com.puzzle.minigame.Models;
 using com.puzzle.minigame.model;
-using com.puzzle.minigame.IAP;
 using com.puzzle.minigame.manager;
-using com.puzzle.minigame.sdk.razor;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using System;
 
 namespace com.puzzle.minigame.views

@@ -7,7 +7,6 @@ using com.puzzle.minigame.manager;
 using com.puzzle.minigame.Models;
 using UnityEngine.UI;
 using UnityEngine;
-using com.puzzle.minigame.sdk.razor;
 
 namespace com.puzzle.minigame.views
 {

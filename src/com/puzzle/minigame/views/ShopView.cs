@@ -7,8 +7,6 @@ using com.puzzle.minigame.model;
 using com.puzzle.minigame.Models;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using com.puzzle.minigame.IAP;
-using com.puzzle.minigame.sdk.razor;
 using UnityEngine.UI;
 namespace com.puzzle.minigame.views
 {

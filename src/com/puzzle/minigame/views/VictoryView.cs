@@ -749,7 +749,7 @@ namespace com.puzzle.minigame.views
         {
             //1、先判断是哪种，切猫还是切狗
             var curCharacter = Model<CuttingGameData>.Instance.GetTargetType;
-            if (curCharacter == TargetType.Cat)
+            if (curCharacter == ChapterConfig.ChapterTargetType.Character)
             {
                 //2、判断切猫是哪种猫，切猫的动作表现不一样，动作实现分布在不同的子节点上
                 switch (Model<MyUserData>.Instance.Character.resourcesName)

@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.constants;
-using com.puzzle.minigame.framework.common;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;

@@ -1,5 +1,4 @@
 using com.puzzle.minigame.constants;
-using com.puzzle.minigame.framework.common;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.model;
 using com.puzzle.minigame.Models;

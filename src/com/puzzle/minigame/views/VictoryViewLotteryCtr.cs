@@ -309,7 +309,7 @@ namespace com.puzzle.minigame.views
             // The item is marked Rewarded when an ad was watched and Exchange otherwise; if the
             // add fails, no popup, sound or stat follows.
             bool isAdd =Model<MyUserData>.Instance.AddItem(new ItemGetArgs(1,bonus,
-                Model<VictoryViewData>.Instance.HasWatchRv? FromType.Rewarded : FromType.Exchange,ViewType.VictoryView,timeCount));
+                Model<VictoryViewData>.Instance.HasWatchRv? FromType.Rewarded : FromType.PaidGold,ViewType.VictoryView,timeCount));
             if (!isAdd)
             {
                 return;

@@ -1,0 +1,339 @@
+// Stand-in for the Unity engine's services: Debug (to the console), Application, PlayerPrefs (a file in
+// persistentDataPath), Input (set by the player), Screen, an orthographic Camera, JsonUtility (Newtonsoft),
+// TextAsset and WWW over local files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, WebGLPlayer = 17, LinuxPlayer = 13 }
+
+    public enum SystemLanguage { Chinese = 6, English = 10, Portuguese = 28, Spanish = 34, Unknown = 42 }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, LeftShift = 304, LeftControl = 306, Mouse0 = 323 }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        public static bool isDebugBuild { get { return true; } }
+
+        /// <summary>Set by a test to keep the console quiet; the player leaves it on.</summary>
+        public static bool Enabled { get; set; } = true;
+
+        static void Write(string level, object message)
+        {
+            if (Enabled) Console.WriteLine(level + (message == null ? "Null" : message.ToString()));
+        }
+
+        public static void Log(object message) { Write("", message); }
+        public static void Log(object message, Object context) { Write("", message); }
+        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
+        public static void LogException(Exception exception) { Write("Exception: ", exception); }
+        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
+        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+
+    public static class Application
+    {
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                var dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(dir)) dir = Path.Combine(AppContext.BaseDirectory, "persistent");
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
+        public static string temporaryCachePath { get { return persistentDataPath; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return true; } }
+        public static string identifier { get { return "com.puzzle.minigame"; } }
+        public static string version { get { return "1.0.0"; } }
+        public static string productName { get { return "Game"; } }
+        public static string companyName { get { return "puzzle"; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static int targetFrameRate { get; set; } = 60;
+        public static bool runInBackground { get; set; }
+
+        public static void Quit() { Engine.Quit(); }
+
+        public static void Quit(int exitCode) { Engine.Quit(); }
+
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+    }
+
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> s_values;
+
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (s_values != null) return s_values;
+                s_values = new Dictionary<string, object>();
+                if (File.Exists(FilePath))
+                {
+                    var stored = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath));
+                    foreach (var pair in stored) s_values[pair.Key] = pair.Value;
+                }
+                return s_values;
+            }
+        }
+
+        internal static void Reload() { s_values = null; }
+
+        public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
+
+        static void Set(string key, object value)
+        {
+            Values[key] = value;
+            Save();
+        }
+
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value); }
+
+        public static int GetInt(string key, int defaultValue = 0)
+        {
+            return Values.TryGetValue(key, out var v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue;
+        }
+
+        public static float GetFloat(string key, float defaultValue = 0f)
+        {
+            return Values.TryGetValue(key, out var v) && (v is double || v is float || v is long) ? Convert.ToSingle(v) : defaultValue;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        }
+
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+
+        public static void DeleteKey(string key)
+        {
+            Values.Remove(key);
+            Save();
+        }
+
+        public static void DeleteAll()
+        {
+            Values.Clear();
+            Save();
+        }
+    }
+
+    public static class Input
+    {
+        static bool s_mouseHeld;
+        static int s_downFrame = -1;
+        static int s_upFrame = -1;
+        static readonly Dictionary<KeyCode, int> s_keyDownFrame = new Dictionary<KeyCode, int>();
+        static readonly HashSet<KeyCode> s_keysHeld = new HashSet<KeyCode>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static int touchCount { get { return 0; } }
+        public static bool anyKeyDown { get { return s_downFrame == Time.frameCount || s_keyDownFrame.ContainsValue(Time.frameCount); } }
+
+        /// <summary>The player and tests press or release the mouse button; the change is seen in the next frame.</summary>
+        public static void SetMouseButton(bool held)
+        {
+            if (held == s_mouseHeld) return;
+            s_mouseHeld = held;
+            if (held) s_downFrame = Time.frameCount + 1;
+            else s_upFrame = Time.frameCount + 1;
+        }
+
+        /// <summary>The player and tests press a key for the next frame.</summary>
+        public static void PressKey(KeyCode key) { s_keyDownFrame[key] = Time.frameCount + 1; }
+
+        public static bool GetMouseButton(int button) { return button == 0 && s_mouseHeld; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_downFrame == Time.frameCount; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_upFrame == Time.frameCount; }
+
+        public static bool GetKeyDown(KeyCode key) { return s_keyDownFrame.TryGetValue(key, out var f) && f == Time.frameCount; }
+        public static bool GetKey(KeyCode key) { return s_keysHeld.Contains(key) || GetKeyDown(key); }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+
+        internal static void Reset()
+        {
+            s_mouseHeld = false;
+            s_downFrame = s_upFrame = -1;
+            s_keyDownFrame.Clear();
+            s_keysHeld.Clear();
+            mousePosition = Vector3.zero;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1080;
+        public static int height { get; set; } = 1920;
+        public static float dpi { get { return 440f; } }
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; } = true;
+    }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get; set; } = true;
+        public float depth { get; set; }
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
+        public Color backgroundColor { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public RenderTexture targetTexture { get; set; }
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+        public static Camera main
+        {
+            get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
+        }
+
+        public static Camera[] allCameras
+        {
+            get { return Engine.AllSceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).Where(c => c.enabled).ToArray(); }
+        }
+
+        public void Render() { }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            return ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 p)
+        {
+            var c = transform.position;
+            return new Vector3(c.x + (p.x - 0.5f) * 2f * orthographicSize * aspect, c.y + (p.y - 0.5f) * 2f * orthographicSize, c.z + p.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 w)
+        {
+            var c = transform.position;
+            return new Vector3((w.x - c.x) / (2f * orthographicSize * aspect) + 0.5f, (w.y - c.y) / (2f * orthographicSize) + 0.5f, w.z - c.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 w)
+        {
+            var v = WorldToViewportPoint(w);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+        }
+    }
+
+    public static class JsonUtility
+    {
+        class FieldsOnly : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                return objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(f => !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttributes(typeof(SerializeField), true).Length > 0))
+                    .Cast<MemberInfo>().ToList();
+            }
+
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var p = base.CreateProperty(member, memberSerialization);
+                p.Readable = p.Writable = true;
+                return p;
+            }
+        }
+
+        static readonly JsonSerializerSettings s_settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldsOnly(),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+        };
+
+        public static string ToJson(object obj) { return ToJson(obj, false); }
+
+        public static string ToJson(object obj, bool prettyPrint)
+        {
+            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
+        }
+
+        public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_settings); }
+
+        public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type, s_settings); }
+
+        public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target, s_settings); }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset() : this("") { }
+
+        public TextAsset(string text) { this.text = text; }
+
+        public string text { get; private set; }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+    }
+
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        public WWW(string url)
+        {
+            this.url = url;
+            var path = url ?? "";
+            if (path.StartsWith("file://")) path = path.Substring(7);
+            if (path.StartsWith("jar:")) path = path.Substring(path.IndexOf('!') + 2);
+            if (path.Length > 0 && File.Exists(path))
+            {
+                bytes = File.ReadAllBytes(path);
+                text = System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
+            }
+            else
+            {
+                bytes = new byte[0];
+                text = "";
+                error = path.Length == 0 ? null : "Couldn't open file " + path;
+            }
+        }
+
+        public string url { get; private set; }
+        public string text { get; private set; }
+        public byte[] bytes { get; private set; }
+        public string error { get; private set; }
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public override bool keepWaiting { get { return false; } }
+
+        public void Dispose() { }
+    }
+}
