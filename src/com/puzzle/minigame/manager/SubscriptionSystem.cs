@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using com.puzzle.minigame.bases;
+using com.puzzle.minigame.controllers;
+using com.puzzle.minigame.framework;
+using com.puzzle.minigame.framework.models;
+using com.puzzle.minigame.model;
+using com.puzzle.minigame.Models;
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+namespace com.puzzle.minigame.manager
+{
+    /// <summary>
+    /// The game's side of the store. InitPurchase registers the purchase result handler and listens
+    /// to the store; PurchaseInitCallback is raised once the store has answered (ready or failed),
+    /// so loading goes on either way. Subscripe buys the store product keyed to a subscription type
+    /// in SubscriptionData, and its result comes back as NewEventManager.OnSubscripeSuccess or
+    /// OnSubscripeFaild with that type.
+    /// </summary>
+    public class SubscriptionSystem : CSharpSingletion<SubscriptionSystem>, IStoreListener
+    {
+        /// <summary>
+        /// The subscription plans that make a player VIP.
+        /// </summary>
+        private static readonly E_subscriptionType[] VipTypes =
+        {
+            E_subscriptionType.Vipweek,
+            E_subscriptionType.VipMonth,
+            E_subscriptionType.Vipyear,
+            E_subscriptionType.VipweeklyOld
+        };
+
+        /// <summary>
+        /// Static so a second InitPurchase, even from a new instance, first takes the old handler
+        /// off the events; a handler registered twice would grant every purchase twice.
+        /// </summary>
+        private static IPurchaseResultHandler s_resultHandler;
+
+        /// <summary>
+        /// The type each product was bought as, so a result is reported under the type asked for.
+        /// </summary>
+        private Dictionary<string, E_subscriptionType> _requested = new Dictionary<string, E_subscriptionType>();
+        private E_subscriptionType _lastRequested = E_subscriptionType.None;
+
+        public event Action PurchaseInitCallback;
+
+        public void InitPurchase()
+        {
+            if (null != s_resultHandler)
+            {
+                s_resultHandler.UnregistEvent();
+            }
+            s_resultHandler = new HappyCatPurchaseResultHandler();
+            s_resultHandler.RegistEvent();
+
+            // Answers with OnInitialized at once when the store is already up.
+            CodelessIAPStoreListener.Instance.AddListener(this);
+        }
+
+        /// <summary>
+        /// Starts the purchase of the product keyed to type. A type without a key fails at once.
+        /// </summary>
+        public void Subscripe(E_subscriptionType type)
+        {
+            string key = Model<SubscriptionData>.Instance.GetSubscritionName(type);
+            if (string.IsNullOrEmpty(key))
+            {
+                DebugTools.LogError("[SubscriptionSystem] no product for " + type);
+                NewEventManager.OnSubscripeFaild(type, null, PurchaseFailureReason.ProductUnavailable);
+                return;
+            }
+            _requested[key] = type;
+            _lastRequested = type;
+            CodelessIAPStoreListener.Instance.InitiatePurchase(key);
+        }
+
+        /// <summary>
+        /// Asks the store whether any VIP plan is subscribed. While the store is not ready the saved
+        /// state is kept, so a slow store does not cancel a subscriber.
+        /// </summary>
+        public bool CheckVip()
+        {
+            if (!CodelessIAPStoreListener.initializationComplete)
+            {
+                return Model<MyUserData>.Instance.IsVip;
+            }
+            foreach (var type in VipTypes)
+            {
+                if (CheckSubscription(type))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Whether the store holds the product of that type: a receipt for a one-off purchase, an
+        /// active subscription for a VIP plan.
+        /// </summary>
+        public bool CheckSubscription(E_subscriptionType type)
+        {
+            if (!CodelessIAPStoreListener.initializationComplete)
+            {
+                return false;
+            }
+            string key = Model<SubscriptionData>.Instance.GetSubscritionName(type);
+            if (string.IsNullOrEmpty(key))
+            {
+                return false;
+            }
+            Product product = CodelessIAPStoreListener.Instance.GetProduct(key);
+            if (null == product || !product.hasReceipt)
+            {
+                return false;
+            }
+            if (Array.IndexOf(VipTypes, type) < 0)
+            {
+                return true;
+            }
+            SubscriptionInfo info = RestoreIAP.GetSubscriptionManager(product);
+            return null != info && info.isSubscribed() == Result.True;
+        }
+
+        private E_subscriptionType GetRequestedType(Product product)
+        {
+            if (null == product)
+            {
+                return _lastRequested;
+            }
+            E_subscriptionType type;
+            if (_requested.TryGetValue(product.definition.id, out type))
+            {
+                return type;
+            }
+            return Model<SubscriptionData>.Instance.GetSubscriptionType(product.definition.id);
+        }
+
+        private void RaiseInitCallback()
+        {
+            if (null != PurchaseInitCallback)
+            {
+                PurchaseInitCallback();
+            }
+        }
+
+        #region IStoreListener
+
+        public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
+        {
+            RaiseInitCallback();
+        }
+
+        public void OnInitializeFailed(InitializationFailureReason error)
+        {
+            DebugTools.LogError("[SubscriptionSystem] store initialization failed: " + error);
+            RaiseInitCallback();
+        }
+
+        public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
+        {
+            Product product = e.purchasedProduct;
+            E_subscriptionType type = GetRequestedType(product);
+            _requested.Remove(product.definition.id);
+            NewEventManager.OnSubscripeSuccess(type, product);
+            return PurchaseProcessingResult.Complete;
+        }
+
+        public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+        {
+            E_subscriptionType type = GetRequestedType(product);
+            if (null != product)
+            {
+                _requested.Remove(product.definition.id);
+            }
+            NewEventManager.OnSubscripeFaild(type, product, failureReason);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+// Stand-in for Unity IAP's store interfaces, event arguments and reasons (UnityEngine.Purchasing).
+using System;
+
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable,
+        ExistingPurchasePending,
+        ProductUnavailable,
+        SignatureInvalid,
+        UserCancelled,
+        PaymentDeclined,
+        DuplicateTransaction,
+        Unknown
+    }
+
+    public enum InitializationFailureReason
+    {
+        PurchasingUnavailable,
+        NoProductsAvailable,
+        AppNotKnown
+    }
+
+    public enum PurchaseProcessingResult
+    {
+        Complete,
+        Pending
+    }
+
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; private set; }
+
+        public PurchaseEventArgs(Product purchasedProduct)
+        {
+            this.purchasedProduct = purchasedProduct;
+        }
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+        void InitiatePurchase(string productId);
+    }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>();
+    }
+
+    /// <summary>
+    /// Registered with CodelessIAPStoreListener.AddListener; gets the initialization and every
+    /// purchase result.
+    /// </summary>
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
+    }
+}
