@@ -216,10 +216,16 @@ namespace UnityEngine
             }
         }
 
+        static readonly Dictionary<string, int> s_exceptionsSeen = new Dictionary<string, int>();
+
+        /// <summary>Logs an exception of the game's code; one that repeats every frame is logged twice only.</summary>
         internal static void LogException(Exception e)
         {
             ExceptionCount++;
-            Debug.LogException(e);
+            string key = e.GetType() + e.Message + e.StackTrace?.Split('\n')[0];
+            s_exceptionsSeen.TryGetValue(key, out int seen);
+            s_exceptionsSeen[key] = seen + 1;
+            if (seen < 2) Debug.LogException(e);
         }
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
@@ -657,6 +663,30 @@ namespace UnityEngine
                     if (f.IsNotSerialized || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
                     if (CloneValue(f.GetValue(source), map, depth, out var value)) f.SetValue(target, value);
+                }
+            }
+        }
+
+        /// <summary>Unity's serializer never leaves a serialized string, list, array or serializable class null.</summary>
+        internal static void FillDefaults(object target, int depth)
+        {
+            for (var t = target.GetType(); t != null && !IsEngineType(t) && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || f.IsInitOnly || f.GetValue(target) != null) continue;
+                    if (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (depth < 5 && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                        && !ft.IsAbstract && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        var value = Activator.CreateInstance(ft, true);
+                        FillDefaults(value, depth + 1);
+                        f.SetValue(target, value);
+                    }
                 }
             }
         }

@@ -179,6 +179,7 @@ namespace UnityEngine
                 if (r.m_Type0 != null && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             }
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.FillDefaults(c, 0);
             Attach(c);
             if (InScene && activeInHierarchy) Engine.WakeComponent(c);
             return c;

@@ -71,6 +71,14 @@ namespace UnityEngine
         {
             string dir = Path.Combine(Root, path);
             if (!Directory.Exists(dir)) return new Object[0];
+            if (!type.IsAssignableFrom(typeof(GameObject)) && !typeof(Component).IsAssignableFrom(type))
+            {
+                // Art files are blank placeholders: each gives a blank asset named after the file.
+                return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+                    .Select(f => Path.GetRelativePath(Root, f).Replace('\\', '/'))
+                    .Select(f => Load(f.Substring(0, f.Length - Path.GetExtension(f).Length), type))
+                    .Where(o => o != null).ToArray();
+            }
             return Directory.GetFiles(dir, "*.prefab", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => Path.GetRelativePath(Root, f).Replace('\\', '/'))
                 .Select(f => Load(f.Substring(0, f.Length - ".prefab".Length), type))
