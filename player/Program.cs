@@ -88,7 +88,7 @@ public static class Program
         {
             case "click":
                 var target = Find(c[1]);
-                var handler = target.GetComponents<IPointerClickHandler>().FirstOrDefault();
+                var handler = target.GetComponentsInParent<IPointerClickHandler>().FirstOrDefault();
                 if (handler == null) throw new ArgumentException(c[1] + " has nothing to click");
                 handler.OnPointerClick(new PointerEventData(EventSystem.current));
                 break;

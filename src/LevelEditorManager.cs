@@ -43,7 +43,42 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
         MainCanvas = canvas;
         ResetItemInformation();
         SetText("Hint", string.Empty, false);
+        JoinButtons();
         IsReady = true;
+    }
+
+    /// <summary>
+    /// The canvas buttons: Tabs/&lt;type&gt; shows the palette of that item type under Palettes
+    /// (each palette hides itself once it has built its item buttons); Control/Attach and
+    /// Control/Alignment set GameItemOperation's mode; Control/Save saves the level as the chapter
+    /// after the last one the game has.
+    /// </summary>
+    private void JoinButtons()
+    {
+        if (null == MainCanvas)
+        {
+            return;
+        }
+        GameItemManager[] palettes = MainCanvas.GetComponentsInChildren<GameItemManager>(true);
+        foreach (GameItemManager palette in palettes)
+        {
+            GameItemManager shown = palette;
+            OnClick("Tabs/" + palette.type, () =>
+            {
+                foreach (GameItemManager other in palettes)
+                {
+                    other.gameObject.SetActive(other == shown);
+                }
+            });
+        }
+        OnClick("Control/Attach", () => GameItemOperation.SetControlAttribute = GameItemSetAttribute.Attach);
+        OnClick("Control/Alignment", () => GameItemOperation.SetControlAttribute = GameItemSetAttribute.Alignment);
+        OnClick("Control/Save", () => Save(ChapterDataTools.totalChapterCount));
+    }
+
+    private static void OnClick(string path, UnityEngine.Events.UnityAction action)
+    {
+        MainCanvas.transform.Find(path).GetComponent<Button>().onClick.AddListener(action);
     }
 
     #region item information
@@ -134,6 +169,10 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
         {
             basic = new BasicConfig();
             basic.chapterID = chapterID;
+            // No limit, written as the game's own tables write it: CuttingGame opens the victory
+            // only for a level whose limits hold NULL or LimitLine.
+            basic.playerLimit = new[] { PlayerLimit.NULL };
+            basic.playerLimitParameter = new[] { 0 };
             basic.screenHeightScale = 1;
             basic.screenWidthScale = 1;
         }
@@ -156,7 +195,7 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
             itemConfig = items,
             hintConfig = hints
         }, true);
-        ShowEditorHint("Level " + chapterID + " saved");
+        ShowEditorHint("Level " + (chapterID + 1) + " saved");
     }
 
     private static void SetText(string path, string text, bool active)

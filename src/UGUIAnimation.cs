@@ -15,7 +15,7 @@ public class UGUIAnimation : MonoBehaviour, IEffectBase
     int total_frame;
     public System.Action OnFinish;      //结束时回调
     public bool play_loop;//循环控制
-    bool only_one;
+    bool only_one = true;
 
     public bool isFinish{ get; private set;}
 

@@ -110,7 +110,7 @@ public class UserChallengeChapterData
         {
             for (int i = 0; i <= dayIndex; i++)
             {
-                UnlockDayLevel(dayIndex, 0);//解锁新一天的第一关
+                UnlockDayLevel(i, 0);//解锁新一天的第一关
                 UnLockDay(i);
             }
         }

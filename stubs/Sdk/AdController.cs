@@ -1,5 +1,5 @@
 // Stand-in for the maker's ad SDK controller: ads load and show at once; READY, SHOWN, REWARDED and CLOSED
-// reach OnAdMessageEvent on the frame loop (UnityEngine.Engine.Tick). Banner calls are logged.
+// reach OnAdMessageEvent on the frame loop (UnityEngine.Engine.Tick). Loads, shows and banner calls are logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,12 +42,14 @@ public class AdController : MonoBehaviour
     public void LoadInterstitial(string adName)
     {
         m_readyInterstitials.Add(adName);
+        Debug.Log("[Ads] interstitial " + adName + " loaded");
         Post(AdAction.READY, FindUnit(adName, AdType.INTERSTITIAL));
     }
 
     public void LoadRewardedVideo(string adName)
     {
         m_readyRewarded.Add(adName);
+        Debug.Log("[Ads] rewarded video " + adName + " loaded");
         Post(AdAction.READY, FindUnit(adName, AdType.REWARDVIDEO));
     }
 

@@ -45,9 +45,12 @@ namespace UnityEngine
         /// <summary>Runs one frame of dt seconds of unscaled time.</summary>
         public static void Step(float dt)
         {
+            // Input typed between frames belongs to the frame before: what it destroyed goes before this frame starts.
+            ProcessDestroys();
             Time.BeginFrame(dt);
             RunStarts();
             ForEachActive(mb => Call(mb, "FixedUpdate"));
+            MouseEvents.Send();
             ForEachActive(mb => Call(mb, "Update"));
             RunInvokes();
             RunCoroutines(false);
@@ -77,6 +80,7 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Resources.ClearCache();
             QuitRequested = false;
+            MouseEvents.Reset();
             Resetting?.Invoke();
         }
 
@@ -408,6 +412,63 @@ namespace UnityEngine
                 CancelInvoke(mb, null);
             }
             c.m_destroyed = true;
+        }
+    }
+
+    /// <summary>
+    /// The engine's mouse events: the object whose 2D collider is under the mouse gets OnMouseDown when the button goes
+    /// down, OnMouseDrag every frame while it is held, OnMouseUpAsButton (still over it) and OnMouseUp on release, and
+    /// OnMouseEnter, OnMouseOver, OnMouseExit as the mouse moves over it. An object with a Rigidbody2D gets them for its
+    /// child colliders.
+    /// </summary>
+    static class MouseEvents
+    {
+        static GameObject s_down;
+        static GameObject s_over;
+
+        internal static void Reset()
+        {
+            s_down = s_over = null;
+        }
+
+        internal static void Send()
+        {
+            GameObject hit = null;
+            Camera camera = Camera.main;
+            if (camera != null)
+            {
+                Vector2 point = camera.ScreenToWorldPoint(Input.mousePosition);
+                Collider2D collider = Engine.AllSceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider2D>())
+                    .FirstOrDefault(c => c.enabled && c.OverlapPoint(point));
+                if (collider != null) hit = collider.attachedRigidbody != null ? collider.attachedRigidbody.gameObject : collider.gameObject;
+            }
+            if (Input.GetMouseButtonDown(0))
+            {
+                s_down = hit;
+                Message(hit, "OnMouseDown");
+            }
+            else if (Input.GetMouseButtonUp(0))
+            {
+                if (s_down != null && s_down == hit) Message(hit, "OnMouseUpAsButton");
+                Message(s_down, "OnMouseUp");
+                s_down = null;
+            }
+            else if (Input.GetMouseButton(0))
+            {
+                Message(s_down, "OnMouseDrag");
+            }
+            if (hit != s_over)
+            {
+                Message(s_over, "OnMouseExit");
+                Message(hit, "OnMouseEnter");
+            }
+            Message(hit, "OnMouseOver");
+            s_over = hit;
+        }
+
+        static void Message(GameObject go, string name)
+        {
+            if (go != null && go.IsAlive && go.activeInHierarchy) go.SendMessage(name, null, SendMessageOptions.DontRequireReceiver);
         }
     }
 

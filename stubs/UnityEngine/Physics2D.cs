@@ -132,6 +132,13 @@ namespace UnityEngine
         {
             get { return StandInBounds.FromLocalRect(transform, offset, Vector2.zero); }
         }
+
+        /// <summary>Whether the world point lies in the shape (its world box; a circle exactly), as the mouse events test.</summary>
+        public virtual bool OverlapPoint(Vector2 point)
+        {
+            Bounds b = bounds;
+            return b.size != Vector3.zero && b.Contains(new Vector3(point.x, point.y, b.center.z));
+        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -160,6 +167,12 @@ namespace UnityEngine
                 float r = radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
                 return new Bounds(transform.TransformPoint(offset), new Vector3(r * 2f, r * 2f, 0f));
             }
+        }
+
+        public override bool OverlapPoint(Vector2 point)
+        {
+            Bounds b = bounds;
+            return Vector2.Distance(b.center, point) <= b.extents.x;
         }
     }
 
@@ -223,6 +236,7 @@ namespace UnityEngine
         }
     }
 
+    [RequireComponent(typeof(Rigidbody2D))]
     public class Joint2D : Behaviour
     {
         public Rigidbody2D connectedBody { get; set; }

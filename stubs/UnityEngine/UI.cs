@@ -269,5 +269,37 @@ namespace UnityEngine.UI
         public RectOffset padding = new RectOffset();
         public Vector2 cellSize = new Vector2(100f, 100f);
         public Vector2 spacing;
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            Engine.Tick += SetLayout;
+        }
+
+        protected override void OnDisable()
+        {
+            Engine.Tick -= SetLayout;
+            base.OnDisable();
+        }
+
+        /// <summary>
+        /// Unity's layout pass before drawing, each frame while enabled: the active children become cells
+        /// placed row by row from the upper-left corner, as many columns as the width holds (at least one).
+        /// </summary>
+        void SetLayout()
+        {
+            float width = transform is RectTransform rect ? rect.sizeDelta.x : 0f;
+            int columns = Mathf.Max(1, (int)((width - padding.left - padding.right + spacing.x) / (cellSize.x + spacing.x)));
+            int i = 0;
+            foreach (Transform child in transform)
+            {
+                if (!(child is RectTransform cell) || !child.gameObject.activeSelf) continue;
+                cell.anchorMin = cell.anchorMax = new Vector2(0f, 1f);
+                cell.sizeDelta = cellSize;
+                cell.anchoredPosition = new Vector2(padding.left + cellSize.x / 2f + i % columns * (cellSize.x + spacing.x),
+                    -(padding.top + cellSize.y / 2f + i / columns * (cellSize.y + spacing.y)));
+                i++;
+            }
+        }
     }
 }

@@ -14,10 +14,13 @@ namespace Game.Tests
 
         public string RemoteConfig { get; set; }
 
+        /// <summary>The folder of the Player.dll to run (a copy, for a test whose game writes into its own folder).</summary>
+        public string PlayerDir { get; set; } = AppContext.BaseDirectory;
+
         /// <summary>Runs the player on the script (one command a line; quit is added) and returns what it printed.</summary>
         public string Run(string script, string args = "")
         {
-            string player = Path.Combine(AppContext.BaseDirectory, "Player.dll");
+            string player = Path.Combine(PlayerDir, "Player.dll");
             var psi = new ProcessStartInfo("dotnet", "\"" + player + "\" " + args)
             {
                 RedirectStandardInput = true,

@@ -166,6 +166,7 @@ namespace com.puzzle.minigame
 
             // MainView is opened after GameReady is set, so its buttons render from fully loaded
             // data in the same frame.
+            BaseView<MainView>.instance.IsLaunch = true;
             CSharpSingletion<EventManager>.Instance.OpenView(ViewType.MainView);
 
             StatisticsOpenAppTimesToday();

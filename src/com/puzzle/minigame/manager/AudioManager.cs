@@ -100,6 +100,8 @@ namespace com.puzzle.minigame.manager
             if (!UseSounds)
                 return;
 
+            if (effectSource.Count == 0)
+                AddAudioSource();
             // Without force, a clip still playing on source 0 wins and the new request is dropped.
             if (effectSource[0].isPlaying && !force)
                 return;

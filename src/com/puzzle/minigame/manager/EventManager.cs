@@ -63,6 +63,7 @@ namespace com.puzzle.minigame.manager
             // ViewType is kept.
             AddEvent(CuttingGame.instance);
             AddEvent(ChooseChapter.instance);
+            AddEvent(ChallengeView.instance);
             AddEvent(DailyGiftView.instance);
             AddEvent(DressingView.instance);
             AddEvent(FailView.instance);

@@ -325,14 +325,14 @@ namespace com.puzzle.minigame.model
         public bool ChangeVipState(bool isVip, E_vipType type = E_vipType.weekly)
         {
             //改变系统VipState
+            bool prevVipState = Model<MyUserData>.Instance.IsVip;
             Model<MyUserData>.Instance.IsVip = isVip;
             Model<MyUserData>.Instance.SubScriptonType = type;
-            return UpdateDataWithVipState(isVip);
+            return UpdateDataWithVipState(prevVipState);
         }
         /// <summary>
-        /// The parameter is the value just set by ChangeVipState, not the old state. Downgrading
-        /// sends isVip=false, so the character reset and VIP item removal run whenever VIP is
-        /// turned off.
+        /// The parameter is the state before ChangeVipState set the new one, so the character reset
+        /// and VIP item removal run when VIP is turned off.
         /// </summary>
         private bool UpdateDataWithVipState(bool prevVipState)
         {
@@ -593,8 +593,8 @@ namespace com.puzzle.minigame.model
             }
         }
         /// <summary>
-        /// With findCountDown, an entry whose start plus countdown is at or before now also matches
-        /// even with count 0, as the condition is written.
+        /// With findCountDown, an entry whose countdown is still running also matches even with
+        /// count 0.
         /// </summary>
         public GameItem.BasicGameItemsData GetBag(int ID, bool findCountDown)
         {
@@ -609,7 +609,7 @@ namespace com.puzzle.minigame.model
             else
             {
                 var now = Utils.GetNowTimeStamp();
-                return Utils.ItemDataBase.GetAll.FirstOrDefault(x => x.ID == ID && (x.state.itemNumber > 0 || (x.state.getTime + x.state.countDown) <= now));
+                return Utils.ItemDataBase.GetAll.FirstOrDefault(x => x.ID == ID && (x.state.itemNumber > 0 || (x.state.getTime + x.state.countDown) > now));
             }
         }
         void TryCreateSlot(GameItem.SkinSlot slot)

@@ -67,6 +67,8 @@ namespace com.puzzle.minigame.tools
             {
                 if (!Model<CuttingGameData>.Instance.InHintState)
                 {
+                    // A paid press allows another hint, as an ad does in ShowAD.
+                    if (callback != null) m_isClicked = false;
                     ShowNotice();
 
                     if (callback != null)

@@ -239,6 +239,7 @@ namespace com.puzzle.minigame.views
         /// <param name="curLv">当前关卡</param>
         private void VictoryWindowsPop(int curLv)
         {
+            TryPopSignWindow(curLv);
             bool canPop = false;
             if (Model<VictoryViewData>.Instance.IsFirstVictory)
             {

@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using com.puzzle.minigame;
+using com.puzzle.minigame.bases;
+using com.puzzle.minigame.framework.models;
+using com.puzzle.minigame.framework.view;
+using com.puzzle.minigame.manager;
+using com.puzzle.minigame.model;
+using com.puzzle.minigame.views;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>J16 to J21: login bonus, daily challenge, daily sign-in, hourly gift, rate us and leaderboard, typed into the player.</summary>
+    public class DailyTests
+    {
+        const string Launch = "wait 3\nclick LoginBonusView_ui/CloseBtn\nclick SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\n";
+        const string WinLevel = "wait 3\ndrag -0.5 2.1 0.5 2.1\ntouch fish Cat\nwait 3\n";
+        const string WinFirstLevel = Launch + "click Begin_Game\n" + WinLevel;
+
+        /// <summary>Stores PlayerPrefs before the run, as the game stores them.</summary>
+        static void StorePrefs(PlayerSession session, object prefs)
+        {
+            Directory.CreateDirectory(session.DataDir);
+            File.WriteAllText(Path.Combine(session.DataDir, "PlayerPrefs.json"), JsonConvert.SerializeObject(prefs));
+        }
+
+        /// <summary>What the last show before the given command printed.</summary>
+        static string ShowBefore(string output, string command) { return PlayerSession.LastShow(output.Substring(0, output.IndexOf("> " + command + "\n"))); }
+
+        static int Stamp(DateTime time) { return (int)new DateTimeOffset(time).ToUnixTimeSeconds(); }
+
+        [Fact]
+        public void LoginBonusChecksInDoublesByAdAndClaimsAMissedDayOnceADay()
+        {
+            using (var session = new PlayerSession())
+            {
+                // First login two days ago: today is day 3, days 1 and 2 were missed.
+                StorePrefs(session, new { LOGIN_DATE_KEY = JsonConvert.SerializeObject(new { value = DateTime.Now.AddDays(-2).ToFileTimeUtc() }) });
+                string first = session.Run("wait 3\nshow\nclick BonusCheckInBtn\nshow\nclick GetBonusPage/ButtonGrid/ADBtn\nclick NewLevelPage/CancelBtn\nshow");
+                string launch = ShowBefore(first, "click BonusCheckInBtn");
+                Assert.Contains("DateInfo \"3/7\"", launch);
+                Assert.Contains("BonusCheckInBtn [button]\n              BonusDay \"Today\"", launch);
+                string notice = ShowBefore(first, "click GetBonusPage/ButtonGrid/ADBtn");
+                Assert.Contains("GetCoinInfo \"200\"", notice);
+                Assert.Contains("Coin \"400\"", notice);
+                string main = PlayerSession.LastShow(first);
+                Assert.DoesNotContain("LoginBonusView_ui", main);
+                Assert.Contains("MainView_ui", main);
+                Assert.Contains("Text \"900\"", main);
+
+                // The same day again: today's bonus is taken, a missed day is claimed by ad and the
+                // next-level page starts the game.
+                string second = session.Run("wait 3\nclick BonusCheckInBtn\nclick BonusWatchADBtn\nclick GetBonusPage/ButtonGrid/ConfirmBtn\nclick NewLevelPage/ConfirmBtn\nwait 1\nshow");
+                Assert.Contains("! no active object BonusCheckInBtn", second);
+                string game = PlayerSession.LastShow(second);
+                Assert.Contains("CuttingGame_ui", game);
+                Assert.Contains("Text \"1000\"", game);
+            }
+        }
+
+        [Fact]
+        public void DailyChallengeOpensDaysByDateKeepsStarsAndGatesVipLevels()
+        {
+            using (var session = new PlayerSession())
+            {
+                // First start yesterday: the second day is open.
+                StorePrefs(session, new { FirstEnterGameTimeStamp = Stamp(DateTime.Now.AddDays(-1)) });
+                string output = session.Run(Launch + "click ChallengeBtn\nclick Day1/DayLevels/DayLevelBtn0\n" + WinLevel +
+                                            "click VictoryBackBtn\nclick Day0/DayLevels/DayLevelBtn2\nshow");
+                string show = PlayerSession.LastShow(output);
+                Assert.Contains("TotalNumText \"1/6\"", show);
+                Assert.Contains("Day1\n              DayNumText \"2\"\n              DayLevelNumText \"1/5\"\n              DayLevels\n                DayLevelBtn0 [button]\n                  DayLevelBg\n                  LevelNumText \"1\"\n                  Star01\n", show);
+                Assert.Contains("SubscriptionView_ui", show);
+            }
+        }
+
+        [Fact]
+        public void LockedChallengeLevelsDoNotStart()
+        {
+            using (var session = new PlayerSession())
+            {
+                string show = PlayerSession.LastShow(session.Run(Launch + "click ChallengeBtn\nclick Day0/DayLevels/DayLevelBtn1\nclick Day1/DayLevels/DayLevelBtn0\nwait 2\nshow"));
+                Assert.Contains("DailyChallengeView_ui", show);
+                Assert.Matches("Day1\n +DayNumText \"2\"\n +CountDownText \"\\d+:\\d+:\\d+\"", show);
+                Assert.DoesNotContain("CuttingGame_ui", show);
+                Assert.DoesNotContain("SubscriptionView_ui", show);
+            }
+        }
+
+        [Fact]
+        public void SignInOpensOnItsLevelAndPaysOnceADayDoubledByVideo()
+        {
+            using (var session = new PlayerSession { RemoteConfig = "{\"SignInPush\": 1}" })
+            {
+                string output = session.Run(WinFirstLevel + "show\nclick DailyGiftView_ui/BackGround/VideoButton\nwait 2\nclick RePlayBtn\n" + WinLevel + "show");
+                string sign = ShowBefore(output, "click DailyGiftView_ui/BackGround/VideoButton");
+                Assert.Contains("Sign [button]\n          Text \"+100\"", sign);
+                Assert.Contains("VideoText \"+200\"", sign);
+                string again = PlayerSession.LastShow(output);
+                Assert.Contains("VictoryView_ui", again);
+                Assert.DoesNotContain("DailyGiftView_ui", again);
+                Assert.Contains("Text \"700\"", again);
+            }
+        }
+
+        [Fact]
+        public void HourlyGiftPaysAndThenCountsDown()
+        {
+            using (var session = new PlayerSession())
+            {
+                string output = session.Run(Launch + "click GiftBtn\nshow\nclick GiftPopUp/GetButton\nwait 3\nclick GiftBtn\nshow");
+                Assert.Contains("Text \"GET 100 COINS\"", ShowBefore(output, "click GiftPopUp/GetButton"));
+                string show = PlayerSession.LastShow(output);
+                Assert.Contains("Gold [button]\n        Text \"600\"", show);
+                Assert.Matches("TimeText \"(60:00|59:\\d\\d)\"", show);
+                Assert.DoesNotContain("GiftPopUp", show);
+            }
+        }
+
+        [Fact]
+        public void RateUsOnItsLevelOpensTheStoreAtFiveStars()
+        {
+            using (var session = new PlayerSession { RemoteConfig = "{\"RatePush\": {\"RatePush\": [\"1\"]}}" })
+            {
+                string output = session.Run(WinFirstLevel + "click StarGround/Star5\nclick MessageGround/RateButton\nshow");
+                Assert.Contains("OpenURL: market://details?id=com.puzzle.minigame", output);
+                Assert.DoesNotContain("RateUsView_ui", PlayerSession.LastShow(output));
+            }
+        }
+
+        [Fact]
+        public void RateUsComesBackADayLaterAndBelowFiveStarsOpensNothing()
+        {
+            using (var session = new PlayerSession())
+            {
+                StorePrefs(session, new { RateUS = Stamp(DateTime.Now.AddDays(-1)).ToString() });
+                string output = session.Run(WinFirstLevel + "click StarGround/Star4\nclick MessageGround/RateButton\nshow");
+                Assert.Contains("> click MessageGround/RateButton\nError: Thanks", output);
+                Assert.DoesNotContain("OpenURL", output);
+                Assert.DoesNotContain("RateUsView_ui", PlayerSession.LastShow(output));
+            }
+        }
+
+        [Fact]
+        public void LeaderboardUploadsTheReachedLevelAndShowsIt()
+        {
+            using (var session = new PlayerSession())
+            {
+                string output = session.Run(WinFirstLevel + "click VictoryBackBtn\nclick ChooseChapter_ui/BackBtn\nclick LeaderboardBtn");
+                Assert.Contains("[PlayGames] score 0 uploaded to YOUR_LEADERBOARD_ID\n[PlayGames] leaderboard:\n[PlayGames]   YOUR_LEADERBOARD_ID: 0", output);
+            }
+        }
+
+        [Fact]
+        public void UnlockingADayOpensTheFirstLevelOfEveryDayUpToIt()
+        {
+            var data = new UserChallengeChapterData();
+            data.UnLockDay(2, true);
+            Assert.True(data.DayIsUnLock(1) && data.CheckDayLevelIsUnlock(1, 0));
+            Assert.False(data.DayIsUnLock(3) || data.CheckDayLevelIsUnlock(3, 0));
+        }
+    }
+
+    /// <summary>J27: FailView, SaleView and ChallengeView, which the game opens only through EventManager, on the booted game.</summary>
+    public class OtherViewsTests : EngineTest
+    {
+        static void Open(ViewType view) { CSharpSingletion<EventManager>.Instance.OpenView(view); Engine.Advance(0.5f); }
+
+        static void Click(string node) { Program.Run(new[] { "click", node }); Engine.Advance(0.5f); }
+
+        static string TextOf(string node) { return GameObject.Find(node).GetComponent<Text>().text; }
+
+        [Fact]
+        public void FailSaleAndChallengeViewsOpenAndTheirButtonsWork()
+        {
+            Root.GameReady = false;
+            Program.BuildScene(false);
+            Engine.Advance(3f);
+            Click("LoginBonusView_ui/CloseBtn");
+            BaseView<MainView>.instance.CloseView();
+
+            Open(ViewType.FailView);
+            Assert.Equal(PlayState.Fail, CuttingGameData.Instance.PlayState);
+            Assert.Equal("Stage " + Model<MyUserData>.Instance.UserNowChapterIndex, TextOf("FailView_ui/BackGround/StageText"));
+            Engine.Advance(2f);
+            Assert.Equal("3 S", TextOf("FailView_ui/BackGround/RemainTimeText"));
+            Click("FailView_ui/BackGround/NoButton");
+            Assert.False(BaseView<FailView>.instance.isOpenView);
+
+            Open(ViewType.SaleView);
+            CodelessIAPStoreListener.ApproveNextPurchaseForTest("vip.weekly");
+            Click("SaleView_ui/BackGround/FreeButton");
+            Assert.True(Model<MyUserData>.Instance.IsVip);
+            Click("SaleView_ui/BackGround/BackButton");
+            Assert.False(BaseView<SaleView>.instance.isOpenView);
+            Assert.True(BaseView<MainView>.instance.isOpenView);
+
+            BaseView<MainView>.instance.CloseView();
+            Open(ViewType.ChallengeView);
+            Assert.True(BaseView<ChallengeView>.instance.isOpenView);
+            Click("ChallengeView_ui/BackButton");
+            Assert.False(BaseView<ChallengeView>.instance.isOpenView);
+            Assert.True(BaseView<MainView>.instance.isOpenView);
+        }
+    }
+}

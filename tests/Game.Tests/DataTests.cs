@@ -1,0 +1,79 @@
+using System.IO;
+using ChapterConfig;
+using com.puzzle.minigame.bases;
+using com.puzzle.minigame.manager;
+using com.puzzle.minigame.framework.models;
+using com.puzzle.minigame.model;
+using com.puzzle.minigame.tools;
+using ConfigSettings;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The data the jobs rest on: loading, saving and the day and unlock rules.</summary>
+    public class DataTests : EngineTest
+    {
+        void LoadProfile()
+        {
+            // The order of Root's start.
+            Configs.InitConfig();
+            MonoSingleton<AudioManager>.instance.InitAudio();
+            RunToEnd(MonoSingleton<ChapterDataTools>.instance.Load());
+            RunToEnd(MonoSingleton<CSVTools>.instance.LoadData());
+        }
+
+        [Fact]
+        public void AFreshProfileHas500GoldAndItsSaveIsReadBack()
+        {
+            LoadProfile();
+            Assert.True(MonoSingleton<CSVTools>.instance.FirstEnterApp);
+            Assert.Equal(500, Model<MyUserData>.Instance.Gold);
+            Assert.True(File.Exists(Path.Combine(DataDir, "UserDataJson.json")));
+
+            Model<MyUserData>.Instance.AddGold(120);
+            Engine.Reset();
+            LoadProfile();
+
+            Assert.False(MonoSingleton<CSVTools>.instance.FirstEnterApp);
+            Assert.Equal(620, Model<MyUserData>.Instance.Gold);
+        }
+
+        [Fact]
+        public void LoginDaysCountFromTheFirstEnterAndPagesAfterTheFirstNeedUnlocking()
+        {
+            Assert.True(Utils.IsFirstLogin());
+            Assert.Equal(1, Utils.GetLoginDays());
+            Assert.False(Utils.IsFirstLogin());
+            PlayerPrefs.SetInt("FirstEnterGameTimeStamp", Utils.GetNowTimeStamp() - 2 * 86400);
+            Assert.Equal(3, Utils.GetLoginDays());
+
+            LoadProfile();
+            Assert.Equal(0, Utils.ChapterIndex2PageIndex(9));
+            Assert.Equal(1, Utils.ChapterIndex2PageIndex(10));
+            Assert.True(Utils.CheckUnlockChapter(0));
+            Assert.False(Utils.CheckUnlockChapter(CSVTools.totalChapterCount));
+        }
+
+        [Fact]
+        public void ALevelTableSkipsItsHeaderAndAMissingOneLeavesNoLevels()
+        {
+            Configs.InitConfig();
+            var loader = new BasicConfigLoader();
+            RunToEnd(loader.Load(false));
+            string[] lines = File.ReadAllLines(loader.getFullPath);
+            Assert.True(loader.isReady);
+            Assert.Equal(lines.Length - 1, loader.myData.Count);
+            Assert.Equal(lines[1].Split(',')[0], loader.myData[0].chapterID.ToString());
+
+            Configs.instance.VersionType = VersionType.Version_B;
+            var missing = new BasicConfigLoader();
+            bool reported = false;
+            missing.OnLoadError += () => reported = true;
+            RunToEnd(missing.Load(false));
+            Assert.True(missing.isReady);
+            Assert.Empty(missing.myData);
+            Assert.True(reported);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    /// <summary>Game code run in the test process on the engine stand-in: a fresh scene and data folder a test.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-unit-" + Guid.NewGuid().ToString("N"));
+
+        protected EngineTest()
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+            UnityEngine.Debug.Enabled = false;
+            Engine.Reset();
+        }
+
+        /// <summary>Runs a coroutine of the game's on the frame loop until it ends.</summary>
+        protected static void RunToEnd(IEnumerator routine)
+        {
+            var host = new GameObject("host").AddComponent<Loom>();
+            bool done = false;
+            host.StartCoroutine(Wrap(routine, () => done = true));
+            for (int i = 0; i < 600 && !done; i++) Engine.Step(1f / 60f);
+            if (!done) throw new TimeoutException("the coroutine did not end");
+        }
+
+        static IEnumerator Wrap(IEnumerator routine, Action done)
+        {
+            yield return routine;
+            done();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+            if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// J2, J3, J4, J5 and J10 through the player, on the levels in StreamingAssets/levelConfig:
+    /// level 1 a fish on a rope over the cat (ink limit), level 2 the same with a box and a limit of
+    /// two cuts (and the comic before it), level 3 the cat on a rope over the fish.
+    /// </summary>
+    public class PlayTests
+    {
+        /// <summary>Boot, then close the login bonus the launch opens, which brings MainView back.</summary>
+        const string Boot = "wait 3\nclick LoginBonusView_ui/CloseBtn\n";
+
+        /// <summary>Level 2 from ChooseChapter, past its comic.</summary>
+        const string LevelTwo = "click Chapter\nclick Level2\nclick BookView(Clone)/book/Next\nwait 3\n";
+
+        static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
+
+        /// <summary>What each show of the script printed, in order.</summary>
+        static string[] Shows(string output)
+        {
+            return output.Split("> show\n").Skip(1).Select(s => s.IndexOf("\n> ") < 0 ? s : s.Substring(0, s.IndexOf("\n> ") + 1)).ToArray();
+        }
+
+        [Fact]
+        public void LevelOneFromMainViewIsWonAndTheNextLevelAndGoldAreSaved()
+        {
+            using (var session = new PlayerSession())
+            {
+                // A short line cuts the rope (three stars); the fish reaching the cat wins.
+                string output = session.Run(Boot + "click Begin_Game\nwait 3\ndrag -0.5 2.1 0.5 2.1\ntouch fish Cat\nwait 6\nshow\nclick NextLevelBtn\nwait 1\nshow");
+                string[] shows = Shows(output);
+                Assert.Contains("VictoryView_ui", shows[0]);
+                Assert.Contains("Perfect", shows[0]);
+                Assert.Contains("GoldNum \"12\"", shows[0]);
+                Assert.DoesNotContain("VictoryView_ui", shows[1]);
+                Assert.Contains("LevelText \"2\"", shows[1]);
+
+                // A second start plays level 2, and its victory starts from the saved VIP gift gold.
+                output = session.Run(Boot + "click Begin_Game\nclick BookView(Clone)/book/Next\nwait 3\ndrag 0 2.1 2 2.1\ntouch fish Cat\nshow\nwait 5\nshow");
+                shows = Shows(output);
+                Assert.Contains("LevelText \"2\"", shows[0]);
+                Assert.Contains("GoldNum \"12\"", shows[0]);
+                Assert.Contains("GoldNum \"24\"", shows[1]);
+            }
+        }
+
+        [Fact]
+        public void ChooseChapterListsTheLevelsGoesBackAndPlaysLevelTwo()
+        {
+            using (var session = new PlayerSession())
+            {
+                string output = session.Run(Boot + "click Chapter\nshow\nclick BackBtn\nshow\nclick Chapter\nclick Level2\nwait 1\nshow");
+                string[] shows = Shows(output);
+                Assert.Contains("Level1 [button]", shows[0]);
+                Assert.Contains("Level3 [button]", shows[0]);
+                Assert.DoesNotContain("Level4", shows[0]);
+                Assert.Contains("MainView_ui", shows[1]);
+                Assert.DoesNotContain("ChooseChapter_ui", shows[1]);
+                Assert.DoesNotContain("ChooseChapter_ui", shows[2]);
+                Assert.Contains("LevelText \"2\"", shows[2]);
+            }
+        }
+
+        [Fact]
+        public void LinesCutOnlyWhatTheyCrossWithinTheInkAndTheCutLimit()
+        {
+            using (var session = new PlayerSession())
+            {
+                // Level 2, two cuts: a line that crosses nothing does not count; two lines through the
+                // box do; the third line, across the rope, is not cut.
+                string output = session.Run(Boot + LevelTwo + "drag 3 -2 4 -2\nshow\ndrag -2 1 -2 -1\ndrag -3 0 -1 0\ndrag 0 2.1 2 2.1\nshow");
+                string[] shows = Shows(output);
+                Assert.Contains("SliceTimes \"0/2\"", shows[0]);
+                Assert.Equal(1, Count(shows[0], "  Box\n"));
+                Assert.Contains("SliceTimes \"2/2\"", shows[1]);
+                Assert.Equal(4, Count(shows[1], "  Box\n"));
+                Assert.Contains("Rope 9", shows[1]);
+                Assert.Contains("CutCountNotice", shows[1]);
+            }
+            using (var session = new PlayerSession())
+            {
+                // Level 1, ink for 7 units: a long line that misses uses it all, so the rope stays.
+                string show = PlayerSession.LastShow(session.Run(Boot + "click Begin_Game\nwait 3\ndrag -4 -1 4 -1\ndrag -1 2.1 1 2.1\nshow"));
+                Assert.Contains("bar_red", show);
+                Assert.Contains("Rope 9", show);
+            }
+        }
+
+        [Fact]
+        public void TheVictoryWheelSpinsFreeThenByRewardedAdAndPays()
+        {
+            using (var session = new PlayerSession())
+            {
+                // A long line leaves one star; taking the stars back by ad brings the wheel instead of
+                // the free item. The first start's first spin is the sure prize, a skin for 2 hours.
+                string output = session.Run(Boot + "click Begin_Game\nwait 3\ndrag -3 2.1 3 2.1\ntouch fish Cat\nwait 3\n"
+                    + "click GetStars/GreenGrid/GetBtn\nwait 3\nclick Lottery/FreeSpin\nwait 8\nshow\n"
+                    + "click GetItem/CloseButton\nclick Lottery/FreeSpin\nwait 8\nshow");
+                string[] spins = output.Split("> click Lottery/FreeSpin\n");
+                Assert.DoesNotContain("[Ads] rewarded video Reward shown", spins[1]);
+                Assert.Contains("Lottery", Shows(spins[1])[0]);
+                Assert.Contains("TimeText \"2h\"", Shows(spins[1])[0]);
+                Assert.Contains("[Ads] rewarded video Reward shown", spins[2]);
+                Assert.Contains("TimeText \"2h\"", Shows(spins[2])[0]);
+            }
+        }
+
+        [Fact]
+        public void TheComicShowsBeforeLevelTwoAndTheLevelStartsWhenItCloses()
+        {
+            using (var session = new PlayerSession())
+            {
+                string output = session.Run(Boot + "click Chapter\nclick Level2\nwait 1\nshow\nclick BookView(Clone)/book/Next\nwait 3\nshow");
+                string[] shows = Shows(output);
+                Assert.Contains("BookView(Clone)", shows[0]);
+                Assert.DoesNotContain("HintAd", shows[0]);
+                Assert.DoesNotContain("BookView", shows[1]);
+                Assert.Contains("HintAd [button]", shows[1]);
+            }
+        }
+    }
+}
