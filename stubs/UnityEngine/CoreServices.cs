@@ -307,6 +307,8 @@ namespace UnityEngine
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
+        readonly int m_frame = Time.frameCount;
+
         public WWW(string url)
         {
             this.url = url;
@@ -330,9 +332,10 @@ namespace UnityEngine
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
-        public override bool keepWaiting { get { return false; } }
+        /// <summary>A read is done from the frame after the request, as a download is never done within its frame.</summary>
+        public bool isDone { get { return Time.frameCount > m_frame; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public override bool keepWaiting { get { return !isDone; } }
 
         public void Dispose() { }
     }

@@ -22,8 +22,8 @@ namespace Game.Tests
         /// <summary>The store start of Root: the product table, then the purchase handler.</summary>
         static void Store()
         {
-            Model<SubscriptionData>.Instance.LoadData();
-            CSharpSingletion<SubscriptionSystem>.Instance.InitPurchase();
+            Model<SubscriptionData>.Instance.LoadData(() => CSharpSingletion<SubscriptionSystem>.Instance.InitPurchase());
+            Engine.Advance(0.1f);
         }
 
         static void Buy(E_subscriptionType type)

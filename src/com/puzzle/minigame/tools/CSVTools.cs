@@ -159,15 +159,25 @@ namespace com.puzzle.minigame.tools
         /// </summary>
         public static void ReadCSVWithPaths(string savePath, string originPath, Action<List<Dictionary<string, string>>> callback)
         {
+            instance.StartCoroutine(ReadCSV(File.Exists(savePath) ? savePath : originPath, callback));
+        }
+
+        /// <summary>
+        /// Reads like the other loaders, through WWW, so the rows reach the callback once the read
+        /// is done, not within the call.
+        /// </summary>
+        private static IEnumerator ReadCSV(string path, Action<List<Dictionary<string, string>>> callback)
+        {
             List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
-            string path = File.Exists(savePath) ? savePath : originPath;
-            if (!File.Exists(path))
+            WWW www = new WWW(Utils.GetUrl(path));
+            yield return www;
+            if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text))
             {
-                Debug.LogError("[CSVTools]no table " + originPath);
+                Debug.LogError("[CSVTools]no table " + path);
                 callback(rows);
-                return;
+                yield break;
             }
-            string[] lines = File.ReadAllText(path).TrimStart('\uFEFF').Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = www.text.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             if (lines.Length > 0)
             {
                 string[] header = lines[0].Split(',').Select(x => x.Trim()).ToArray();

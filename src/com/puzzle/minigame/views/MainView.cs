@@ -66,10 +66,6 @@ namespace com.puzzle.minigame.views
             {
                 TryOpenLoginBonus();
                 TryOpenSubscription();
-                // The login bonus closes this view (and clears IsLaunch when it closes); without
-                // it the launch ends here.
-                if (!isOpenView) return;
-                IsLaunch = false;
             }
             // The counter only grows; every InitView after the first calls EnterMainViewTwice.
             EnterMainViewTimes++;
@@ -280,6 +276,8 @@ namespace com.puzzle.minigame.views
                 {
                     if (canload)
                         OpenLoginBonusView();
+                    else
+                        IsLaunch = false;
                 });
         }
         public void OpenLoginBonusView()
