@@ -150,7 +150,7 @@ namespace ChapterConfig {
             GameItemConfig thisConfig = new GameItemConfig();
             thisConfig.chapterID = int.Parse(streaming[0]);
             for (int i = 0, max = streaming.Length - 1; i < max; i++) {
-                if (streaming[i] == string.Empty) {
+                if (streaming[i+1] == string.Empty) {
                     Debug.LogError("read empty box");
                     continue;
                 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using ChapterConfig;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.manager;
@@ -74,6 +75,29 @@ namespace Game.Tests
             Assert.True(missing.isReady);
             Assert.Empty(missing.myData);
             Assert.True(reported);
+        }
+
+        [Fact]
+        public void AnEmptyItemCellLosesNoOtherItemOfItsLevel()
+        {
+            Configs.InitConfig();
+            string[] cells = File.ReadAllLines(new NewItemConfigLoader().getFullPath)[1].Split(',');
+            string dir = Path.Combine(Application.streamingAssetsPath, "levelConfig", "Version_B");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "NewItemConfig.csv"), "Version v0.2\n7," + cells[1] + ",," + cells[2] + "\n");
+                Configs.instance.VersionType = VersionType.Version_B;
+                var loader = new NewItemConfigLoader();
+                RunToEnd(loader.Load(false));
+
+                var names = loader.myData[0].ItemsInfo.Where(x => x != null).Select(x => x.ItemName);
+                Assert.Equal(new[] { cells[1].Split('+')[1], cells[2].Split('+')[1] }, names);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
