@@ -38,14 +38,20 @@ public static class Utils
     private static CoroutineMono _coroutineHost;
 
     #region time
+    /// <summary>
+    /// The clock at the start of the app; from there the time since startup is added, so time
+    /// stamps move with the game's own time.
+    /// </summary>
+    private static readonly int StartTimeStamp = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (int)Time.realtimeSinceStartup;
+
     public static int GetNowTimeStamp()
     {
-        return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return StartTimeStamp + (int)Time.realtimeSinceStartup;
     }
 
     public static DateTime GetNowTime()
     {
-        return DateTime.Now;
+        return DateTimeOffset.FromUnixTimeSeconds(GetNowTimeStamp()).LocalDateTime;
     }
 
     /// <summary>

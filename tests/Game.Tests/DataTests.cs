@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.True(File.Exists(Path.Combine(DataDir, "UserDataJson.json")));
 
             Model<MyUserData>.Instance.AddGold(120);
-            Engine.Reset();
+            Restart();
             LoadProfile();
 
             Assert.False(MonoSingleton<CSVTools>.instance.FirstEnterApp);

@@ -20,7 +20,7 @@ namespace Game.Tests
             var history = DailyTools.UpdateHistory("gift");
             history.LastGetTimeStamp -= 86400;
             PlayerPrefs.SetString("gift", JsonTools.Serialize(history));
-            Engine.Reset();
+            Restart();
             Assert.True(DailyTools.TryGet("gift"));
             Assert.Equal(0, DailyTools.UpdateHistory("gift").GetTodayTimes);
         }

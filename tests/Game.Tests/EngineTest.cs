@@ -1,6 +1,10 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Reflection;
+using com.puzzle.minigame.bases;
+using com.puzzle.minigame.framework.models;
+using com.puzzle.minigame.tools;
 using UnityEngine;
 
 namespace Game.Tests
@@ -14,7 +18,28 @@ namespace Game.Tests
         {
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
             UnityEngine.Debug.Enabled = false;
+            Restart();
+        }
+
+        /// <summary>A new start of the app in the same data folder.</summary>
+        protected static void Restart()
+        {
             Engine.Reset();
+            ForgetGameStatics();
+        }
+
+        /// <summary>What a fresh start of the app has: no data model, plain singleton or loaded CSV data yet.</summary>
+        static void ForgetGameStatics()
+        {
+            foreach (var type in typeof(CSVTools).Assembly.GetTypes())
+            {
+                if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters || type.GetConstructor(Type.EmptyTypes) == null) continue;
+                foreach (var holder in new[] { typeof(Model<>), typeof(CSharpSingletion<>) })
+                {
+                    holder.MakeGenericType(type).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                }
+            }
+            typeof(CSVTools).GetProperty("IsReady").GetSetMethod(true).Invoke(null, new object[] { false });
         }
 
         /// <summary>Runs a coroutine of the game's on the frame loop until it ends.</summary>

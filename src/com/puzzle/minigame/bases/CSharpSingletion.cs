@@ -7,11 +7,6 @@ namespace com.puzzle.minigame.bases
     {
         private static T _instance;
 
-        static CSharpSingletion()
-        {
-            UnityEngine.Engine.Resetting += () => _instance = null;
-        }
-
         public static T Instance
         {
             get

@@ -12,11 +12,6 @@ namespace com.puzzle.minigame.bases
         private static T _instance;
         private bool _isInit;
 
-        static MonoSingleton()
-        {
-            UnityEngine.Engine.Resetting += () => _instance = null;
-        }
-
         public static T instance
         {
             get

@@ -65,11 +65,6 @@ namespace com.puzzle.minigame.tools
 
         private Dictionary<Loader, ILoad> _loaders;
 
-        static CSVTools()
-        {
-            UnityEngine.Engine.Resetting += () => IsReady = false;
-        }
-
         protected override void Init()
         {
             _loaders = new Dictionary<Loader, ILoad>();

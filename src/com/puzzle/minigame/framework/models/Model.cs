@@ -8,11 +8,6 @@ namespace com.puzzle.minigame.framework.models
     {
         private static T _instance;
 
-        static Model()
-        {
-            UnityEngine.Engine.Resetting += () => _instance = null;
-        }
-
         public static T Instance
         {
             get
