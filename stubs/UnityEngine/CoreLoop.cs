@@ -108,8 +108,6 @@ namespace UnityEngine
 
         internal static void RemoveRoot(GameObject go) { s_roots.Remove(go); }
 
-        internal static void ReplaceRoot(Transform from, Transform to) { }
-
         internal static void Register(MonoBehaviour mb) { s_behaviours.Add(mb); }
 
         static void ForEachActive(Action<MonoBehaviour> action)

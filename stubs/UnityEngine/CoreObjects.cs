@@ -464,7 +464,6 @@ namespace UnityEngine
             m_gameObject = other.m_gameObject;
             m_parent = other.m_parent;
             if (m_parent != null) m_parent.m_children[m_parent.m_children.IndexOf(other)] = this;
-            else Engine.ReplaceRoot(other, this);
             m_children.AddRange(other.m_children);
             foreach (var c in m_children) c.m_parent = this;
             localPosition = other.localPosition;

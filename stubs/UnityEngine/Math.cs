@@ -322,66 +322,6 @@ namespace UnityEngine
         }
     }
 
-    public struct Vector4 : IEquatable<Vector4>
-    {
-        public const float kEpsilon = 1E-05f;
-
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public float sqrMagnitude { get { return Dot(this, this); } }
-
-        public static float Dot(Vector4 a, Vector4 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
-
-        public static bool operator ==(Vector4 a, Vector4 b)
-        {
-            return (a - b).sqrMagnitude < kEpsilon * kEpsilon;
-        }
-
-        public static bool operator !=(Vector4 a, Vector4 b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Vector4 other)
-        {
-            return x == other.x && y == other.y && z == other.z && w == other.w;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Vector4 v && Equals(v);
-        }
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", "
-                + y.ToString("F1", CultureInfo.InvariantCulture) + ", "
-                + z.ToString("F1", CultureInfo.InvariantCulture) + ", "
-                + w.ToString("F1", CultureInfo.InvariantCulture) + ")";
-        }
-    }
-
     public struct Quaternion : IEquatable<Quaternion>
     {
         public const float kEpsilon = 1E-06f;
@@ -802,18 +742,17 @@ namespace UnityEngine
         public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
         public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
 
-        // Unity compares colours as Vector4s, with the same tolerance.
+        // Unity compares colours as 4-vectors, with the vectors' tolerance of 1e-5.
         public static bool operator ==(Color lhs, Color rhs)
         {
-            return (Vector4)lhs == (Vector4)rhs;
+            Color d = lhs - rhs;
+            return d.r * d.r + d.g * d.g + d.b * d.b + d.a * d.a < 1E-05f * 1E-05f;
         }
 
         public static bool operator !=(Color lhs, Color rhs)
         {
             return !(lhs == rhs);
         }
-
-        public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
 
         public bool Equals(Color other)
         {
@@ -827,7 +766,7 @@ namespace UnityEngine
 
         public override int GetHashCode()
         {
-            return ((Vector4)this).GetHashCode();
+            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
         }
 
         public override string ToString()
