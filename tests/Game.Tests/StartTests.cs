@@ -66,12 +66,18 @@ namespace Game.Tests
         {
             using (var session = new PlayerSession())
             {
+                // The check-in gives 100 gold and a hat is drawn in the dressing room, which wears it.
                 session.Run("wait 3\nclick BonusCheckInBtn\nclick GetBonusNotice/CloseBtn\nclick GetBonusNotice/CloseBtn\nclick QuitBtn\nclick QuitBtn\n"
+                    + "click Dressing\nclick Stage/Buy\nwait 10\nclick OKButton\nwait 1\nclick DressingView_ui/Back\n"
                     + "click Begin_Game\nwait 1\ntouch Cat fish\nwait 2");
-                string output = session.Run("wait 3\nshow\nclick QuitBtn\nclick QuitBtn\nclick Begin_Game\nwait 1\nshow");
+                string output = session.Run("wait 3\nshow\nclick QuitBtn\nclick QuitBtn\nclick Dressing\nclick Hat\nshow\nclick DressingView_ui/Back\n"
+                    + "click Begin_Game\nwait 1\nshow");
                 string launch = FirstShow(output);
+                string hats = PlayerSession.LastShow(output.Substring(0, output.IndexOf("> click DressingView_ui/Back", StringComparison.Ordinal)));
 
-                Assert.Contains("Text \"600\"", launch);
+                Assert.Contains("Text \"400\"", launch);
+                Assert.Contains("Text \"Owned\"", hats);
+                Assert.Contains("  Equip\n", hats);
                 Assert.DoesNotContain("LoginBonusView_ui", launch);
                 Assert.Contains("LevelText \"2\"", PlayerSession.LastShow(output));
             }

@@ -92,12 +92,18 @@ namespace com.puzzle.minigame.tools
         }
 
         /// <summary>
-        /// Starts every loader at once (each waits for its LoadUntilReady) and ends when all are
-        /// read. On the first start the new data is saved and Root's first-start gift is given.
+        /// Reads the wear item table, then starts every loader at once (each waits for its
+        /// LoadUntilReady) and ends when all are read. On the first start the new data is saved
+        /// and Root's first-start gift is given.
         /// </summary>
         public IEnumerator LoadData()
         {
             IsReady = false;
+            // Hats and glasses join the item list in the wear table's callback, so the table is
+            // read first: the user's bag and equipment then find them in.
+            bool wearItemsRead = false;
+            GameItem.DressData.Instance.GetData(_items => wearItemsRead = true);
+            yield return new WaitUntil(() => wearItemsRead);
             int running = _loaders.Count;
             foreach (ILoad load in _loaders.Values)
             {
