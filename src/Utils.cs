@@ -364,18 +364,20 @@ public static class Utils
     }
 
     /// <summary>
-    /// Gold for one lottery draw on a dressing page.
+    /// Gold for one lottery draw on a dressing page, as StatisticsTools.OnGetItem reports it.
     /// </summary>
     public static int GetCost(ItemType type)
     {
         switch (type)
         {
             case ItemType.Character:
-                return 500;
+                return 4000;
             case ItemType.Knife:
-                return 300;
+                return 1500;
+            case ItemType.Face:
+                return 1000;
             default:
-                return 200;
+                return 500;
         }
     }
 

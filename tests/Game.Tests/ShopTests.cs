@@ -21,11 +21,11 @@ namespace Game.Tests
         [Fact]
         public void DressingPagesBuyWithGoldEquipOwnedItemsAndOfferTheRest()
         {
-            using (var session = new PlayerSession())
+            using (var session = new PlayerSession { RemoteConfig = "{\"init\": {\"from\": \"push\", \"picstyle\": \"a\", \"push_reward\": \"2400\"}}" })
             {
-                // Knives: a rewarded ad adds 100 gold, which buys the blue knife (600); the owned
-                // default knife is put on again. Hats: a hat (400) is short of gold. Glasses: the VIP pair.
-                string output = session.Run(Launch + "click Dressing\nclick Knife\nclick Stage/Reward\nwait 1\n"
+                // Knives: a push of 2400 gold and a rewarded ad of 100 buy the blue knife (3000); the owned
+                // default knife is put on again. Hats: a hat (1000) is short of gold. Glasses: the VIP pair.
+                string output = session.Run(Launch + "click GetItem/CloseButton\nclick Dressing\nclick Knife\nclick Stage/Reward\nwait 1\n"
                     + "click Get/locked/Text\nwait 1\nshow\nclick Get/unlock/Text\nshow\n"
                     + "click Hat\nclick Get/locked/Text\nshow\nclick NoCoins/CloseButton\nclick RightBtn\nshow\n"
                     + "click Glass\nclick VIP/Get\nshow\nclick SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\n"
@@ -57,7 +57,7 @@ namespace Game.Tests
                 Assert.Contains("OKButton [button]", shows[0]);
                 Assert.DoesNotContain("LotteryView_ui", shows[1]);
                 Assert.Contains("Topic \"Hats\"", shows[1]);
-                Assert.Contains("Text \"300\"", shows[1]);
+                Assert.Contains("Text \"0\"", shows[1]);
                 // The prize is the one owned hat, and it is worn.
                 Assert.Single(shows[1].Split("\"Owned\"").Skip(1));
                 Assert.Contains("  Equip\n", shows[1]);

@@ -75,7 +75,7 @@ namespace Game.Tests
                 string launch = FirstShow(output);
                 string hats = PlayerSession.LastShow(output.Substring(0, output.IndexOf("> click DressingView_ui/Back", StringComparison.Ordinal)));
 
-                Assert.Contains("Text \"400\"", launch);
+                Assert.Contains("Text \"100\"", launch);
                 Assert.Contains("Text \"Owned\"", hats);
                 Assert.Contains("  Equip\n", hats);
                 Assert.DoesNotContain("LoginBonusView_ui", launch);
