@@ -7,7 +7,8 @@ namespace Game.Tests
     /// <summary>
     /// J2, J3, J4, J5 and J10 through the player, on the levels in StreamingAssets/levelConfig:
     /// level 1 a fish on a rope over the cat (ink limit), level 2 the same with a box and a limit of
-    /// two cuts (and the comic before it), level 3 the cat on a rope over the fish.
+    /// two cuts (and the comic before it), level 3 the cat on a rope over the fish, levels 4 to 11
+    /// like level 1 (level 11 on the second page).
     /// </summary>
     public class PlayTests
     {
@@ -53,15 +54,25 @@ namespace Game.Tests
         {
             using (var session = new PlayerSession())
             {
-                string output = session.Run(Boot + "click Chapter\nshow\nclick BackBtn\nshow\nclick Chapter\nclick Level2\nwait 1\nshow");
+                // The second page is locked: its unlock costs 2000 gold, more than the 500 there are.
+                string output = session.Run(Boot + "click Chapter\nshow\nclick NextPageBtn\nclick UnlockBtn\nshow\n"
+                    + "click NoCoins/CloseButton\nclick UnlockWindow/CloseBtn\nclick BackBtn\nshow\nclick Chapter\nclick Level2\nwait 1\nshow");
                 string[] shows = Shows(output);
                 Assert.Contains("Level1 [button]", shows[0]);
-                Assert.Contains("Level3 [button]", shows[0]);
-                Assert.DoesNotContain("Level4", shows[0]);
-                Assert.Contains("MainView_ui", shows[1]);
-                Assert.DoesNotContain("ChooseChapter_ui", shows[1]);
+                Assert.Contains("Level10 [button]", shows[0]);
+                Assert.DoesNotContain("Level11", shows[0]);
+                Assert.Contains("CostText \"2000\"", shows[1]);
+                Assert.Contains("NoCoins", shows[1]);
+                Assert.Contains("MainView_ui", shows[2]);
                 Assert.DoesNotContain("ChooseChapter_ui", shows[2]);
-                Assert.Contains("LevelText \"2\"", shows[2]);
+                Assert.DoesNotContain("ChooseChapter_ui", shows[3]);
+                Assert.Contains("LevelText \"2\"", shows[3]);
+
+                // A push of 1500 gold makes 2000: the page is bought and its level plays.
+                session.RemoteConfig = "{\"init\": {\"from\": \"push\", \"picstyle\": \"a\", \"push_reward\": \"1500\"}}";
+                string show = PlayerSession.LastShow(session.Run("wait 3\nclick GetItem/CloseButton\nclick LoginBonusView_ui/CloseBtn\nclick Chapter\n"
+                    + "click NextPageBtn\nclick UnlockBtn\nclick Level11\nwait 1\nshow"));
+                Assert.Contains("LevelText \"11\"", show);
             }
         }
 
