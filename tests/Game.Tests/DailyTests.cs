@@ -105,6 +105,20 @@ namespace Game.Tests
                 Assert.Contains("VictoryView_ui", again);
                 Assert.DoesNotContain("DailyGiftView_ui", again);
                 Assert.Contains("Text \"700\"", again);
+
+                // The next day (the sign history a day older) SignBtn opens day 2, which pays once.
+                string prefsFile = Path.Combine(session.DataDir, "PlayerPrefs.json");
+                var prefs = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, object>>(File.ReadAllText(prefsFile));
+                var history = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, int>>((string)prefs["SignHistory "]);
+                history["StartFromDayStamp"]--;
+                history["LastSignDay"]--;
+                prefs["SignHistory "] = JsonConvert.SerializeObject(history);
+                File.WriteAllText(prefsFile, JsonConvert.SerializeObject(prefs));
+                output = session.Run(Launch + "click SignBtn\nshow\nclick Sign\nclick SignBtn\nwait 2\nshow");
+                Assert.Matches("Day2\n.*\n.*\n.*\n.*GiftText \"\\+1000\"\n +Today\n", ShowBefore(output, "click Sign"));
+                string paid = PlayerSession.LastShow(output);
+                Assert.DoesNotContain("DailyGiftView_ui", paid);
+                Assert.Contains("Gold [button]\n        Text \"1700\"", paid);
             }
         }
 

@@ -108,6 +108,9 @@ namespace com.puzzle.minigame.views
             Button _LeaderboardBtn = root.Find("LeaderboardBtn").GetComponent<Button>();
             _LeaderboardBtn.onClick.AddListener(OpenLeaderboard);
 
+            Button _SignBtn = root.Find("SignBtn").GetComponent<Button>();
+            _SignBtn.onClick.AddListener(PopSign);
+
             UpdateShownInfos();
 
             // Delayed half a second so the popup is scaled after layout; it only changes the width
