@@ -62,6 +62,7 @@ public class GameHintManager : MonoSingleton<GameHintManager>
         nTime = float.Parse(nTime.ToString("f2"));
         nLine.timeLine = nTime;
         hints.Add(nLine);
+        UpdateHint();
     }
 
     private void UpdateHint()

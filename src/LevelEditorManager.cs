@@ -44,6 +44,7 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
         ResetItemInformation();
         SetText("Hint", string.Empty, false);
         JoinButtons();
+        BeginHintRecording();
         IsReady = true;
     }
 
@@ -51,7 +52,8 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
     /// The canvas buttons: Tabs/&lt;type&gt; shows the palette of that item type under Palettes
     /// (each palette hides itself once it has built its item buttons); Control/Attach and
     /// Control/Alignment set GameItemOperation's mode; Control/Save saves the level as the chapter
-    /// after the last one the game has.
+    /// after the last one the game has; Control/DeleteHint and Control/ClearHint take back the last
+    /// hint line or all of them; Control/SaveMass saves the goods' masses.
     /// </summary>
     private void JoinButtons()
     {
@@ -74,6 +76,21 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
         OnClick("Control/Attach", () => GameItemOperation.SetControlAttribute = GameItemSetAttribute.Attach);
         OnClick("Control/Alignment", () => GameItemOperation.SetControlAttribute = GameItemSetAttribute.Alignment);
         OnClick("Control/Save", () => Save(ChapterDataTools.totalChapterCount));
+        OnClick("Control/DeleteHint", () => GameHintManager.DeleteLastHint());
+        OnClick("Control/ClearHint", () =>
+        {
+            MonoSingleton<GameHintManager>.instance.ClearHint();
+            BeginHintRecording();
+        });
+        OnClick("Control/SaveMass", () => MonoSingleton<ResourcesConfig>.instance.SaveMass());
+    }
+
+    /// <summary>
+    /// A recorded hint line's time counts from here.
+    /// </summary>
+    private static void BeginHintRecording()
+    {
+        MonoSingleton<GameHintManager>.instance.startTime = Time.time;
     }
 
     private static void OnClick(string path, UnityEngine.Events.UnityAction action)
@@ -195,6 +212,7 @@ public class LevelEditorManager : MonoSingleton<LevelEditorManager>
             itemConfig = items,
             hintConfig = hints
         }, true);
+        BeginHintRecording();
         ShowEditorHint("Level " + (chapterID + 1) + " saved");
     }
 
