@@ -1,5 +1,6 @@
 // Stand-in for the maker's Firebase wrapper (remote config): values come from the JSON file named by the
-// env var GAME_REMOTE_CONFIG (none when unset); GetInitConfig is that file's "init" entry.
+// env var GAME_REMOTE_CONFIG (none when unset); GetInitConfig is that file's "init" entry, handed once a start,
+// as a push opens the app once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,7 @@ public class FireBaseController
     private static bool s_resetHooked;
 
     private readonly JObject m_values;
+    private bool m_initHanded;
 
     private FireBaseController(JObject values)
     {
@@ -47,10 +49,16 @@ public class FireBaseController
     }
 
     /// <summary>
-    /// The "init" entry as a JSON object text (the launch's notification data); string.Empty when absent.
+    /// The "init" entry as a JSON object text (the launch's notification data) on the first call of a
+    /// start; string.Empty when absent and on every later call.
     /// </summary>
     public string GetInitConfig()
     {
+        if (m_initHanded)
+        {
+            return string.Empty;
+        }
+        m_initHanded = true;
         return TokenText("init");
     }
 
