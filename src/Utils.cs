@@ -25,8 +25,8 @@ public static class Utils
     /// <summary>
     /// Ten chapters make a page, five challenge levels a day.
     /// </summary>
-    private const int ChaptersInPage = 10;
-    private const int LevelsInDay = 5;
+    public const int ChaptersInPage = 10;
+    public const int LevelsInDay = 5;
     private const int LevelsInProgress = 5;
 
     /// <summary>

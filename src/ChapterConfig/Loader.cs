@@ -130,7 +130,7 @@ namespace ChapterConfig
         /// <summary>
         /// Reads the normal or the challenge table: the header line is skipped and each other line
         /// is split on commas into one record. isReady is set at the end even when the file is
-        /// missing or a line fails, so waiters never hang; OnLoadError reports a missing file.
+        /// missing, so waiters never hang; OnLoadError reports a missing file.
         /// </summary>
         public System.Collections.IEnumerator Load(bool isChallenge)
         {
@@ -155,14 +155,7 @@ namespace ChapterConfig
                     boxsThisLine = lines[i].Split(',');
                     curInfoPtr = boxsThisLine;
                     curPtr = 0;
-                    try
-                    {
-                        myData.Add(LineStrings2Data(boxsThisLine));
-                    }
-                    catch (System.Exception e)
-                    {
-                        Debug.LogError("[ChapterDataTools]bad line " + i + " in " + getFullPath + ": " + e.Message);
-                    }
+                    myData.Add(LineStrings2Data(boxsThisLine));
                 }
             }
             isReady = true;

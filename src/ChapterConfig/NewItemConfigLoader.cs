@@ -154,8 +154,7 @@ namespace ChapterConfig {
                     Debug.LogError("read empty box");
                     continue;
                 }
-                // Item cell i+1 goes into slot i; an empty item cell yields a null entry from
-                // GenerateItemObj.
+                // Item cell i+1 goes into slot i; an empty item cell leaves that slot null.
                 infos[i] = GenerateItemObj(streaming[i+1]);
             }
             thisConfig.ItemsInfo = infos.ToList();

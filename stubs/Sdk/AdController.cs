@@ -65,30 +65,32 @@ public class AdController : MonoBehaviour
 
     public void ShowInterstitial(string adName)
     {
-        AdUnit unit = FindUnit(adName, AdType.INTERSTITIAL);
-        if (!m_readyInterstitials.Remove(adName))
-        {
-            Debug.Log("[Ads] interstitial " + adName + " not loaded");
-            Post(AdAction.ERROR, unit, 1, "not loaded");
-            return;
-        }
-        Debug.Log("[Ads] interstitial " + adName + " shown");
-        Post(AdAction.SHOWN, unit);
-        Post(AdAction.CLOSED, unit);
+        Show(adName, AdType.INTERSTITIAL, "interstitial ", m_readyInterstitials);
     }
 
     public void ShowRewardedVideo(string adName)
     {
-        AdUnit unit = FindUnit(adName, AdType.REWARDVIDEO);
-        if (!m_readyRewarded.Remove(adName))
+        Show(adName, AdType.REWARDVIDEO, "rewarded video ", m_readyRewarded);
+    }
+
+    /// <summary>
+    /// A loaded ad is shown and closed, a rewarded video rewarding in between; one not loaded errs.
+    /// </summary>
+    private void Show(string adName, AdType type, string kind, HashSet<string> ready)
+    {
+        AdUnit unit = FindUnit(adName, type);
+        if (!ready.Remove(adName))
         {
-            Debug.Log("[Ads] rewarded video " + adName + " not loaded");
+            Debug.Log("[Ads] " + kind + adName + " not loaded");
             Post(AdAction.ERROR, unit, 1, "not loaded");
             return;
         }
-        Debug.Log("[Ads] rewarded video " + adName + " shown");
+        Debug.Log("[Ads] " + kind + adName + " shown");
         Post(AdAction.SHOWN, unit);
-        Post(AdAction.REWARDED, unit);
+        if (type == AdType.REWARDVIDEO)
+        {
+            Post(AdAction.REWARDED, unit);
+        }
         Post(AdAction.CLOSED, unit);
     }
 

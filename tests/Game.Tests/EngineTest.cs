@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using com.puzzle.minigame.bases;
-using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.tools;
 using UnityEngine;
 
@@ -28,17 +27,16 @@ namespace Game.Tests
             ForgetGameStatics();
         }
 
-        /// <summary>What a fresh start of the app has: no data model, plain singleton or loaded CSV data yet.</summary>
+        /// <summary>What a fresh start of the app has: no data model, plain singleton, game event handler or loaded CSV data yet.</summary>
         static void ForgetGameStatics()
         {
             foreach (var type in typeof(CSVTools).Assembly.GetTypes())
             {
                 if (!type.IsClass || type.IsAbstract || type.ContainsGenericParameters || type.GetConstructor(Type.EmptyTypes) == null) continue;
-                foreach (var holder in new[] { typeof(Model<>), typeof(CSharpSingletion<>) })
-                {
-                    holder.MakeGenericType(type).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-                }
+                // Model<T> keeps its object in its base, CSharpSingletion<T>.
+                typeof(CSharpSingletion<>).MakeGenericType(type).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
+            typeof(CSVTools).Assembly.GetType("com.puzzle.minigame.manager.NewEventManager").TypeInitializer.Invoke(null, null);
             typeof(CSVTools).GetProperty("IsReady").GetSetMethod(true).Invoke(null, new object[] { false });
         }
 

@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.controllers;
 using com.puzzle.minigame.framework;
 using com.puzzle.minigame.framework.models;
-using com.puzzle.minigame.model;
 using com.puzzle.minigame.Models;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -31,28 +29,11 @@ namespace com.puzzle.minigame.manager
             E_subscriptionType.VipweeklyOld
         };
 
-        /// <summary>
-        /// Static so a second InitPurchase, even from a new instance, first takes the old handler
-        /// off the events; a handler registered twice would grant every purchase twice.
-        /// </summary>
-        private static IPurchaseResultHandler s_resultHandler;
-
-        /// <summary>
-        /// The type each product was bought as, so a result is reported under the type asked for.
-        /// </summary>
-        private Dictionary<string, E_subscriptionType> _requested = new Dictionary<string, E_subscriptionType>();
-        private E_subscriptionType _lastRequested = E_subscriptionType.None;
-
         public event Action PurchaseInitCallback;
 
         public void InitPurchase()
         {
-            if (null != s_resultHandler)
-            {
-                s_resultHandler.UnregistEvent();
-            }
-            s_resultHandler = new HappyCatPurchaseResultHandler();
-            s_resultHandler.RegistEvent();
+            new HappyCatPurchaseResultHandler().RegistEvent();
 
             // Answers with OnInitialized at once when the store is already up.
             CodelessIAPStoreListener.Instance.AddListener(this);
@@ -70,21 +51,14 @@ namespace com.puzzle.minigame.manager
                 NewEventManager.OnSubscripeFaild(type, null, PurchaseFailureReason.ProductUnavailable);
                 return;
             }
-            _requested[key] = type;
-            _lastRequested = type;
             CodelessIAPStoreListener.Instance.InitiatePurchase(key);
         }
 
         /// <summary>
-        /// Asks the store whether any VIP plan is subscribed. While the store is not ready the saved
-        /// state is kept, so a slow store does not cancel a subscriber.
+        /// Asks the store whether any VIP plan is subscribed.
         /// </summary>
         public bool CheckVip()
         {
-            if (!CodelessIAPStoreListener.initializationComplete)
-            {
-                return Model<MyUserData>.Instance.IsVip;
-            }
             foreach (var type in VipTypes)
             {
                 if (CheckSubscription(type))
@@ -101,10 +75,6 @@ namespace com.puzzle.minigame.manager
         /// </summary>
         public bool CheckSubscription(E_subscriptionType type)
         {
-            if (!CodelessIAPStoreListener.initializationComplete)
-            {
-                return false;
-            }
             string key = Model<SubscriptionData>.Instance.GetSubscritionName(type);
             if (string.IsNullOrEmpty(key))
             {
@@ -123,18 +93,12 @@ namespace com.puzzle.minigame.manager
             return null != info && info.isSubscribed() == Result.True;
         }
 
-        private E_subscriptionType GetRequestedType(Product product)
+        /// <summary>
+        /// The type keyed to the product's catalog id; None without a product.
+        /// </summary>
+        private static E_subscriptionType GetSubscriptionType(Product product)
         {
-            if (null == product)
-            {
-                return _lastRequested;
-            }
-            E_subscriptionType type;
-            if (_requested.TryGetValue(product.definition.id, out type))
-            {
-                return type;
-            }
-            return Model<SubscriptionData>.Instance.GetSubscriptionType(product.definition.id);
+            return Model<SubscriptionData>.Instance.GetSubscriptionType(null == product ? null : product.definition.id);
         }
 
         private void RaiseInitCallback()
@@ -160,21 +124,13 @@ namespace com.puzzle.minigame.manager
 
         public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
         {
-            Product product = e.purchasedProduct;
-            E_subscriptionType type = GetRequestedType(product);
-            _requested.Remove(product.definition.id);
-            NewEventManager.OnSubscripeSuccess(type, product);
+            NewEventManager.OnSubscripeSuccess(GetSubscriptionType(e.purchasedProduct), e.purchasedProduct);
             return PurchaseProcessingResult.Complete;
         }
 
         public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
         {
-            E_subscriptionType type = GetRequestedType(product);
-            if (null != product)
-            {
-                _requested.Remove(product.definition.id);
-            }
-            NewEventManager.OnSubscripeFaild(type, product, failureReason);
+            NewEventManager.OnSubscripeFaild(GetSubscriptionType(product), product, failureReason);
         }
 
         #endregion

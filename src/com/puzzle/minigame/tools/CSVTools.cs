@@ -30,9 +30,6 @@ namespace com.puzzle.minigame.tools
             GameConfigLoader,
         }
 
-        private const int ChaptersInPage = 10;
-        private const int LevelsInDay = 5;
-
         /// <summary>
         /// True once LoadData has read every loader.
         /// </summary>
@@ -50,12 +47,12 @@ namespace com.puzzle.minigame.tools
 
         public static int getTotalPageNumber
         {
-            get { return Mathf.CeilToInt(totalChapterCount / (float)ChaptersInPage); }
+            get { return Mathf.CeilToInt(totalChapterCount / (float)Utils.ChaptersInPage); }
         }
 
         public static int getTotalDailyNumber
         {
-            get { return Mathf.CeilToInt(totalChallengeLevelCount / (float)LevelsInDay); }
+            get { return Mathf.CeilToInt(totalChallengeLevelCount / (float)Utils.LevelsInDay); }
         }
 
         /// <summary>

@@ -23,8 +23,6 @@ namespace com.puzzle.minigame.views
     /// </summary>
     public class ChooseChapter : BaseView<ChooseChapter>
     {
-        private const int ChaptersInPage = 10;
-
         public override ViewType View { get { return ViewType.ChooseChapter; } }
 
         private int _page;
@@ -96,8 +94,8 @@ namespace com.puzzle.minigame.views
             }
             _levelButtons.Clear();
 
-            int first = _page * ChaptersInPage;
-            int end = Mathf.Min(first + ChaptersInPage, CSVTools.totalChapterCount);
+            int first = _page * Utils.ChaptersInPage;
+            int end = Mathf.Min(first + Utils.ChaptersInPage, CSVTools.totalChapterCount);
             for (int chapter = first; chapter < end; chapter++)
             {
                 _levelButtons.Add(CreateLevelButton(chapter));
@@ -153,7 +151,7 @@ namespace com.puzzle.minigame.views
             {
                 return;
             }
-            if (Utils.CheckUnlockChapter((_page + 1) * ChaptersInPage))
+            if (Utils.CheckUnlockChapter((_page + 1) * Utils.ChaptersInPage))
             {
                 ShowPage(_page + 1);
             }
@@ -184,7 +182,7 @@ namespace com.puzzle.minigame.views
             }
             user.GetUserChapterData().UnLockPage(page, true);
 
-            int firstChapter = page * ChaptersInPage;
+            int firstChapter = page * Utils.ChaptersInPage;
             if (user.UserNowChapterIndex + 1 == firstChapter && Utils.CheckUnlockChapter(firstChapter))
             {
                 user.UserNowChapterIndex = firstChapter;

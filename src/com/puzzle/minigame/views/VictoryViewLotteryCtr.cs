@@ -306,7 +306,7 @@ namespace com.puzzle.minigame.views
             Sprite itemIcon = Utils.GetItemIcon(bonus.ID);
             int timeCount = countDown == 0 ? VictoryViewData.TimeLimitedSkinDefaultCountdown : countDown;
             int hour = timeCount / 3600;
-            // The item is marked Rewarded when an ad was watched and Exchange otherwise; if the
+            // The item is marked Rewarded when an ad was watched and PaidGold otherwise; if the
             // add fails, no popup, sound or stat follows.
             bool isAdd =Model<MyUserData>.Instance.AddItem(new ItemGetArgs(1,bonus,
                 Model<VictoryViewData>.Instance.HasWatchRv? FromType.Rewarded : FromType.PaidGold,ViewType.VictoryView,timeCount));

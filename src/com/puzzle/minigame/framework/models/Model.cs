@@ -2,22 +2,9 @@ namespace com.puzzle.minigame.framework.models
 {
     /// <summary>
     /// Base of the data models: one shared object per type, created with new T() on the first read
-    /// of Instance.
+    /// of Instance, as CSharpSingletion does.
     /// </summary>
-    public class Model<T> where T : class, new()
+    public class Model<T> : com.puzzle.minigame.bases.CSharpSingletion<T> where T : class, new()
     {
-        private static T _instance;
-
-        public static T Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new T();
-                }
-                return _instance;
-            }
-        }
     }
 }
