@@ -12,13 +12,13 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
     /// <summary>J16 to J21: login bonus, daily challenge, daily sign-in, hourly gift, rate us and leaderboard, typed into the player.</summary>
     public class DailyTests
     {
-        const string Launch = "wait 3\nclick LoginBonusView_ui/CloseBtn\nclick SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\n";
         const string WinLevel = "wait 3\ndrag -0.5 2.1 0.5 2.1\ntouch fish Cat\nwait 3\n";
         const string WinFirstLevel = Launch + "click Begin_Game\n" + WinLevel;
 

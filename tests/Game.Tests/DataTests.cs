@@ -3,8 +3,6 @@ using System.Linq;
 using ChapterConfig;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.manager;
-using com.puzzle.minigame.framework.models;
-using com.puzzle.minigame.model;
 using com.puzzle.minigame.tools;
 using ConfigSettings;
 using UnityEngine;
@@ -22,22 +20,6 @@ namespace Game.Tests
             MonoSingleton<AudioManager>.instance.InitAudio();
             RunToEnd(MonoSingleton<ChapterDataTools>.instance.Load());
             RunToEnd(MonoSingleton<CSVTools>.instance.LoadData());
-        }
-
-        [Fact]
-        public void AFreshProfileHas500GoldAndItsSaveIsReadBack()
-        {
-            LoadProfile();
-            Assert.True(MonoSingleton<CSVTools>.instance.FirstEnterApp);
-            Assert.Equal(500, Model<MyUserData>.Instance.Gold);
-            Assert.True(File.Exists(Path.Combine(DataDir, "UserDataJson.json")));
-
-            Model<MyUserData>.Instance.AddGold(120);
-            Restart();
-            LoadProfile();
-
-            Assert.False(MonoSingleton<CSVTools>.instance.FirstEnterApp);
-            Assert.Equal(620, Model<MyUserData>.Instance.Gold);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 using System;
-using System.Linq;
 using Xunit;
+using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
@@ -10,16 +10,7 @@ namespace Game.Tests
     /// </summary>
     public class LoseTests
     {
-        /// <summary>Boot, then close the login bonus the launch opens, which brings MainView back.</summary>
-        const string Boot = "wait 3\nclick LoginBonusView_ui/CloseBtn\n";
         const string LevelOne = Boot + "click Begin_Game\nwait 3\n";
-        const string LevelTwo = Boot + "click Chapter\nclick Level2\nclick BookView(Clone)/book/Next\nwait 3\n";
-
-        /// <summary>What each show of the script printed, in order.</summary>
-        static string[] Shows(string output)
-        {
-            return output.Split("> show\n").Skip(1).Select(s => s.IndexOf("\n> ") < 0 ? s : s.Substring(0, s.IndexOf("\n> ") + 1)).ToArray();
-        }
 
         /// <summary>What the player printed while running the first given command.</summary>
         static string After(string output, string command)
@@ -59,7 +50,7 @@ namespace Game.Tests
             using (var session = new PlayerSession { RemoteConfig = "{\"maxLimitedPopupWindowQty\": 0}" })
             {
                 // With no extra cuts on offer, the limit window's button counts a fail and restarts.
-                string output = session.Run(LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\nshow\nclick Limited_GotIt_Button\nwait 3\nshow");
+                string output = session.Run(Boot + LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\nshow\nclick Limited_GotIt_Button\nwait 3\nshow");
                 string[] shows = Shows(output);
                 Assert.Contains("Limited_GotIt_Button [button]", shows[0]);
                 Assert.Contains("Level10002 1\n", After(output, "click Limited_GotIt_Button"));
@@ -138,7 +129,7 @@ namespace Game.Tests
                 // Two cuts, then a line over the limit opens the offer. After each purchase the first
                 // line only wakes the slicer (it crosses nothing), then a cut and a line over the limit.
                 const string Again = "click BuySpliceBtn\ndrag 3 -2 4 -2\n";
-                string[] shows = Shows(session.Run(LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\ndrag 3 -2 4 -2\nshow\n"
+                string[] shows = Shows(session.Run(Boot + LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\ndrag 3 -2 4 -2\nshow\n"
                     + Again + "drag -2.25 1 -2.25 -1\ndrag 3 -2 4 -2\nshow\n"
                     + Again + "drag -1.75 1 -1.75 -1\ndrag 3 -2 4 -2\nclick BuySpliceBtn\nshow\n"
                     + "click ShopView_ui/TopBg/Close\nclick HintBtn\nwait 1\nshow"));

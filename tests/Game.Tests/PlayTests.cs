@@ -1,6 +1,6 @@
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
@@ -12,19 +12,7 @@ namespace Game.Tests
     /// </summary>
     public class PlayTests
     {
-        /// <summary>Boot, then close the login bonus the launch opens, which brings MainView back.</summary>
-        const string Boot = "wait 3\nclick LoginBonusView_ui/CloseBtn\n";
-
-        /// <summary>Level 2 from ChooseChapter, past its comic.</summary>
-        const string LevelTwo = "click Chapter\nclick Level2\nclick BookView(Clone)/book/Next\nwait 3\n";
-
         static int Count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
-
-        /// <summary>What each show of the script printed, in order.</summary>
-        static string[] Shows(string output)
-        {
-            return output.Split("> show\n").Skip(1).Select(s => s.IndexOf("\n> ") < 0 ? s : s.Substring(0, s.IndexOf("\n> ") + 1)).ToArray();
-        }
 
         [Fact]
         public void LevelOneFromMainViewIsWonAndTheNextLevelAndGoldAreSaved()
@@ -56,7 +44,8 @@ namespace Game.Tests
             {
                 // The second page is locked: its unlock costs 2000 gold, more than the 500 there are.
                 string output = session.Run(Boot + "click Chapter\nshow\nclick NextPageBtn\nclick UnlockBtn\nshow\n"
-                    + "click NoCoins/CloseButton\nclick UnlockWindow/CloseBtn\nclick BackBtn\nshow\nclick Chapter\nclick Level2\nwait 1\nshow");
+                    + "click NoCoins/CloseButton\nclick UnlockWindow/CloseBtn\nclick BackBtn\nshow\nclick Chapter\nclick Level2\nwait 1\nshow\n"
+                    + "click BookView(Clone)/book/Next\nwait 3\nshow");
                 string[] shows = Shows(output);
                 Assert.Contains("Level1 [button]", shows[0]);
                 Assert.Contains("Level10 [button]", shows[0]);
@@ -67,6 +56,11 @@ namespace Game.Tests
                 Assert.DoesNotContain("ChooseChapter_ui", shows[2]);
                 Assert.DoesNotContain("ChooseChapter_ui", shows[3]);
                 Assert.Contains("LevelText \"2\"", shows[3]);
+                // The comic shows before level 2, and the level starts when it closes.
+                Assert.Contains("BookView(Clone)", shows[3]);
+                Assert.DoesNotContain("HintAd", shows[3]);
+                Assert.DoesNotContain("BookView", shows[4]);
+                Assert.Contains("HintAd [button]", shows[4]);
 
                 // A push of 1500 gold makes 2000: the page is bought and its level plays.
                 session.RemoteConfig = "{\"init\": {\"from\": \"push\", \"picstyle\": \"a\", \"push_reward\": \"1500\"}}";
@@ -117,20 +111,6 @@ namespace Game.Tests
                 Assert.Contains("TimeText \"2h\"", Shows(spins[1])[0]);
                 Assert.Contains("[Ads] rewarded video Reward shown", spins[2]);
                 Assert.Contains("TimeText \"2h\"", Shows(spins[2])[0]);
-            }
-        }
-
-        [Fact]
-        public void TheComicShowsBeforeLevelTwoAndTheLevelStartsWhenItCloses()
-        {
-            using (var session = new PlayerSession())
-            {
-                string output = session.Run(Boot + "click Chapter\nclick Level2\nwait 1\nshow\nclick BookView(Clone)/book/Next\nwait 3\nshow");
-                string[] shows = Shows(output);
-                Assert.Contains("BookView(Clone)", shows[0]);
-                Assert.DoesNotContain("HintAd", shows[0]);
-                Assert.DoesNotContain("BookView", shows[1]);
-                Assert.Contains("HintAd [button]", shows[1]);
             }
         }
     }

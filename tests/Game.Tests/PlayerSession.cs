@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,6 +11,21 @@ namespace Game.Tests
     /// <summary>Starts the player (player/Program.cs) as a player would, with its own data folder, and types a script into it.</summary>
     public sealed class PlayerSession : IDisposable
     {
+        /// <summary>Boot, then close the login bonus the launch opens, which brings MainView back.</summary>
+        public const string Boot = "wait 3\nclick LoginBonusView_ui/CloseBtn\n";
+
+        /// <summary>Boot, then close the launch pop-ups (the login bonus, and the offer twice), which brings MainView back.</summary>
+        public const string Launch = Boot + "click SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\n";
+
+        /// <summary>Level 2 from ChooseChapter, past its comic.</summary>
+        public const string LevelTwo = "click Chapter\nclick Level2\nclick BookView(Clone)/book/Next\nwait 3\n";
+
+        /// <summary>What each show of the script printed, in order.</summary>
+        public static string[] Shows(string output)
+        {
+            return output.Split("> show\n").Skip(1).Select(s => s.IndexOf("\n> ") < 0 ? s : s.Substring(0, s.IndexOf("\n> ") + 1)).ToArray();
+        }
+
         public string DataDir { get; } = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
         public string RemoteConfig { get; set; }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
@@ -9,15 +10,6 @@ namespace Game.Tests
     /// </summary>
     public class ShopTests
     {
-        /// <summary>Boot, then close the launch pop-ups (the login bonus, and the offer twice), which brings MainView back.</summary>
-        const string Launch = "wait 3\nclick LoginBonusView_ui/CloseBtn\nclick SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\n";
-
-        /// <summary>What each show of the script printed, in order.</summary>
-        static string[] Shows(string output)
-        {
-            return output.Split("> show\n").Skip(1).Select(s => s.IndexOf("\n> ") < 0 ? s : s.Substring(0, s.IndexOf("\n> ") + 1)).ToArray();
-        }
-
         [Fact]
         public void DressingPagesBuyWithGoldEquipOwnedItemsAndOfferTheRest()
         {
