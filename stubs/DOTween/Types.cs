@@ -47,20 +47,12 @@ namespace DG.Tweening.Core
     public delegate void DOSetter<in T>(T pNewValue);
 }
 
-// Present so `using DG.Tweening.Core.Enums;` compiles; nothing reads it.
+// Present so `using DG.Tweening.Core.Enums;` compiles.
 namespace DG.Tweening.Core.Enums
 {
-    public enum UpdateMode
-    {
-        Update,
-        Goto
-    }
 }
 
-// Present so `using DG.Tweening.Plugins.Options;` compiles; nothing reads it.
+// Present so `using DG.Tweening.Plugins.Options;` compiles.
 namespace DG.Tweening.Plugins.Options
 {
-    public struct VectorOptions
-    {
-    }
 }

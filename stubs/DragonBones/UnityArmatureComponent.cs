@@ -25,11 +25,6 @@ namespace DragonBones
         public int displayIndex { get; set; }
         /// <summary>The slot's displays, by name.</summary>
         public List<object> displayList { get; } = new List<object>();
-
-        public object display
-        {
-            get { return displayIndex >= 0 && displayIndex < displayList.Count ? displayList[displayIndex] : null; }
-        }
     }
 
     public class UnitySlot : Slot
@@ -74,12 +69,6 @@ namespace DragonBones
         /// <summary>0 loops forever.</summary>
         public int playTimes { get; internal set; }
         public float currentTime { get; internal set; }
-        public bool isCompleted { get; internal set; }
-
-        public bool isPlaying
-        {
-            get { return !isCompleted; }
-        }
     }
 
     public class Animation
@@ -98,16 +87,6 @@ namespace DragonBones
         public string lastAnimationName
         {
             get { return lastAnimationState == null ? null : lastAnimationState.name; }
-        }
-
-        public bool isPlaying
-        {
-            get { return lastAnimationState != null && lastAnimationState.isPlaying; }
-        }
-
-        public bool isCompleted
-        {
-            get { return lastAnimationState != null && lastAnimationState.isCompleted; }
         }
 
         /// <summary>
@@ -165,22 +144,6 @@ namespace DragonBones
             get { return armature.listeners; }
         }
 
-        public void AddDBEventListener(string type, ListenerDelegate<EventObject> listener)
-        {
-            ListenerDelegate<EventObject> current;
-            Listeners.TryGetValue(type, out current);
-            Listeners[type] = current + listener;
-        }
-
-        public void RemoveDBEventListener(string type, ListenerDelegate<EventObject> listener)
-        {
-            ListenerDelegate<EventObject> current;
-            if (Listeners.TryGetValue(type, out current))
-            {
-                Listeners[type] = current - listener;
-            }
-        }
-
         public void DispatchDBEvent(string type, EventObject eventObject)
         {
             ListenerDelegate<EventObject> current;
@@ -225,7 +188,6 @@ namespace DragonBones
                 if ((object)owner != null && !owner.isActiveAndEnabled) continue;
                 state.currentTime += Time.deltaTime * animation.timeScale;
                 if (state.currentTime < Duration) continue;
-                state.isCompleted = true;
                 pending.Remove(state);
                 if ((object)owner != null)
                 {

@@ -24,7 +24,7 @@ namespace UnityEngine.Purchasing
 
         private CodelessIAPStoreListener()
         {
-            m_controller = new StandInStoreController(this);
+            m_controller = new StandInStoreController();
         }
 
         /// <summary>
@@ -47,16 +47,6 @@ namespace UnityEngine.Purchasing
         public static bool initializationComplete
         {
             get { return Instance.m_initialized; }
-        }
-
-        public IStoreController StoreController
-        {
-            get { return m_controller; }
-        }
-
-        public IExtensionProvider ExtensionProvider
-        {
-            get { return m_extensions; }
         }
 
         /// <summary>
@@ -82,16 +72,6 @@ namespace UnityEngine.Purchasing
             {
                 listener.OnInitialized(m_controller, m_extensions);
             }
-        }
-
-        public void RemoveListener(IStoreListener listener)
-        {
-            m_listeners.Remove(listener);
-        }
-
-        public bool HasProductInCatalog(string productID)
-        {
-            return GetProduct(productID) != null;
         }
 
         public Product GetProduct(string productID)
@@ -124,8 +104,7 @@ namespace UnityEngine.Purchasing
                     continue;
                 }
                 decimal price = item.Price;
-                string priceString = "$" + price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-                var metadata = new ProductMetadata(priceString, item.id, string.Empty, "USD", price);
+                var metadata = new ProductMetadata("USD", price);
                 m_products.Add(new Product(new ProductDefinition(item.id), metadata));
             }
             m_initialized = true;
@@ -219,35 +198,10 @@ namespace UnityEngine.Purchasing
 
         private class StandInStoreController : IStoreController
         {
-            private readonly CodelessIAPStoreListener m_owner;
-
-            public StandInStoreController(CodelessIAPStoreListener owner)
-            {
-                m_owner = owner;
-            }
-
-            public ProductCollection products
-            {
-                get { return new ProductCollection(m_owner.m_products); }
-            }
-
-            public void InitiatePurchase(Product product)
-            {
-                m_owner.InitiatePurchase(product == null ? null : product.definition.id);
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                m_owner.InitiatePurchase(productId);
-            }
         }
 
         private class StandInExtensionProvider : IExtensionProvider
         {
-            public T GetExtension<T>()
-            {
-                return default(T);
-            }
         }
     }
 }

@@ -5,27 +5,17 @@ namespace UnityEngine.Purchasing
 {
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public class PurchaseEventArgs
@@ -40,14 +30,10 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IExtensionProvider
     {
-        T GetExtension<T>();
     }
 
     /// <summary>

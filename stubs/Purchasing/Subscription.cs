@@ -12,28 +12,16 @@ namespace UnityEngine.Purchasing
 
     public class SubscriptionInfo
     {
-        private readonly string m_productId;
         private readonly bool m_subscribed;
 
-        public SubscriptionInfo(string productId, bool subscribed)
+        public SubscriptionInfo(bool subscribed)
         {
-            m_productId = productId;
             m_subscribed = subscribed;
-        }
-
-        public string getProductId()
-        {
-            return m_productId;
         }
 
         public Result isSubscribed()
         {
             return m_subscribed ? Result.True : Result.False;
-        }
-
-        public Result isExpired()
-        {
-            return m_subscribed ? Result.False : Result.True;
         }
     }
 
@@ -48,7 +36,7 @@ namespace UnityEngine.Purchasing
 
         public SubscriptionInfo getSubscriptionInfo()
         {
-            return new SubscriptionInfo(m_product.definition.id, m_product.hasReceipt);
+            return new SubscriptionInfo(m_product.hasReceipt);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace SimpleJSON
     }
 
     /// <summary>
-    /// A node of parsed JSON. A missing key or index gives a node whose Value is null.
+    /// A node of parsed JSON. A missing key gives a node whose Value is null.
     /// </summary>
     public class JSONNode
     {
@@ -35,15 +35,6 @@ namespace SimpleJSON
             {
                 var obj = m_token as JObject;
                 return new JSONNode(obj == null ? null : obj[aKey]);
-            }
-        }
-
-        public JSONNode this[int aIndex]
-        {
-            get
-            {
-                var array = m_token as JArray;
-                return new JSONNode(array == null || aIndex < 0 || aIndex >= array.Count ? null : array[aIndex]);
             }
         }
 

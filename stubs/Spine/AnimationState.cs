@@ -131,37 +131,6 @@ namespace Spine
             return entry;
         }
 
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            return AddAnimation(trackIndex, data.FindAnimation(animationName), loop, delay);
-        }
-
-        /// <summary>
-        /// Queues the animation after the last one on the track; a delay of 0 or less counts from that one's end.
-        /// </summary>
-        public TrackEntry AddAnimation(int trackIndex, Animation animation, bool loop, float delay)
-        {
-            TrackEntry entry = NewEntry(trackIndex, animation, loop);
-            TrackEntry last = GetCurrent(trackIndex);
-            if (last == null)
-            {
-                entry.Delay = Mathf.Max(0f, delay);
-                SetCurrent(trackIndex, entry);
-                return entry;
-            }
-            while (last.Next != null)
-            {
-                last = last.Next;
-            }
-            if (delay <= 0f)
-            {
-                delay = Mathf.Max(0f, last.AnimationEnd - last.AnimationStart + delay);
-            }
-            entry.Delay = delay;
-            last.Next = entry;
-            return entry;
-        }
-
         public TrackEntry GetCurrent(int trackIndex)
         {
             return trackIndex >= 0 && trackIndex < tracks.Count ? tracks[trackIndex] : null;

@@ -10,8 +10,6 @@ namespace Spine
 
         public string Name { get; private set; }
 
-        public abstract Attachment Copy();
-
         public override string ToString()
         {
             return Name;
@@ -27,11 +25,6 @@ namespace Spine
         public string Path { get; set; }
         /// <summary>What the attachment shows: the Sprite it was made from, if any.</summary>
         public object RendererObject { get; set; }
-
-        public override Attachment Copy()
-        {
-            return new RegionAttachment(Name) { Path = Path, RendererObject = RendererObject };
-        }
     }
 
     public class MeshAttachment : Attachment
@@ -43,10 +36,5 @@ namespace Spine
         public string Path { get; set; }
         /// <summary>What the attachment shows: the Sprite it was made from, if any.</summary>
         public object RendererObject { get; set; }
-
-        public override Attachment Copy()
-        {
-            return new MeshAttachment(Name) { Path = Path, RendererObject = RendererObject };
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for spine-unity's AttachmentTools (attachments from Unity Sprites, clones, repacked skins): no texture work, the new attachments just hold the Sprite.
+// Stand-in for spine-unity's AttachmentTools (attachments from Unity Sprites, remapped clones): no texture work, the new attachments just hold the Sprite.
 using UnityEngine;
 
 namespace Spine.Unity.AttachmentTools
@@ -17,11 +17,6 @@ namespace Spine.Unity.AttachmentTools
             }
             return new RegionAttachment(o.Name) { Path = path, RendererObject = sprite };
         }
-
-        public static Attachment GetClone(this Attachment o, bool cloneMeshesAsLinked)
-        {
-            return o.Copy();
-        }
     }
 
     public static class AtlasUtilities
@@ -30,27 +25,6 @@ namespace Spine.Unity.AttachmentTools
         public static RegionAttachment ToRegionAttachment(this Sprite sprite, Material material, float rotation = 0f)
         {
             return new RegionAttachment(sprite.name) { Path = sprite.name, RendererObject = sprite };
-        }
-
-        /// <summary>A copy of the skin under the new name; the material is passed through and no texture is made.</summary>
-        public static Skin GetRepackedSkin(this Skin o, string newName, Material materialPropertySource,
-            out Material outputMaterial, out Texture2D outputTexture, int maxAtlasSize = 1024, int padding = 2)
-        {
-            Skin skin = new Skin(newName);
-            skin.AddSkin(o);
-            outputMaterial = materialPropertySource;
-            outputTexture = null;
-            return skin;
-        }
-    }
-
-    public static class SkinUtilities
-    {
-        public static Skin GetClone(this Skin original)
-        {
-            Skin skin = new Skin(original.Name + " clone");
-            skin.AddSkin(original);
-            return skin;
         }
     }
 }

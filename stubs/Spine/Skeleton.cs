@@ -73,25 +73,13 @@ namespace Spine
 
     public class Slot
     {
-        internal Slot(SlotData data, Skeleton skeleton)
+        internal Slot(SlotData data)
         {
             Data = data;
-            Skeleton = skeleton;
         }
 
         public SlotData Data { get; private set; }
-        public Skeleton Skeleton { get; private set; }
         public Attachment Attachment { get; set; }
-        public float R { get; set; } = 1f;
-        public float G { get; set; } = 1f;
-        public float B { get; set; } = 1f;
-        public float A { get; set; } = 1f;
-
-        public void SetToSetupPose()
-        {
-            R = G = B = A = 1f;
-            Attachment = Data.AttachmentName == null ? null : Skeleton.GetAttachment(Data.Index, Data.AttachmentName);
-        }
 
         public override string ToString()
         {
@@ -110,35 +98,11 @@ namespace Spine
 
         public string Name { get; private set; }
 
-        public void SetAttachment(int slotIndex, string name, Attachment attachment)
-        {
-            attachments[(slotIndex, name)] = attachment;
-        }
-
         public Attachment GetAttachment(int slotIndex, string name)
         {
             Attachment attachment;
             attachments.TryGetValue((slotIndex, name), out attachment);
             return attachment;
-        }
-
-        public void RemoveAttachment(int slotIndex, string name)
-        {
-            attachments.Remove((slotIndex, name));
-        }
-
-        /// <summary>Copies every attachment of the other skin into this one.</summary>
-        public void AddSkin(Skin skin)
-        {
-            foreach (KeyValuePair<(int, string), Attachment> pair in skin.attachments)
-            {
-                attachments[pair.Key] = pair.Value;
-            }
-        }
-
-        public void Clear()
-        {
-            attachments.Clear();
         }
 
         public override string ToString()
@@ -162,16 +126,13 @@ namespace Spine
         public SkeletonData Data { get; private set; }
         public Skin Skin { get; set; }
         public float ScaleX { get; set; } = 1f;
-        public float ScaleY { get; set; } = 1f;
-        public float X { get; set; }
-        public float Y { get; set; }
 
         public Slot FindSlot(string slotName)
         {
             SlotData data = Data.FindSlot(slotName);
             while (slots.Count <= data.Index)
             {
-                slots.Add(new Slot(Data.Slots[slots.Count], this));
+                slots.Add(new Slot(Data.Slots[slots.Count]));
             }
             return slots[data.Index];
         }
@@ -207,22 +168,8 @@ namespace Spine
             Skin = newSkin;
         }
 
-        public void SetToSetupPose()
-        {
-            SetBonesToSetupPose();
-            SetSlotsToSetupPose();
-        }
-
         public void SetBonesToSetupPose()
         {
-        }
-
-        public void SetSlotsToSetupPose()
-        {
-            foreach (Slot slot in slots)
-            {
-                slot.SetToSetupPose();
-            }
         }
 
         public Attachment GetAttachment(string slotName, string attachmentName)
@@ -239,21 +186,6 @@ namespace Spine
                 attachment = Data.DefaultSkin.GetAttachment(slotIndex, attachmentName);
             }
             return attachment;
-        }
-
-        /// <summary>
-        /// Shows the named attachment in the slot (null empties it); a name no skin holds gets a plain
-        /// region attachment of that name.
-        /// </summary>
-        public void SetAttachment(string slotName, string attachmentName)
-        {
-            Slot slot = FindSlot(slotName);
-            if (attachmentName == null)
-            {
-                slot.Attachment = null;
-                return;
-            }
-            slot.Attachment = GetAttachment(slot.Data.Index, attachmentName) ?? new RegionAttachment(attachmentName);
         }
     }
 }

@@ -136,20 +136,4 @@ namespace Spine.Unity
             SpineParts.ApplyStartValues(Skeleton, AnimationState, initialSkinName, startingAnimation, startingLoop);
         }
     }
-
-    public static class SkeletonExtensions
-    {
-        public static void SetColor(this Slot slot, Color color)
-        {
-            slot.R = color.r;
-            slot.G = color.g;
-            slot.B = color.b;
-            slot.A = color.a;
-        }
-
-        public static Color GetColor(this Slot slot)
-        {
-            return new Color(slot.R, slot.G, slot.B, slot.A);
-        }
-    }
 }
