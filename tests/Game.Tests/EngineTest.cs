@@ -27,6 +27,10 @@ namespace Game.Tests
             ForgetGameStatics();
         }
 
+        /// <summary>The game's events, and what they hold before any test runs.</summary>
+        static readonly FieldInfo[] GameEvents = typeof(CSVTools).Assembly.GetType("com.puzzle.minigame.manager.NewEventManager").GetFields(BindingFlags.Public | BindingFlags.Static);
+        static readonly object[] FirstGameEventValues = Array.ConvertAll(GameEvents, f => f.GetValue(null));
+
         /// <summary>What a fresh start of the app has: no data model, plain singleton, game event handler or loaded CSV data yet.</summary>
         static void ForgetGameStatics()
         {
@@ -36,7 +40,7 @@ namespace Game.Tests
                 // Model<T> keeps its object in its base, CSharpSingletion<T>.
                 typeof(CSharpSingletion<>).MakeGenericType(type).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
-            typeof(CSVTools).Assembly.GetType("com.puzzle.minigame.manager.NewEventManager").TypeInitializer.Invoke(null, null);
+            for (int i = 0; i < GameEvents.Length; i++) GameEvents[i].SetValue(null, FirstGameEventValues[i]);
             typeof(CSVTools).GetProperty("IsReady").GetSetMethod(true).Invoke(null, new object[] { false });
         }
 
