@@ -1,4 +1,4 @@
-// Stand-in for DragonBones' Unity runtime (UnityArmatureComponent, Armature, Animation, AnimationState, Slot, EventObject): armatures hold animation and display names, draw nothing, and an animation played a set number of times raises COMPLETE one second later on the stand-in engine's frame loop.
+// Stand-in for DragonBones' Unity runtime (UnityArmatureComponent, Armature, Animation, AnimationState, Slot): armatures hold animation and display names and draw nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,15 +7,6 @@ namespace DragonBones
     /// <summary>The clock an IAnimatable belongs to; the stand-in's frame loop does the timing.</summary>
     public class WorldClock
     {
-    }
-
-    public class EventObject
-    {
-        public const string COMPLETE = "complete";
-
-        public string type;
-        public Armature armature;
-        public AnimationState animationState;
     }
 
     public class Slot
@@ -43,7 +34,6 @@ namespace DragonBones
         }
 
         internal UnityArmatureComponent owner;
-        internal readonly Dictionary<string, ListenerDelegate<EventObject>> listeners = new Dictionary<string, ListenerDelegate<EventObject>>();
 
         public string name { get; private set; }
         public Animation animation { get; private set; }
@@ -63,12 +53,7 @@ namespace DragonBones
 
     public class AnimationState
     {
-        internal Animation animation;
-
         public string name { get; internal set; }
-        /// <summary>0 loops forever.</summary>
-        public int playTimes { get; internal set; }
-        public float currentTime { get; internal set; }
     }
 
     public class Animation
@@ -80,8 +65,6 @@ namespace DragonBones
             this.armature = armature;
         }
 
-        public float timeScale = 1f;
-
         public AnimationState lastAnimationState { get; private set; }
 
         public string lastAnimationName
@@ -90,8 +73,7 @@ namespace DragonBones
         }
 
         /// <summary>
-        /// Plays the animation (without a name: the last one, else the component's animationName); unless
-        /// playTimes is 0 (loop forever) it completes one second later.
+        /// Plays the animation (without a name: the last one, else the component's animationName).
         /// </summary>
         public AnimationState Play(string animationName = null, int playTimes = -1)
         {
@@ -99,18 +81,8 @@ namespace DragonBones
             {
                 animationName = lastAnimationName ?? (armature.owner == null ? null : armature.owner.animationName) ?? "";
             }
-            AnimationState state = new AnimationState { animation = this, name = animationName, playTimes = playTimes };
-            lastAnimationState = state;
-            if (playTimes != 0)
-            {
-                DragonBonesTicker.Add(state);
-            }
-            return state;
-        }
-
-        internal Armature Armature
-        {
-            get { return armature; }
+            lastAnimationState = new AnimationState { name = animationName };
+            return lastAnimationState;
         }
     }
 
@@ -137,64 +109,6 @@ namespace DragonBones
         public Animation animation
         {
             get { return armature.animation; }
-        }
-
-        private Dictionary<string, ListenerDelegate<EventObject>> Listeners
-        {
-            get { return armature.listeners; }
-        }
-
-        public void DispatchDBEvent(string type, EventObject eventObject)
-        {
-            ListenerDelegate<EventObject> current;
-            if (Listeners.TryGetValue(type, out current) && current != null)
-            {
-                current(type, eventObject);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Counts down the animations that will complete, once a frame while their component is active.
-    /// </summary>
-    internal static class DragonBonesTicker
-    {
-        private const float Duration = 1f;
-        private static readonly List<AnimationState> pending = new List<AnimationState>();
-
-        static DragonBonesTicker()
-        {
-            Engine.Tick += Tick;
-            Engine.Resetting += pending.Clear;
-        }
-
-        internal static void Add(AnimationState state)
-        {
-            pending.Add(state);
-        }
-
-        private static void Tick()
-        {
-            foreach (AnimationState state in pending.ToArray())
-            {
-                Animation animation = state.animation;
-                UnityArmatureComponent owner = animation.Armature.owner;
-                bool ownerGone = (object)owner != null && owner == null;
-                if (ownerGone || animation.lastAnimationState != state)
-                {
-                    pending.Remove(state);
-                    continue;
-                }
-                if ((object)owner != null && !owner.isActiveAndEnabled) continue;
-                state.currentTime += Time.deltaTime * animation.timeScale;
-                if (state.currentTime < Duration) continue;
-                pending.Remove(state);
-                if ((object)owner != null)
-                {
-                    owner.DispatchDBEvent(EventObject.COMPLETE,
-                        new EventObject { type = EventObject.COMPLETE, armature = animation.Armature, animationState = state });
-                }
-            }
         }
     }
 }

@@ -9,10 +9,6 @@ namespace UnityEngine.Purchasing
         PaymentDeclined
     }
 
-    public enum InitializationFailureReason
-    {
-    }
-
     public enum PurchaseProcessingResult
     {
         Complete
@@ -43,7 +39,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }

@@ -35,10 +35,8 @@ namespace Spine
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
         public float TrackTime { get; set; }
-        public float Delay { get; set; }
         public float AnimationStart { get; set; }
         public float AnimationEnd { get; set; }
-        public TrackEntry Next { get; internal set; }
 
         /// <summary>
         /// Time within the animation: wraps when looping, stops at AnimationEnd otherwise.
@@ -154,7 +152,7 @@ namespace Spine
 
         /// <summary>
         /// Moves every track on by delta seconds (times TimeScale) and raises Complete for an animation
-        /// that does not loop when it reaches its end; queued animations then take over.
+        /// that does not loop when it reaches its end.
         /// </summary>
         public void Update(float delta)
         {
@@ -163,27 +161,12 @@ namespace Spine
             {
                 TrackEntry entry = tracks[i];
                 if (entry == null) continue;
-                float step = delta * entry.TimeScale;
-                if (entry.Delay > 0f)
-                {
-                    entry.Delay -= step;
-                    if (entry.Delay > 0f) continue;
-                    step = -entry.Delay;
-                    entry.Delay = 0f;
-                }
-                entry.TrackTime += step;
+                entry.TrackTime += delta * entry.TimeScale;
                 if (!entry.Loop && !entry.completed && entry.IsComplete)
                 {
                     entry.completed = true;
                     entry.OnComplete();
                     if (Complete != null) Complete(entry);
-                }
-                if (i < tracks.Count && tracks[i] == entry && entry.Next != null && entry.TrackTime >= entry.Next.Delay)
-                {
-                    TrackEntry next = entry.Next;
-                    entry.Next = null;
-                    next.Delay = 0f;
-                    SetCurrent(i, next);
                 }
             }
         }
@@ -218,7 +201,6 @@ namespace Spine
 
         private void RaiseEnd(TrackEntry entry)
         {
-            entry.Next = null;
             entry.OnEnd();
             if (End != null) End(entry);
         }

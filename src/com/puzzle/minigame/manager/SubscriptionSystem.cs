@@ -11,8 +11,7 @@ namespace com.puzzle.minigame.manager
 {
     /// <summary>
     /// The game's side of the store. InitPurchase registers the purchase result handler and listens
-    /// to the store; PurchaseInitCallback is raised once the store has answered (ready or failed),
-    /// so loading goes on either way. Subscripe buys the store product keyed to a subscription type
+    /// to the store; PurchaseInitCallback is raised once the store is ready. Subscripe buys the store product keyed to a subscription type
     /// in SubscriptionData, and its result comes back as NewEventManager.OnSubscripeSuccess or
     /// OnSubscripeFaild with that type.
     /// </summary>
@@ -113,12 +112,6 @@ namespace com.puzzle.minigame.manager
 
         public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
         {
-            RaiseInitCallback();
-        }
-
-        public void OnInitializeFailed(InitializationFailureReason error)
-        {
-            DebugTools.LogError("[SubscriptionSystem] store initialization failed: " + error);
             RaiseInitCallback();
         }
 
