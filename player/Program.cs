@@ -134,7 +134,6 @@ public static class Program
     static void Drag(Vector2 from, Vector2 to)
     {
         var cam = Camera.main;
-        EventSystem.PointerOverUI = false;
         Input.mousePosition = cam.WorldToScreenPoint(from);
         Input.SetMouseButton(true);
         for (int i = 1; i <= 10; i++)

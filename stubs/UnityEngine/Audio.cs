@@ -13,8 +13,6 @@ namespace UnityEngine
         private float m_StartTime;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool loop { get; set; }
 
         // A looping source plays until stopped; any other stops when its clip has run (unscaled time).
@@ -43,10 +41,6 @@ namespace UnityEngine
         public void Stop()
         {
             m_Playing = false;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
         }
     }
 }

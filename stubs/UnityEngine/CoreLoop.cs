@@ -15,7 +15,6 @@ namespace UnityEngine
         /// <summary>Raised by Reset, so that stand-ins drop their static state.</summary>
         public static event Action Resetting;
 
-        public static int ExceptionCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
 
         internal static bool BuildingAsset;
@@ -223,7 +222,6 @@ namespace UnityEngine
         /// <summary>Logs an exception of the game's code; one that repeats every frame is logged twice only.</summary>
         internal static void LogException(Exception e)
         {
-            ExceptionCount++;
             string key = e.GetType() + e.Message + e.StackTrace?.Split('\n')[0];
             s_exceptionsSeen.TryGetValue(key, out int seen);
             s_exceptionsSeen[key] = seen + 1;
@@ -238,11 +236,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
             s_invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_invokes.Any(i => i.owner == mb && (method == null || i.method == method));
         }
 
         static void RunInvokes()
@@ -269,7 +262,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_owner = owner, m_root = routine };
+            var c = new Coroutine { m_owner = owner };
             c.m_stack.Push(routine);
             s_coroutines.Add(c);
             Advance(c);
@@ -477,7 +470,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
         internal string m_methodName;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
@@ -496,10 +488,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -540,33 +528,9 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !m_predicate(); } }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
-        Action<AsyncOperation> m_completed;
-
         public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                m_completed += value;
-                if (isDone) value(this);
-            }
-            remove { m_completed -= value; }
-        }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -584,9 +548,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
 

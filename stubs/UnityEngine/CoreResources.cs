@@ -65,8 +65,6 @@ namespace UnityEngine
 
         public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
         public static Object[] LoadAll(string path, Type type)
         {
             string dir = Path.Combine(Root, path);
@@ -85,18 +83,12 @@ namespace UnityEngine
                 .Where(o => o != null).ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             return new ResourceRequest { m_asset = Load(path, type) };
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-
-        public static void UnloadAsset(Object asset) { }
     }
 
     static class PrefabReader

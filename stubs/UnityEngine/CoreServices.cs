@@ -11,22 +11,16 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, WebGLPlayer = 17, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, WebGLPlayer = 17 }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, Portuguese = 28, Spanish = 34, Unknown = 42 }
+    public enum SystemLanguage { English = 10, Portuguese = 28, Spanish = 34 }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum KeyCode { Escape = 27, LeftShift = 304, LeftControl = 306 }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, LeftShift = 304, LeftControl = 306, Mouse0 = 323 }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum CameraClearFlags { SolidColor = 2, Depth = 3 }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         /// <summary>Set by a test to keep the console quiet; the player leaves it on.</summary>
         public static bool Enabled { get; set; } = true;
 
@@ -40,24 +34,15 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("Exception: ", exception); }
-        public static void LogException(Exception exception, Object context) { Write("Exception: ", exception); }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
     {
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         public static string persistentDataPath
@@ -71,23 +56,11 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath { get { return persistentDataPath; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string identifier { get { return "com.puzzle.minigame"; } }
-        public static string version { get { return "1.0.0"; } }
-        public static string productName { get { return "Game"; } }
-        public static string companyName { get { return "puzzle"; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
 
         public static void Quit() { Engine.Quit(); }
-
-        public static void Quit(int exitCode) { Engine.Quit(); }
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
     }
@@ -124,7 +97,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -132,28 +104,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out var v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out var v) && (v is double || v is float || v is long) ? Convert.ToSingle(v) : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
         }
     }
 
@@ -167,8 +120,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static int touchCount { get { return 0; } }
-        public static bool anyKeyDown { get { return s_downFrame == Time.frameCount || s_keyDownFrame.ContainsValue(Time.frameCount); } }
 
         /// <summary>The player and tests press or release the mouse button; the change is seen in the next frame.</summary>
         public static void SetMouseButton(bool held)
@@ -188,7 +139,6 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) { return s_keyDownFrame.TryGetValue(key, out var f) && f == Time.frameCount; }
         public static bool GetKey(KeyCode key) { return s_keysHeld.Contains(key) || GetKeyDown(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
 
         internal static void Reset()
         {
@@ -204,18 +154,13 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get { return 440f; } }
-        public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; } = true;
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public float depth { get; set; }
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
-        public Color backgroundColor { get; set; }
         public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -289,10 +234,6 @@ namespace UnityEngine
         }
 
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, s_settings); }
-
-        public static object FromJson(string json, Type type) { return JsonConvert.DeserializeObject(json, type, s_settings); }
-
-        public static void FromJsonOverwrite(string json, object target) { JsonConvert.PopulateObject(json, target, s_settings); }
     }
 
     public class TextAsset : Object
@@ -302,7 +243,6 @@ namespace UnityEngine
         public TextAsset(string text) { this.text = text; }
 
         public string text { get; private set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
@@ -334,7 +274,6 @@ namespace UnityEngine
         public string error { get; private set; }
         /// <summary>A read is done from the frame after the request, as a download is never done within its frame.</summary>
         public bool isDone { get { return Time.frameCount > m_frame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         public void Dispose() { }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity UI): no UI raycasts; what lies under the pointer is reported by the player.
+// Stand-in for UnityEngine.EventSystems (Unity UI): no UI raycasts; a raycast finds nothing under the pointer.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -53,26 +53,17 @@ namespace UnityEngine.EventSystems
     }
 
     /// <summary>
-    /// The scene's event system. The player tells it what the pointer is over: PointerOverUI and
-    /// ObjectsUnderPointer (topmost first).
+    /// The scene's event system: the current one, whose raycasts find no UI object under the pointer.
     /// </summary>
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
-
-        /// <summary>Whether the pointer is over a UI object, as the player reports.</summary>
-        public static bool PointerOverUI;
-
-        /// <summary>The objects under the pointer, topmost first, as the player reports.</summary>
-        public static readonly List<GameObject> ObjectsUnderPointer = new List<GameObject>();
 
         static EventSystem()
         {
             Engine.Resetting += () =>
             {
                 current = null;
-                PointerOverUI = false;
-                ObjectsUnderPointer.Clear();
             };
         }
 
@@ -91,26 +82,10 @@ namespace UnityEngine.EventSystems
             base.OnDisable();
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            return PointerOverUI;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return PointerOverUI;
-        }
-
+        /// <summary>Finds nothing: the results are left empty.</summary>
         public void RaycastAll(PointerEventData eventDataCurrentPosition, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            foreach (GameObject go in ObjectsUnderPointer)
-            {
-                if (go != null)
-                {
-                    raycastResults.Add(new RaycastResult { gameObject = go });
-                }
-            }
         }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public abstract void RemoveAllListeners();
     }
 
     public class UnityEvent : UnityEventBase
@@ -26,7 +25,7 @@ namespace UnityEngine.Events
             _listeners.RemoveAll(c => c == call);
         }
 
-        public override void RemoveAllListeners()
+        public void RemoveAllListeners()
         {
             _listeners.Clear();
         }
@@ -48,16 +47,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             _listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            _listeners.RemoveAll(c => c == call);
-        }
-
-        public override void RemoveAllListeners()
-        {
-            _listeners.Clear();
         }
 
         public void Invoke(T0 arg0)

@@ -18,7 +18,6 @@ namespace UnityEngine
         FreezePositionX = 1,
         FreezePositionY = 2,
         FreezeRotation = 4,
-        FreezePosition = 3,
         FreezeAll = 7
     }
 
@@ -36,8 +35,6 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        private bool m_Sleeping;
-
         public RigidbodyType2D bodyType { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
         public CollisionDetectionMode2D collisionDetectionMode { get; set; }
@@ -46,14 +43,7 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public float gravityScale { get; set; } = 1f;
         public float drag { get; set; }
-        public bool simulated { get; set; } = true;
         public bool useFullKinematicContacts { get; set; }
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
 
         public Vector2 position
         {
@@ -99,21 +89,6 @@ namespace UnityEngine
 
         public void AddTorque(float torque)
         {
-        }
-
-        public void Sleep()
-        {
-            m_Sleeping = true;
-        }
-
-        public void WakeUp()
-        {
-            m_Sleeping = false;
-        }
-
-        public bool IsSleeping()
-        {
-            return m_Sleeping;
         }
     }
 
@@ -198,17 +173,6 @@ namespace UnityEngine
             }
         }
 
-        // The first path.
-        public Vector2[] points
-        {
-            get { return m_Paths.Length == 0 ? new Vector2[0] : (Vector2[])m_Paths[0].Clone(); }
-            set
-            {
-                pathCount = Math.Max(1, pathCount);
-                SetPath(0, value);
-            }
-        }
-
         public Vector2[] GetPath(int index)
         {
             return (Vector2[])m_Paths[index].Clone();
@@ -240,7 +204,6 @@ namespace UnityEngine
     public class Joint2D : Behaviour
     {
         public Rigidbody2D connectedBody { get; set; }
-        public float breakForce { get; set; } = float.PositiveInfinity;
 
         public Rigidbody2D attachedRigidbody
         {
@@ -250,9 +213,6 @@ namespace UnityEngine
 
     public class AnchoredJoint2D : Joint2D
     {
-        public Vector2 anchor { get; set; }
-        public Vector2 connectedAnchor { get; set; }
-        public bool autoConfigureConnectedAnchor { get; set; } = true;
     }
 
     public class DistanceJoint2D : AnchoredJoint2D
@@ -270,8 +230,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public float distance { get; set; }
         public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 
         public Transform transform
@@ -286,26 +244,16 @@ namespace UnityEngine
                 return collider == null ? null : collider.transform;
             }
         }
-
-        public static implicit operator bool(RaycastHit2D hit)
-        {
-            return hit.collider != null;
-        }
     }
 
     public struct ContactPoint2D
     {
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
-        public Vector2 relativeVelocity { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody { get; set; }
-        public Rigidbody2D otherRigidbody { get; set; }
     }
 
     // Built by the player's `touch` command; every part can be set. collider/rigidbody are the other
-    // object's, otherCollider/otherRigidbody the receiver's, as in Unity.
+    // object's, otherCollider the receiver's, as in Unity.
     public class Collision2D
     {
         private GameObject m_GameObject;
@@ -314,8 +262,6 @@ namespace UnityEngine
         public Collider2D collider { get; set; }
         public Collider2D otherCollider { get; set; }
         public Rigidbody2D rigidbody { get; set; }
-        public Rigidbody2D otherRigidbody { get; set; }
-        public Vector2 relativeVelocity { get; set; }
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
 
         // The other object: as set, else the one of its body, else of its collider.
@@ -356,14 +302,6 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers)
-        {
-            return new RaycastHit2D();
-        }
-
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers)
         {
@@ -374,11 +312,6 @@ namespace UnityEngine
             float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return new RaycastHit2D[0];
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            return null;
         }
     }
 
@@ -397,8 +330,6 @@ namespace UnityEngine
         };
 
         private int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }

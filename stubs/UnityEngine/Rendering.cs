@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's renderers, sprites, meshes, text meshes, textures, materials, shaders and particles: they hold their values and draw nothing.
+// Stand-in for UnityEngine's renderers, sprites, text meshes, textures, materials, shaders and particles: they hold their values and draw nothing.
 using System;
 using System.Collections.Generic;
 
@@ -6,22 +6,16 @@ namespace UnityEngine
 {
     public enum LineTextureMode
     {
-        Stretch = 0,
-        Tile = 1,
-        DistributePerSegment = 2,
-        RepeatPerSegment = 3
+        Tile = 1
     }
 
     public enum TextureFormat
     {
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGB24 = 3
     }
 
     public enum ParticleSystemScalingMode
     {
-        Hierarchy = 0,
         Local = 1,
         Shape = 2
     }
@@ -107,7 +101,6 @@ namespace UnityEngine
 
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
 
         // A size given here (a sliced or tiled renderer) sets the bounds; otherwise the sprite does.
         public Vector2 size
@@ -163,16 +156,6 @@ namespace UnityEngine
             set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
         }
 
-        public void SetPosition(int index, Vector3 position)
-        {
-            m_Positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
-
         // Like Unity, sets as many points as positionCount allows.
         public void SetPositions(Vector3[] positions)
         {
@@ -187,14 +170,8 @@ namespace UnityEngine
         }
     }
 
-    public class Mesh : Object
-    {
-    }
-
     public struct CombineInstance
     {
-        public Mesh mesh;
-        public int subMeshIndex;
     }
 
     public class TextMesh : Component
@@ -260,8 +237,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        private Texture2D m_Texture;
-
         // A blank sprite: 100 by 100 pixels, pivot in the centre, one world unit wide.
         public Sprite()
         {
@@ -278,7 +253,6 @@ namespace UnityEngine
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             Sprite s = new Sprite();
-            s.m_Texture = texture;
             s.rect = rect;
             s.normalizedPivot = pivot;
             s.pixelsPerUnit = pixelsPerUnit;
@@ -286,22 +260,9 @@ namespace UnityEngine
             return s;
         }
 
-        public Texture2D texture
-        {
-            get
-            {
-                if (m_Texture == null)
-                {
-                    m_Texture = new Texture2D((int)rect.width, (int)rect.height) { name = name };
-                }
-                return m_Texture;
-            }
-        }
-
         public Rect rect { get; private set; }
         public float pixelsPerUnit { get; private set; }
         internal Vector2 normalizedPivot { get; private set; }
-        public Vector2 pivot { get { return Vector2.Scale(normalizedPivot, rect.size); } }
 
         // Local bounds: the rect in world units, shifted by the pivot.
         public Bounds bounds
@@ -349,24 +310,7 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        private T Get<T>(string key, T fallback)
-        {
-            object v;
-            return m_Values.TryGetValue(key, out v) && v is T t ? t : fallback;
-        }
-
-        public void SetFloat(string name, float value) { m_Values[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetColor(string name, Color value) { m_Values[name] = value; }
-        public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetTextureScale(string name, Vector2 value) { m_Values[name + "_ST.scale"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
     }
 
     // Play and Stop act on the child systems too, as Unity's do by default.
@@ -389,10 +333,6 @@ namespace UnityEngine
             {
                 ps.isPlaying = false;
             }
-        }
-
-        public void Clear()
-        {
         }
     }
 }

@@ -9,8 +9,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public class Canvas : Behaviour
@@ -39,7 +38,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -137,23 +135,6 @@ namespace UnityEngine.UI
         {
             get { return m_IsOn; }
             set { Set(value); }
-        }
-
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                if (m_Group != null)
-                {
-                    m_Group.UnregisterToggle(this);
-                }
-                m_Group = value;
-                if (m_Group != null && IsActive())
-                {
-                    m_Group.RegisterToggle(this);
-                }
-            }
         }
 
         protected override void OnEnable()
