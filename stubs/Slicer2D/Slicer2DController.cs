@@ -1,4 +1,5 @@
 // Stand-in for Slicer2D's Slicer2DController (Sliceroids/Slicer2D asset): records the mouse line and slices what it crosses.
+// It reads the mouse in LateUpdate, after CuttingGame.Update has enabled it on the press and checked the cut limit on the release.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -88,7 +89,7 @@ public class Slicer2DController : MonoBehaviour
         points.Clear();
     }
 
-    private void Update()
+    private void LateUpdate()
     {
         Camera camera = Camera.main;
         if (camera == null)

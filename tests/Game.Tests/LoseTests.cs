@@ -49,12 +49,14 @@ namespace Game.Tests
             }
             using (var session = new PlayerSession { RemoteConfig = "{\"maxLimitedPopupWindowQty\": 0}" })
             {
-                // With no extra cuts on offer, the limit window's button counts a fail and restarts.
-                string output = session.Run(Boot + LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\nshow\nclick Limited_GotIt_Button\nwait 3\nshow");
+                // With no extra cuts on offer, the first line over the limit opens the limit window; its button
+                // counts a fail and restarts.
+                string output = session.Run(Boot + LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\nshow\ndrag 3 -2 4 -2\nshow\nclick Limited_GotIt_Button\nwait 3\nshow");
                 string[] shows = Shows(output);
-                Assert.Contains("Limited_GotIt_Button [button]", shows[0]);
+                Assert.DoesNotContain("Limited_GotIt_Button", shows[0]);
+                Assert.Contains("Limited_GotIt_Button [button]", shows[1]);
                 Assert.Contains("Level10002 1\n", After(output, "click Limited_GotIt_Button"));
-                Assert.Contains("SliceTimes \"0/2\"", shows[1]);
+                Assert.Contains("SliceTimes \"0/2\"", shows[2]);
             }
         }
 
@@ -126,22 +128,24 @@ namespace Game.Tests
         {
             using (var session = new PlayerSession { RemoteConfig = "{\"maxLimitedPopupWindowQty\": 1, \"maxLimitedPopupWindowCoin\": 300}" })
             {
-                // Two cuts, then a line over the limit opens the offer. After each purchase the first
-                // line only wakes the slicer (it crosses nothing), then a cut and a line over the limit.
-                const string Again = "click BuySpliceBtn\ndrag 3 -2 4 -2\n";
-                string[] shows = Shows(session.Run(Boot + LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\ndrag 3 -2 4 -2\nshow\n"
-                    + Again + "drag -2.25 1 -2.25 -1\ndrag 3 -2 4 -2\nshow\n"
-                    + Again + "drag -1.75 1 -1.75 -1\ndrag 3 -2 4 -2\nclick BuySpliceBtn\nshow\n"
-                    + "click ShopView_ui/TopBg/Close\nclick HintBtn\nwait 1\nshow"));
-                Assert.Contains("CoinNum \"0\"", shows[0]);
-                Assert.Contains("SliceTimes \"3/3\"", shows[1]);
-                Assert.Contains("CoinNum \"300\"", shows[1]);
-                Assert.Contains(Gold("500"), shows[1]);
-                Assert.Contains("SliceTimes \"4/4\"", shows[2]);
-                Assert.Contains(Gold("200"), shows[2]);
-                Assert.Contains("ShopView_ui", shows[2]);
-                Assert.DoesNotContain("CutCountNotice", shows[3]);
-                Assert.Contains("lineObj(Clone)", shows[3]);
+                // Two cuts; the first line over the limit is refused, the second opens the offer. The first
+                // line after a purchase cuts; the hint's first line cuts the rope.
+                const string Over = "drag 3 -2 4 -2\n";
+                const string Again = Over + Over + "click BuySpliceBtn\n";
+                string[] shows = Shows(session.Run(Boot + LevelTwo + "drag -2 1 -2 -1\ndrag -3 0 -1 0\n" + Over + "show\n" + Over + "show\n"
+                    + "click BuySpliceBtn\ndrag -2.25 1 -2.25 -1\nshow\n" + Again + "drag -1.75 1 -1.75 -1\nshow\n" + Again + "show\n"
+                    + "click ShopView_ui/TopBg/Close\nclick HintBtn\nwait 1\nshow\ndrag -2 2 2 2\nwait 1\nshow"));
+                Assert.Contains("SliceTimes \"2/2\"", shows[0]);
+                Assert.DoesNotContain("CutCountNotice", shows[0]);
+                Assert.Contains("CoinNum \"0\"", shows[1]);
+                Assert.Contains("SliceTimes \"3/3\"", shows[2]);
+                Assert.Contains(Gold("500"), shows[2]);
+                Assert.Contains("SliceTimes \"4/4\"", shows[3]);
+                Assert.Contains(Gold("200"), shows[3]);
+                Assert.Contains("ShopView_ui", shows[4]);
+                Assert.DoesNotContain("CutCountNotice", shows[5]);
+                Assert.Contains("lineObj(Clone)", shows[5]);
+                Assert.Contains("\n  Rope 1\n", shows[6]);
             }
         }
     }

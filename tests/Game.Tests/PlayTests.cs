@@ -76,7 +76,7 @@ namespace Game.Tests
             using (var session = new PlayerSession())
             {
                 // Level 2, two cuts: a line that crosses nothing does not count; two lines through the
-                // box do; the third line, across the rope, is not cut.
+                // box do; the third line, across the rope, is refused with no offer yet.
                 string output = session.Run(Boot + LevelTwo + "drag 3 -2 4 -2\nshow\ndrag -2 1 -2 -1\ndrag -3 0 -1 0\ndrag 0 2.1 2 2.1\nshow");
                 string[] shows = Shows(output);
                 Assert.Contains("SliceTimes \"0/2\"", shows[0]);
@@ -84,7 +84,7 @@ namespace Game.Tests
                 Assert.Contains("SliceTimes \"2/2\"", shows[1]);
                 Assert.Equal(4, Count(shows[1], "  Box\n"));
                 Assert.Contains("Rope 9", shows[1]);
-                Assert.Contains("CutCountNotice", shows[1]);
+                Assert.DoesNotContain("CutCountNotice", shows[1]);
             }
             using (var session = new PlayerSession())
             {
