@@ -1,4 +1,8 @@
 using System.Text.RegularExpressions;
+using com.puzzle.minigame.CatActor;
+using com.puzzle.minigame.Models;
+using Spine.Unity;
+using UnityEngine;
 using Xunit;
 using static Game.Tests.PlayerSession;
 
@@ -112,6 +116,32 @@ namespace Game.Tests
                 Assert.Contains("[Ads] rewarded video Reward shown", spins[2]);
                 Assert.Contains("TimeText \"2h\"", Shows(spins[2])[0]);
             }
+        }
+    }
+
+    /// <summary>The level's actors run in the test process: the cat's animations.</summary>
+    public class ActorTests : EngineTest
+    {
+        [Fact]
+        public void TheCatFallsBackToIdleOnceAfterADizzySpin()
+        {
+            var cat = new GameObject("Cat");
+            var skeleton = cat.AddComponent<SkeletonAnimation>();
+            var body = cat.AddComponent<Rigidbody2D>();
+            var character = cat.AddComponent<Character>();
+            Engine.Step(1f / 60f);
+            character.PlayAnimation(E_animationType.idle);
+            int idles = 0;
+            skeleton.state.Start += entry => { if (entry.Animation.Name == "daiji") idles++; };
+
+            // A spin while idle turns dizzy; when the dizziness ends the cat goes back to idle once.
+            body.angularVelocity = 5f;
+            Engine.Step(1f / 60f);
+            body.angularVelocity = 0f;
+            Assert.Equal("xuanyun", skeleton.AnimationName);
+            Engine.Advance(1.1f);
+            Assert.Equal("daiji", skeleton.AnimationName);
+            Assert.Equal(1, idles);
         }
     }
 }

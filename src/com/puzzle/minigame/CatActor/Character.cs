@@ -132,7 +132,9 @@ namespace com.puzzle.minigame.CatActor
                 });
             }
 
-            // The handler removes itself on completion; each PlayAnimation call subscribes again.
+            // The handler removes itself on completion; each PlayAnimation call subscribes again,
+            // once: a call while it is still subscribed (dizziness, a collision) does not add it twice.
+            m_animator.state.Complete -= PlayerAnimationComplete;
             m_animator.state.Complete += PlayerAnimationComplete;
         }
 
