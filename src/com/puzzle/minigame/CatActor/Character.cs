@@ -79,7 +79,7 @@ namespace com.puzzle.minigame.CatActor
             if (!m_isGameOver && m_isStart && m_animator != null && m_animator.AnimationName != GetAnimationNameByType(E_animationType.dizziness))
             {
                 var rigidBody = GetComponent<Rigidbody2D>();
-                if (rigidBody != null && rigidBody.angularVelocity > 1f)
+                if (rigidBody != null && Mathf.Abs(rigidBody.angularVelocity) > 1f)
                 {
                     PlayAnimation(E_animationType.dizziness, 0, false);
                 }
