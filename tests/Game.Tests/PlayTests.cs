@@ -119,9 +119,44 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>The level's actors run in the test process: the cat's animations.</summary>
+    /// <summary>The level's actors run in the test process: the cat's animations, the patrolling monkey.</summary>
     public class ActorTests : EngineTest
     {
+        /// <summary>A monkey at the origin that patrols to x = 3 in 2 seconds, after its first frame.</summary>
+        static MonkeyBehaviour Monkey()
+        {
+            var monkey = new GameObject("Monkey");
+            monkey.AddComponent<SkeletonAnimation>();
+            monkey.AddComponent<Rigidbody2D>();
+            monkey.AddComponent<MonkeyCollisionCtr>();
+            var enemy = monkey.AddComponent<Enemy>();
+            enemy.m_isPatrol = true;
+            enemy.m_targetPosition = new Vector3(3, 0, 0);
+            enemy.m_duration = 2f;
+            var behaviour = monkey.AddComponent<MonkeyBehaviour>();
+            Engine.Step(1f / 60f);
+            return behaviour;
+        }
+
+        [Fact]
+        public void TheMonkeyTurnsToTheCatItMeets()
+        {
+            var monkey = Monkey();
+            Assert.True(monkey.GetFacing().x > 0);
+
+            // The cat walks into it from the left.
+            var cat = new GameObject("Cat");
+            cat.transform.localPosition = new Vector3(-1, 0, 0);
+            cat.AddComponent<CharacterCollisionCtr>().Init(E_collisionType.character);
+            monkey.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { rigidbody = cat.AddComponent<Rigidbody2D>() });
+            Assert.True(monkey.GetFacing().x < 0);
+
+            monkey.Turn(false);
+            Assert.True(monkey.GetFacing().x > 0);
+            monkey.Turn(true);
+            Assert.True(monkey.GetFacing().x < 0);
+        }
+
         [Fact]
         public void TheCatFallsBackToIdleOnceAfterADizzySpin()
         {

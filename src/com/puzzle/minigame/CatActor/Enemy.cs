@@ -79,7 +79,7 @@ namespace com.puzzle.minigame.CatActor
             {
                 dir *= -1;
             }
-            m_behaviour.Turn(playerpos.x > servanpos.x );
+            m_behaviour.Turn(playerpos.x < servanpos.x );
             // Moves the player two DistanceBetweenTarget away from the enemy so the attack
             // animation plays clear of it.
             player.localPosition = transform.localPosition + GameConsts.DistanceBetweenTarget * 2  * dir;

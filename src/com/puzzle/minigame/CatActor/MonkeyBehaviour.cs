@@ -67,7 +67,7 @@ namespace com.puzzle.minigame.CatActor
         public void Turn(bool isLeft)
         {
             // Spine ScaleX 1 faces right and -1 faces left; GetFacing reads the same sign.
-            m_animation.skeleton.ScaleX = isLeft ? 1 : -1;
+            m_animation.skeleton.ScaleX = isLeft ? -1 : 1;
         }
         public void StopAll()
         {
