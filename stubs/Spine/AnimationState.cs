@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime's AnimationState, TrackEntry and Animation: tracks hold animation names, time runs on the stand-in engine's frame loop, and an animation that does not loop completes one second after it starts.
+// Stand-in for the Spine runtime's AnimationState, TrackEntry and Animation: tracks hold animation names, time runs on the stand-in engine's frame loop, and an animation completes one second after it starts (a looping one at the end of each loop).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -152,7 +152,7 @@ namespace Spine
 
         /// <summary>
         /// Moves every track on by delta seconds (times TimeScale) and raises Complete for an animation
-        /// that does not loop when it reaches its end.
+        /// that does not loop when it reaches its end, and for one that loops at the end of each loop.
         /// </summary>
         public void Update(float delta)
         {
@@ -161,8 +161,11 @@ namespace Spine
             {
                 TrackEntry entry = tracks[i];
                 if (entry == null) continue;
+                float before = entry.TrackTime;
                 entry.TrackTime += delta * entry.TimeScale;
-                if (!entry.Loop && !entry.completed && entry.IsComplete)
+                float length = entry.AnimationEnd - entry.AnimationStart;
+                bool loopEnds = entry.Loop && length > 0f && (int)(entry.TrackTime / length) > (int)(before / length);
+                if (loopEnds || (!entry.Loop && !entry.completed && entry.IsComplete))
                 {
                     entry.completed = true;
                     entry.OnComplete();

@@ -139,6 +139,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMonkeyStandsStillBetweenPatrolsAndWhenTheLevelIsWon()
+        {
+            var monkey = Monkey();
+            var body = monkey.GetComponent<Rigidbody2D>();
+            Engine.Advance(0.5f);
+            Assert.Equal(new Vector2(1.5f, 0), body.velocity);
+
+            // The patrol loop (a second) ends: idle, standing, for the patrol's 2 seconds.
+            Engine.Advance(0.6f);
+            Assert.Equal("Idle", monkey.GetCurrentState().Name);
+            Assert.Equal(Vector2.zero, body.velocity);
+            Engine.Advance(2f);
+            Assert.Equal("Patrol", monkey.GetCurrentState().Name);
+            Assert.Equal(new Vector2(1.5f, 0), body.velocity);
+
+            // What a reached target does to it.
+            monkey.StopAll();
+            Engine.Advance(0.1f);
+            Assert.Equal(Vector2.zero, body.velocity);
+        }
+
+        [Fact]
         public void TheMonkeyTurnsToTheCatItMeets()
         {
             var monkey = Monkey();

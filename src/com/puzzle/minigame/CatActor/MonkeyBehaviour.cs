@@ -151,6 +151,11 @@ namespace com.puzzle.minigame.CatActor
             {
                 SwichState(m_idleState);
             }
+            // A switch above has left the patrol, whose end stopped the walk; nothing moves it again.
+            if (!IsCurrentState(m_patrolState))
+            {
+                return;
+            }
             var now = m_animation.state.GetCurrent(0).AnimationTime;
             if (now < m_lookingAroundBegin || now > m_lookingAroundEnd && now < m_patrolIdleBegin)
             {
@@ -178,6 +183,7 @@ namespace com.puzzle.minigame.CatActor
         private void OnEndPatrol()
         {
             m_animation.state.Complete -= (OnPlayArround);
+            m_rgdbdy.velocity = Vector2.zero;
         }
         private void OnBeginAttack()
         {
