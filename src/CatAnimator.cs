@@ -15,8 +15,8 @@ public class CatAnimator : MonoBehaviour
         this._spriteRenderer = GetComponent<SpriteRenderer>();
         m_isPlay = false;
         // The frame interval is measured from the first frame's deltaTime, for example 1s / (0.02s
-        // × 5 sprites) = 10 frames per sprite; an interval below one frame truncates to 0.
-        m_intervalTime = (int)(m_totalTime / (Time.deltaTime * Sprites.Length));
+        // × 5 sprites) = 10 frames per sprite; an interval below one frame is one frame.
+        m_intervalTime = Mathf.Max(1, (int)(m_totalTime / (Time.deltaTime * Sprites.Length)));
     }
         
     void Update ()
