@@ -99,16 +99,18 @@ public class ResourcesConfig : MonoSingleton<ResourcesConfig>
     IEnumerator LoadMass()
     {
         WWW mass = null;
+        string massText = null;
         try
         {
             mass   =  new WWW(massConfigPath);
              yield return mass;
+             massText = mass.text;
          }finally
          {
              if(mass != null)
              {mass.Dispose();}
          }
-        if(string.IsNullOrEmpty(mass.text))
+        if(string.IsNullOrEmpty(massText))
         {
             Debug.Log("[ResourecsConfig]读取重力配置失败");
             yield break;
@@ -116,7 +118,7 @@ public class ResourcesConfig : MonoSingleton<ResourcesConfig>
         {
             // Splitting on both '\r' and '\n' leaves empty entries between them, and those are
             // skipped below.
-            string[] values = mass.text.Split("\r\n".ToCharArray());
+            string[] values = massText.Split("\r\n".ToCharArray());
             for (int i = 0; i < values.Length;i++ )
             {
                 if (string.IsNullOrEmpty(values[i]))

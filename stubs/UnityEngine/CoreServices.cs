@@ -269,13 +269,16 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-        public string text { get; private set; }
+        string m_text;
+        bool m_disposed;
+        /// <summary>As in Unity, the text is gone once the WWW is disposed: reading it then throws.</summary>
+        public string text { get { if (m_disposed) throw new NullReferenceException("the WWW was disposed"); return m_text; } private set { m_text = value; } }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
         /// <summary>A read is done from the frame after the request, as a download is never done within its frame.</summary>
         public bool isDone { get { return Time.frameCount > m_frame; } }
         public override bool keepWaiting { get { return !isDone; } }
 
-        public void Dispose() { }
+        public void Dispose() { m_disposed = true; }
     }
 }

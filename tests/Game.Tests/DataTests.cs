@@ -81,5 +81,14 @@ namespace Game.Tests
                 Directory.Delete(dir, true);
             }
         }
+
+        [Fact]
+        public void TheSavedMassesAreLoadedOntoTheGoods()
+        {
+            var masses = MonoSingleton<ResourcesConfig>.instance;
+            for (int i = 0; i < 3; i++) Engine.Step(1f / 60f);
+            Assert.Contains("Box,2", File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "massConfig.csv")));
+            Assert.Equal(2f, masses.GetBasicMass("Box"));
+        }
     }
 }
