@@ -308,7 +308,10 @@ namespace ConfigSettings
         }
         private  void  OnDestroy()
         {
-            instance = null;
+            if(instance == this)
+            {
+                instance = null;
+            }
         }
     }
 }

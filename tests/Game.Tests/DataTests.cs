@@ -39,6 +39,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASecondConfigsObjectDestroyedLeavesTheFirstAsTheInstance()
+        {
+            Configs.InitConfig();
+            Configs first = Configs.instance;
+            Object.DestroyImmediate(Object.Instantiate(first.gameObject));
+            Assert.Same(first, Configs.instance);
+        }
+
+        [Fact]
         public void ALevelTableSkipsItsHeaderAndAMissingOneLeavesNoLevels()
         {
             Configs.InitConfig();
