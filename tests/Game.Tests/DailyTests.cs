@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Assets.Script.DailyAttendance;
 using com.puzzle.minigame;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
@@ -120,6 +121,13 @@ namespace Game.Tests
                 Assert.DoesNotContain("DailyGiftView_ui", paid);
                 Assert.Contains("Gold [button]\n        Text \"1700\"", paid);
             }
+        }
+
+        [Fact]
+        public void SigningWithNoBonusesGivesAnEmptyBonus()
+        {
+            var result = new DailyAttendanceTools(SignType.IgnoreMissDay).SignNow();
+            Assert.Equal(0, result.Bonus.CoinNumber + result.Bonus.ItemId);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace Assets.Script.DailyAttendance
                 case SignType.IgnoreMissDay:
                     bonusIndex = TotalDay2BonusIndex(SignHistory, _curSignBonus.Count);
                     // An empty bonus list gives -1 here, so the index is checked before use.
-                    if(bonusIndex < _curSignBonus.Count)
+                    if(bonusIndex >= 0 && bonusIndex < _curSignBonus.Count)
                     {
                         signResult.Bonus = _curSignBonus[bonusIndex];
                     }
