@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -20,9 +21,9 @@ namespace ChapterConfig {
             // the chapterID, e.g. "7+1.5+0+0+2+3,+0.5+1+1".
             sb.Append(data.chapterID);
             for (int i = 0, max = data.lines.Count; i < max; i++) {
-                sb.AppendFormat("+{0}", data.lines[i].timeLine);
+                sb.AppendFormat(CultureInfo.InvariantCulture, "+{0}", data.lines[i].timeLine);
                 for (int j = 0, jMax = data.lines[i].points.Length; j < jMax; j++) {
-                    sb.AppendFormat("+{0}+{1}", data.lines[i].points[j].x, data.lines[i].points[j].y);
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "+{0}+{1}", data.lines[i].points[j].x, data.lines[i].points[j].y);
                 }
                 sb.Append(',');
             }
@@ -48,7 +49,7 @@ namespace ChapterConfig {
                 Debug.LogError("读取到 错误的/旧版的 线条数据信息，已经自动处理");
                 indexCursor = 1;
             } else {
-                lineTemp.timeLine = float.Parse(getPTFirstLine[1]);
+                lineTemp.timeLine = float.Parse(getPTFirstLine[1], CultureInfo.InvariantCulture);
             }
 
             cMax = getPTFirstLine.Length;
@@ -56,7 +57,7 @@ namespace ChapterConfig {
             // An odd remainder after the time would read past the end and throw at indexCursor +
             // 1.
             for (; indexCursor < cMax; indexCursor += 2) {
-                ptTemp.Add(new Vector2(float.Parse(getPTFirstLine[indexCursor]), float.Parse(getPTFirstLine[indexCursor + 1])));
+                ptTemp.Add(new Vector2(float.Parse(getPTFirstLine[indexCursor], CultureInfo.InvariantCulture), float.Parse(getPTFirstLine[indexCursor + 1], CultureInfo.InvariantCulture)));
             }
             lineTemp.points = ptTemp.ToArray();
             hint.lines.Add(lineTemp);
@@ -76,11 +77,11 @@ namespace ChapterConfig {
                     Debug.LogError("读取到 错误的/旧版的 线条数据信息，已经自动处理");
                     subIndexCursor = 0;
                 } else {
-                    lineTemp.timeLine = float.Parse(getPTLine[0]);
+                    lineTemp.timeLine = float.Parse(getPTLine[0], CultureInfo.InvariantCulture);
                 }
 
                 for (int subCMax = getPTLine.Length; subIndexCursor < subCMax; subIndexCursor += 2) {
-                    ptTemp.Add(new Vector2(float.Parse(getPTLine[subIndexCursor]), float.Parse(getPTLine[subIndexCursor + 1])));
+                    ptTemp.Add(new Vector2(float.Parse(getPTLine[subIndexCursor], CultureInfo.InvariantCulture), float.Parse(getPTLine[subIndexCursor + 1], CultureInfo.InvariantCulture)));
                 }
                 lineTemp.points = ptTemp.ToArray();
                 hint.lines.Add(lineTemp);

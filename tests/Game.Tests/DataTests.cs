@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ChapterConfig;
@@ -87,6 +88,36 @@ namespace Game.Tests
             }
             finally
             {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void LevelTablesSavedWithADecimalCommaCultureLoadTheSameNumbers()
+        {
+            Configs.InitConfig();
+            Configs.instance.VersionType = VersionType.Version_B;
+            string dir = Path.Combine(Application.streamingAssetsPath, "levelConfig", "Version_B");
+            Directory.CreateDirectory(dir);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            var decimalComma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            decimalComma.NumberFormat.NumberDecimalSeparator = ",";
+            decimalComma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = decimalComma;
+            try
+            {
+                var hints = new GameHintLoader();
+                RunToEnd(hints.Load(false));
+                var hint = new GameHintConfig { chapterID = 7 };
+                hint.lines.Add(new GameHintConfig.line { timeLine = 1.5f, points = new[] { new Vector2(0.5f, -2f), new Vector2(2.25f, 0f) } });
+                hints.Save(hint);
+                RunToEnd(hints.Load(false));
+                Assert.Equal(1.5f, hints.myData[0].lines[0].timeLine);
+                Assert.Equal(hint.lines[0].points, hints.myData[0].lines[0].points);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
                 Directory.Delete(dir, true);
             }
         }
