@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -34,12 +35,12 @@ namespace ChapterConfig {
                 sb.AppendFormat("{0};", data.playerLimitParameter[i]);
             }
             sb.Append(',');
-            sb.AppendFormat("{0},{1},", data.screenHeightScale, data.screenWidthScale);
+            sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1},", data.screenHeightScale, data.screenWidthScale);
             sb.Append(data.hasBoundary);
             sb.Append(',');
             sb.Append(data.hasEntering);
             sb.Append(',');
-            sb.Append(data.lineLimit);
+            sb.Append(data.lineLimit.ToString(CultureInfo.InvariantCulture));
             sb.Append(',');
             sb.Append(data.freezeStart);
             sb.Append(',');

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -220,7 +221,7 @@ namespace ChapterConfig
                 info = 0;
                 return;
             }
-            if (float.TryParse(curInfoPtr[curPtr], out info))
+            if (float.TryParse(curInfoPtr[curPtr], NumberStyles.Float, CultureInfo.InvariantCulture, out info))
             {
                 curPtr++;
             }

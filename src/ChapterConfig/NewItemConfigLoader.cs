@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -24,7 +25,7 @@ namespace ChapterConfig {
         string GenerateItemInfo(GameItemConfig.ItemInfoConfig data) {
             StringBuilder sb = new StringBuilder();
             // basic part
-            sb.AppendFormat("{0}+{1}+{2}+{3}+{4}+{5}+{6}+{7}+{8}+{9}+{10}+{11}+{12}",
+            sb.AppendFormat(CultureInfo.InvariantCulture, "{0}+{1}+{2}+{3}+{4}+{5}+{6}+{7}+{8}+{9}+{10}+{11}+{12}",
                 data.ItemIdInScene,
                 data.ItemName,
                 (int)data.Type,
@@ -42,7 +43,7 @@ namespace ChapterConfig {
             sb.Append('+');
             // moving
             if (data.PatrolEnable) {
-                sb.AppendFormat("{0}+{1}+{2}+{3}+{4}",
+                sb.AppendFormat(CultureInfo.InvariantCulture, "{0}+{1}+{2}+{3}+{4}",
                     data.PatrolToX,
                     data.PatrolToY,
                     data.PatrolCompleteTime,
@@ -56,7 +57,7 @@ namespace ChapterConfig {
             }
             sb.Append('+');
             //self rotate
-            sb.Append(data.SelfRotateSpeed);
+            sb.Append(data.SelfRotateSpeed.ToString(CultureInfo.InvariantCulture));
             // fixed position
             sb.Append("+" + data.FixedPosition);
             sb.Append("+");

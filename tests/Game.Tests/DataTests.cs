@@ -114,6 +114,23 @@ namespace Game.Tests
                 RunToEnd(hints.Load(false));
                 Assert.Equal(1.5f, hints.myData[0].lines[0].timeLine);
                 Assert.Equal(hint.lines[0].points, hints.myData[0].lines[0].points);
+
+                var basics = new BasicConfigLoader();
+                RunToEnd(basics.Load(false));
+                basics.Save(new BasicConfig { chapterID = 7, screenHeightScale = 1.5f, screenWidthScale = 0.75f, lineLimit = 2.5f, IsAutoHint = true });
+                RunToEnd(basics.Load(false));
+                BasicConfig basic = basics.myData[0];
+                Assert.Equal(new[] { 1.5f, 0.75f, 2.5f }, new[] { basic.screenHeightScale, basic.screenWidthScale, basic.lineLimit });
+                Assert.True(basic.IsAutoHint);
+
+                var items = new NewItemConfigLoader();
+                RunToEnd(items.Load(false));
+                var level = new GameItemConfig { chapterID = 7 };
+                level.ItemsInfo.Add(new GameItemConfig.ItemInfoConfig { ItemName = "fish", PositionX = 1.5f, LocalScaleY = 0.5f, PatrolEnable = true, PatrolToX = -1.25f, SelfRotateSpeed = 2.5f });
+                items.Save(level);
+                RunToEnd(items.Load(false));
+                GameItemConfig.ItemInfoConfig item = items.myData[0].ItemsInfo[0];
+                Assert.Equal(new[] { 1.5f, 0.5f, -1.25f, 2.5f }, new[] { item.PositionX, item.LocalScaleY, item.PatrolToX, item.SelfRotateSpeed });
             }
             finally
             {
