@@ -23,18 +23,20 @@ namespace com.puzzle.minigame.tools
         {
             if (OriginFilePath != string.Empty)
             {
-                WWW www = new WWW(Utils.GetUrl(OriginFilePath));
-                yield return www;
-                // Both '\r' and '\n' act as separators and empty entries are dropped, so a "\r\n"
-                // pair never produces a blank row. A line with a trailing comma still yields an
-                // empty last field.
-                string[] Lines = www.text.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                DataArray = new string[Lines.Length][];
-                for (int i = 0; i < Lines.Length; i++)
+                using (WWW www = new WWW(Utils.GetUrl(OriginFilePath)))
                 {
-                    DataArray[i] = Lines[i].Split(',');
+                    yield return www;
+                    // Both '\r' and '\n' act as separators and empty entries are dropped, so a "\r\n"
+                    // pair never produces a blank row. A line with a trailing comma still yields an
+                    // empty last field.
+                    string[] Lines = www.text.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                    DataArray = new string[Lines.Length][];
+                    for (int i = 0; i < Lines.Length; i++)
+                    {
+                        DataArray[i] = Lines[i].Split(',');
+                    }
+                    Data2Object();
                 }
-                Data2Object();
             }
             yield break;
         }
