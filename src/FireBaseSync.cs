@@ -134,7 +134,7 @@ public class FireBaseSync : MonoBehaviour
                 return false;
             }
             float vt = 0;
-            bool parse = float.TryParse(value, out vt);
+            bool parse = float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out vt);
             if (parse)
             {
                 set = vt;
