@@ -161,8 +161,8 @@ public class UserChapterData
     }
 
     /// <summary>
-    /// Returns true on the first clear. An unknown level gets a fresh entry with clearanceTimes 0
-    /// and is not counted on this call, so it also returns true.
+    /// Returns true on the first clear. An unknown level gets a fresh entry with clearanceTimes 1,
+    /// so this clear is counted and returns true.
     /// </summary>
     public bool OnVictory(int levelIndex)
     {
@@ -172,7 +172,7 @@ public class UserChapterData
         }
         else
         {
-            _chapters.Add(levelIndex, new ChapterData());
+            _chapters.Add(levelIndex, new ChapterData(0, 0, 1, false));
         }
 
         return _chapters[levelIndex].clearanceTimes <= 1;

@@ -218,7 +218,7 @@ public class UserChallengeChapterData
     }
     #endregion
     /// <summary>
-    /// True only on the first victory. A new entry is added with 0 clears, so it also returns true.
+    /// True only on the first victory. A new entry is added with 1 clear and returns true.
     /// An existing entry goes 0 to 1 and returns true, and later wins return false.
     /// </summary>
     public bool OnVictory(int levelIndex)
@@ -229,7 +229,7 @@ public class UserChallengeChapterData
         }
         else
         {
-            C_Chapters.Add(levelIndex, new ChallengeChapterData());
+            C_Chapters.Add(levelIndex, new ChallengeChapterData(0, 1, false));
         }
         return C_Chapters[levelIndex].C_ClearanceTimes <= 1;
     }
