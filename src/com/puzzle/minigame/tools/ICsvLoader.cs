@@ -23,20 +23,19 @@ namespace com.puzzle.minigame.tools
         {
             if (OriginFilePath != string.Empty)
             {
-                using (WWW www = new WWW(Utils.GetUrl(OriginFilePath)))
+                WWW www = new WWW(Utils.GetUrl(OriginFilePath));
+                yield return www;
+                // Both '\r' and '\n' act as separators and empty entries are dropped, so a "\r\n"
+                // pair never produces a blank row. A line with a trailing comma still yields an
+                // empty last field.
+                string[] Lines = www.text.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                www.Dispose();
+                DataArray = new string[Lines.Length][];
+                for (int i = 0; i < Lines.Length; i++)
                 {
-                    yield return www;
-                    // Both '\r' and '\n' act as separators and empty entries are dropped, so a "\r\n"
-                    // pair never produces a blank row. A line with a trailing comma still yields an
-                    // empty last field.
-                    string[] Lines = www.text.Split("\r\n".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-                    DataArray = new string[Lines.Length][];
-                    for (int i = 0; i < Lines.Length; i++)
-                    {
-                        DataArray[i] = Lines[i].Split(',');
-                    }
-                    Data2Object();
+                    DataArray[i] = Lines[i].Split(',');
                 }
+                Data2Object();
             }
             yield break;
         }
