@@ -28,9 +28,9 @@ public class UGUIAnimation : MonoBehaviour, IEffectBase
     {
         spriterenderer = GetComponent<Image>();
         total_frame = Sprites.Length;
-        // A non-looping animation may be started only once; only_one is cleared when playback
-        // stops.
-        only_one = !play_loop;
+        // Any animation may be started; only_one is cleared when a non-looping playback stops,
+        // so a finished non-looping animation is started only once.
+        only_one = true;
     }
 
     void Update()
