@@ -84,11 +84,14 @@ namespace Game.Tests
         {
             using (var session = new PlayerSession())
             {
-                string show = PlayerSession.LastShow(session.Run(Launch + "click ChallengeBtn\nclick Day0/DayLevels/DayLevelBtn1\nclick Day1/DayLevels/DayLevelBtn0\nwait 2\nshow"));
+                string output = session.Run(Launch + "click ChallengeBtn\nclick Day0/DayLevels/DayLevelBtn1\nclick Day1/DayLevels/DayLevelBtn0\nwait 2\nshow");
+                string show = PlayerSession.LastShow(output);
                 Assert.Contains("DailyChallengeView_ui", show);
                 Assert.Matches("Day1\n +DayNumText \"2\"\n +CountDownText \"\\d+:\\d+:\\d+\"", show);
                 Assert.DoesNotContain("CuttingGame_ui", show);
                 Assert.DoesNotContain("SubscriptionView_ui", show);
+                // The days are laid out once: the countdown's ticks on the same day rebuild nothing.
+                Assert.Equal(2, output.Split("currrentDay:1\n").Length);
             }
         }
 

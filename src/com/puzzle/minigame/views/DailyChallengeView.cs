@@ -80,7 +80,7 @@ namespace com.puzzle.minigame.views
 		{			
 			// Records days already shown so the countdown only rebuilds the list when a new login
 			// day appears.
-			for (int i = 0; i < _currentDay; i++)
+			for (int i = 0; i <= _currentDay; i++)
 				_dayList.Add (i);
 		}
 
