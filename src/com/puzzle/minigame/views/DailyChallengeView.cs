@@ -300,17 +300,19 @@ namespace com.puzzle.minigame.views
 		}
 
         /// <summary>
-        /// Ticks once a second forever by starting itself again; it only stops through
-        /// StopAllCoroutines or when the object goes away.
+        /// Ticks once a second forever in one coroutine; it only stops through
+        /// StopAllCoroutines (also from a rebuild inside the tick) or when the object goes away.
         /// </summary>
         IEnumerator ICountDown(System.Action<TimeSpan> timeCallBack)
 		{
-			yield return new WaitForSeconds(1f);
-            if (timeCallBack != null)
+			while (true)
 			{
-				timeCallBack(Utils.GetRemainTime(_currentDay));
+				yield return new WaitForSeconds(1f);
+				if (timeCallBack != null)
+				{
+					timeCallBack(Utils.GetRemainTime(_currentDay));
+				}
 			}
-			yield return StartCoroutine(ICountDown(timeCallBack));
 		}
 	}
 }

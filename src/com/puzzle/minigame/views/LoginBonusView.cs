@@ -64,14 +64,15 @@ namespace com.puzzle.minigame.views
 
         /// <summary>
         /// Rebuilds every cell once a second so the countdown text and the day states stay current.
-        /// Each pass starts a nested coroutine, so the chain keeps growing until the view's
-        /// MonoBehaviour stops or is destroyed.
+        /// One coroutine loops until the view's MonoBehaviour stops or is destroyed.
         /// </summary>
         IEnumerator UpdateDate()
         {
-            yield return new WaitForSeconds(1f);
-            UpdateScollData();
-            yield return StartCoroutine(UpdateDate());
+            while (true)
+            {
+                yield return new WaitForSeconds(1f);
+                UpdateScollData();
+            }
         }
 
         //更新签到奖励
