@@ -71,11 +71,19 @@ namespace Game.Tests
                 // First start yesterday: the second day is open.
                 StorePrefs(session, new { FirstEnterGameTimeStamp = Stamp(DateTime.Now.AddDays(-1)) });
                 string output = session.Run(Launch + "click ChallengeBtn\nclick Day1/DayLevels/DayLevelBtn0\n" + WinLevel +
-                                            "click VictoryBackBtn\nclick Day0/DayLevels/DayLevelBtn2\nshow");
-                string show = PlayerSession.LastShow(output);
+                                            "click VictoryBackBtn\nclick Day0/DayLevels/DayLevelBtn2\nshow\n" +
+                                            "click SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\nclick Day0/DayLevels/DayLevelBtn0\n" + WinLevel +
+                                            "click NextLevelBtn\nwait 1\nshow");
+                string show = Shows(output)[0];
                 Assert.Contains("TotalNumText \"1/6\"", show);
                 Assert.Contains("Day1\n              DayNumText \"2\"\n              DayLevelNumText \"1/5\"\n              DayLevels\n                DayLevelBtn0 [button]\n                  DayLevelBg\n                  LevelNumText \"1\"\n                  Star01\n", show);
                 Assert.Contains("SubscriptionView_ui", show);
+
+                // Day 2's level had no next one; after day 1's first level, Next plays its second.
+                string next = PlayerSession.LastShow(output);
+                Assert.Contains("CuttingGame_ui", next);
+                Assert.Contains("LevelText \"2\"", next);
+                Assert.DoesNotContain("DailyChallengeView_ui", next);
             }
         }
 

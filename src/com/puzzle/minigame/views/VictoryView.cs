@@ -281,6 +281,7 @@ namespace com.puzzle.minigame.views
 
             PopView();
             isAddGold = false;
+            isDayUnlock = false;
             StartCoroutine("StartInitAnimation");
             StartCoroutine(UnlockGoldBtn());
             //初始化最终通过的关卡
@@ -1030,12 +1031,12 @@ namespace com.puzzle.minigame.views
         void NextPassFunction()
         {
             CloseView();
-            BaseView<CuttingGame>.instance.RestartFunction(false);
             if (Model<MyUserData>.Instance.isChallenge && isDayUnlock)
             {
                 BaseView<CuttingGame>.instance.ReturnChooseFunction();
                 return;
             }
+            BaseView<CuttingGame>.instance.RestartFunction(false);
         }
         
         /// <summary>
