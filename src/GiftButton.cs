@@ -140,7 +140,7 @@ public class GiftButton : MonoBehaviour {
         // Zero shows the localized ready text instead of a time.
         if (second == 0)
         {
-            giftText.gameObject.AddComponent<LocalizedText>().LocalizationKey = "Home.READY";
+            giftText.text = LocalizationManager.Localize("Home.READY");
         }
         else
         {

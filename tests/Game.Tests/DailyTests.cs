@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Assets.SimpleLocalization;
 using com.puzzle.minigame;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
@@ -16,8 +17,8 @@ using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
-    /// <summary>J16 to J21: login bonus, daily challenge, daily sign-in, hourly gift, rate us and leaderboard, typed into the player.</summary>
-    public class DailyTests
+    /// <summary>J16 to J21: login bonus, daily challenge, daily sign-in, hourly gift, rate us and leaderboard, typed into the player (or run in the test process).</summary>
+    public class DailyTests : EngineTest
     {
         const string WinLevel = "wait 3\ndrag -0.5 2.1 0.5 2.1\ntouch fish Cat\nwait 3\n";
         const string WinFirstLevel = Launch + "click Begin_Game\n" + WinLevel;
@@ -144,6 +145,32 @@ namespace Game.Tests
                 Assert.Contains("Gold [button]\n        Text \"600\"", show);
                 Assert.Matches("TimeText \"(60:00|59:\\d\\d)\"", show);
                 Assert.DoesNotContain("GiftPopUp", show);
+            }
+        }
+
+        [Fact]
+        public void TheHourlyGiftCountdownStaysWhenTheLanguageChanges()
+        {
+            Root.GameReady = false;
+            Program.BuildScene(false);
+            Engine.Advance(3f);
+            Program.Run(new[] { "click", "LoginBonusView_ui/CloseBtn" });
+            Engine.Advance(3f);
+            Text time = GameObject.Find("MainView_ui/GiftBtn/TimeText").GetComponent<Text>();
+            Assert.Equal("Ready", time.text);
+
+            Program.Run(new[] { "click", "MainView_ui/GiftBtn" });
+            Program.Run(new[] { "click", "GiftPopUp/GetButton" });
+            Engine.Advance(1.5f);
+            Assert.Matches("^(60:00|59:\\d\\d)$", time.text);
+            try
+            {
+                LocalizationManager.Language = "Portuguese";
+                Assert.Matches("^(60:00|59:\\d\\d)$", time.text);
+            }
+            finally
+            {
+                LocalizationManager.Language = "English";
             }
         }
 
