@@ -1,14 +1,20 @@
 using System.Linq;
+using com.puzzle.minigame;
+using com.puzzle.minigame.framework.models;
+using com.puzzle.minigame.manager;
+using com.puzzle.minigame.model;
+using UnityEngine;
 using Xunit;
 using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// J11 to J15 through the player: dressing, the lottery, the shop, the subscription offer and the
-    /// settings. The billing stand-in answers every purchase unpaid; a fresh profile has 500 gold.
+    /// J11 to J15 through the player (or run in the test process): dressing, the lottery, the shop, the
+    /// subscription offer and the settings. The billing stand-in answers every purchase unpaid; a fresh
+    /// profile has 500 gold.
     /// </summary>
-    public class ShopTests
+    public class ShopTests : EngineTest
     {
         [Fact]
         public void DressingPagesBuyWithGoldEquipOwnedItemsAndOfferTheRest()
@@ -54,6 +60,27 @@ namespace Game.Tests
                 Assert.Single(shows[1].Split("\"Owned\"").Skip(1));
                 Assert.Contains("  Equip\n", shows[1]);
             }
+        }
+
+        [Fact]
+        public void BackFromAKnifeDrawTheDressingViewShowsTheKnifeWithoutTheCharacter()
+        {
+            Root.GameReady = false;
+            Program.BuildScene(false);
+            Engine.Advance(3f);
+            foreach (string node in new[] { "LoginBonusView_ui/CloseBtn", "SubscriptionView_ui/QuitBtn", "SubscriptionView_ui/QuitBtn", "Dressing", "Knife" })
+            {
+                Program.Run(new[] { "click", node });
+                Engine.Advance(0.5f);
+            }
+            Model<MyUserData>.Instance.AddGold(1000, new CoinGetArgs(1000, FromType.Free, ViewType.DressingView));
+            Program.Run(new[] { "click", "Stage/Buy" });
+            Engine.Advance(10f);
+
+            Program.Run(new[] { "click", "OKButton" });
+            Transform doll = GameObject.Find("DressingView_ui/Doll").transform;
+            Assert.Equal(1, doll.childCount);
+            Assert.Equal("knife_show", doll.GetChild(0).name);
         }
 
         [Fact]

@@ -308,7 +308,11 @@ namespace com.puzzle.minigame.views
             _readyIntoLottery = false;
             AddPageListener();
             InitSkinItemInfo(_lastSelectType);
-            m_changeCharacterCtr.ChangeWear(-1);
+            // The weapon page shows only the knife effect, which its page toggle has put on.
+            if (_lastSelectType != ItemType.Knife)
+            {
+                m_changeCharacterCtr.ChangeWear(-1);
+            }
         }
 
 
