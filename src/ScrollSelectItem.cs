@@ -443,9 +443,12 @@ public class SkinRect : MonoBehaviour
   private void UpdateCountDown()
   {
     var state = _dressingData.LinkData;
-    // -1 marks an item with no expiry.
+    // -1 marks an item with no expiry; a recycled node drops the previous item's time.
     if (state.state.countDown == -1)
+    {
+      _countDownText.text = string.Empty;
       return;
+    }
 
     // Seconds left = countdown - time since it was won. Example: 3725 s reads 01:02:05.
     int   diffTime = Utils.GetNowTimeStamp() - state.state.getTime;
