@@ -332,10 +332,11 @@ namespace com.puzzle.minigame.views {
 			var restartBtn = FindFirst("LimitScaleWindow/Limited_GotIt_Button").gameObject.GetComponent<Button>();
 			var closeBtn = FindFirst("LimitScaleWindow/Close_Limited_Button").gameObject.GetComponent<Button>();
 			if (null != restartBtn) {
-				// Old listeners are removed so a repeated popup does not restart the level more
-				// than once.
+				// Old listeners are removed so a repeated popup does not restart the level or
+				// close the window more than once.
 				restartBtn.onClick.RemoveAllListeners();
 				restartBtn.onClick.AddListener(() => RestartFunction(true));
+				closeBtn.onClick.RemoveListener(OnClosePopLimitWindow);
 				closeBtn.onClick.AddListener(OnClosePopLimitWindow);
 			}
 		}
