@@ -124,7 +124,7 @@ namespace com.puzzle.minigame.views
         public override void CloseView()
         {
             // Stops the timer so a closed view does not fire its expiry.
-            timer = -2;
+            timer = -1;
             base.CloseView();
         }
     }
