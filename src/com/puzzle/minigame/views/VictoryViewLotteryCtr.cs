@@ -465,10 +465,10 @@ namespace com.puzzle.minigame.views
             Tweener t3 = DOTween.To(() => delay, x => delay = x, finallyDelay *2f, .5f);
             Sequence s = DOTween.Sequence();
             s.Append(t1);
-            s.Append(t2).OnComplete(()=>
+            s.Append(t2.OnComplete(()=>
             {
                 finish = true;
-            });
+            }));
             s.Append(t3);
             for (int i = 0; ;)
             {
