@@ -71,6 +71,7 @@ public class CameraManager : MonoSingleton<CameraManager>
         // rendering resumes.
         mainCam.targetTexture = null;
         RenderTexture.active = null;
+        Destroy(rt);
         Destroy(ScreenShot);
         File.WriteAllBytes(path, bytes);
         mainCam.cullingMask = cullingMask;
