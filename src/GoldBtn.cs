@@ -119,7 +119,7 @@ public class GoldBtn : MonoBehaviour
 
     /// <summary>
     /// Copies the counter text as "-value", then fades it and moves it down 0.3 units over duration
-    /// seconds.
+    /// seconds, and destroys the copy.
     /// </summary>
     public void ShowGoldTextEffect(float value, int duration = 1)
     {
@@ -141,6 +141,7 @@ public class GoldBtn : MonoBehaviour
         textComp.transform.DOMoveY(textComp.transform.position.y - 0.3f, duration).OnComplete(() =>
         {
             textComp.transform.position = pos;
+            Destroy(textComp.gameObject);
         });
     }
 
