@@ -75,12 +75,14 @@ public class RewardButton : MonoBehaviour
             _button.onClick.RemoveAllListeners();
             _button.onClick.AddListener(OnClickRewardButton);
         }
-        _buttonsInScene.Add(this);
+        if (!_buttonsInScene.Contains(this))
+            _buttonsInScene.Add(this);
     }
 
     void OnDisable()
     {
-        _button.onClick.RemoveListener(OnClickRewardButton);
+        if (null != _button)
+            _button.onClick.RemoveListener(OnClickRewardButton);
     }
 
     void OnDestroy()
@@ -88,6 +90,8 @@ public class RewardButton : MonoBehaviour
         StopAllCoroutines();
         CancelInvoke();
         _buttonsInScene.Remove(this);
+        if (null != _material)
+            Destroy(_material);
     }
 
     public void OnClickRewardButton()
