@@ -171,12 +171,14 @@ namespace com.puzzle.minigame.views
         }
         private void OpenExitView()
         {
-            // Listeners are added each time the quit dialog opens and are never removed, so
-            // repeated back presses stack duplicate handlers on the same buttons.
+            // Listeners are added each time the quit dialog opens, after the previous ones are
+            // removed, so repeated back presses leave one handler on each button.
             transform.Find("MainView_ui").Find("QuitView").gameObject.SetActive(true);
             // GameObject.Find only returns active objects, so the dialog must be activated first
             // or both lookups return null.
+            GameObject.Find("YesButton").gameObject.GetComponent<Button>().onClick.RemoveListener(QuitFunction);
             GameObject.Find("YesButton").gameObject.GetComponent<Button>().onClick.AddListener(QuitFunction);
+            GameObject.Find("NoButton").gameObject.GetComponent<Button>().onClick.RemoveListener(ReturnMainFunction);
             GameObject.Find("NoButton").gameObject.GetComponent<Button>().onClick.AddListener(ReturnMainFunction);
         }
         private void QuitFunction()
