@@ -1042,8 +1042,8 @@ namespace com.puzzle.minigame.views
         /// <summary>
         /// When the cleared chapter is the furthest one unlocked, the bar first animates the newly
         /// reached slot, and the view closes 0.5 seconds later. Otherwise it moves on at once.
-        /// After that, any VIP gift gold that was not granted yet is added, without the effect and
-        /// without setting the chapter bonus flag.
+        /// After that, VIP gift gold not granted yet is added without the effect, once per chapter as
+        /// in OnGetVipGiftGold: the chapter bonus flag is checked and set.
         /// </summary>
         void NextLevelProgress()
         {
@@ -1066,10 +1066,15 @@ namespace com.puzzle.minigame.views
                 NextPassFunction();
             }
 
-            if (!isAddGold && ConfigSettings.Configs.instance.gameSetting.VIPCoin != -1)
+            int cleanIndex = Model<VictoryViewData>.Instance.LastUserCleanChapterIndex;
+            bool isChallenge = Model<MyUserData>.Instance.isChallenge;
+            if (!isAddGold && ConfigSettings.Configs.instance.gameSetting.VIPCoin != -1 &&
+                !(isChallenge ? Model<MyUserData>.Instance.GetUserChallengeChapterData().HasGetBonus(cleanIndex) : Model<MyUserData>.Instance.GetUserChapterData().HasGetBonus(cleanIndex)))
             {
                 Model<MyUserData>.Instance.AddVipGiftGold(ConfigSettings.Configs.instance.gameSetting.VIPCoin);
                 isAddGold = true;
+                if (isChallenge) Model<MyUserData>.Instance.GetUserChallengeChapterData().SetHasGetBonus(cleanIndex, true);
+                else Model<MyUserData>.Instance.GetUserChapterData().SetHasGetBonus(cleanIndex, true);
             }
         }
 
