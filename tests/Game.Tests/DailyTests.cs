@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Assets.Script.DailyAttendance;
+using Assets.SimpleLocalization;
 using com.puzzle.minigame;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
@@ -17,8 +18,8 @@ using static Game.Tests.PlayerSession;
 
 namespace Game.Tests
 {
-    /// <summary>J16 to J21: login bonus, daily challenge, daily sign-in, hourly gift, rate us and leaderboard, typed into the player.</summary>
-    public class DailyTests
+    /// <summary>J16 to J21: login bonus, daily challenge, daily sign-in, hourly gift, rate us and leaderboard, typed into the player (or run in the test process).</summary>
+    public class DailyTests : EngineTest
     {
         const string WinLevel = "wait 3\ndrag -0.5 2.1 0.5 2.1\ntouch fish Cat\nwait 3\n";
         const string WinFirstLevel = Launch + "click Begin_Game\n" + WinLevel;
@@ -72,11 +73,19 @@ namespace Game.Tests
                 // First start yesterday: the second day is open.
                 StorePrefs(session, new { FirstEnterGameTimeStamp = Stamp(DateTime.Now.AddDays(-1)) });
                 string output = session.Run(Launch + "click ChallengeBtn\nclick Day1/DayLevels/DayLevelBtn0\n" + WinLevel +
-                                            "click VictoryBackBtn\nclick Day0/DayLevels/DayLevelBtn2\nshow");
-                string show = PlayerSession.LastShow(output);
+                                            "click VictoryBackBtn\nclick Day0/DayLevels/DayLevelBtn2\nshow\n" +
+                                            "click SubscriptionView_ui/QuitBtn\nclick SubscriptionView_ui/QuitBtn\nclick Day0/DayLevels/DayLevelBtn0\n" + WinLevel +
+                                            "click NextLevelBtn\nwait 1\nshow");
+                string show = Shows(output)[0];
                 Assert.Contains("TotalNumText \"1/6\"", show);
                 Assert.Contains("Day1\n              DayNumText \"2\"\n              DayLevelNumText \"1/5\"\n              DayLevels\n                DayLevelBtn0 [button]\n                  DayLevelBg\n                  LevelNumText \"1\"\n                  Star01\n", show);
                 Assert.Contains("SubscriptionView_ui", show);
+
+                // Day 2's level had no next one; after day 1's first level, Next plays its second.
+                string next = PlayerSession.LastShow(output);
+                Assert.Contains("CuttingGame_ui", next);
+                Assert.Contains("LevelText \"2\"", next);
+                Assert.DoesNotContain("DailyChallengeView_ui", next);
             }
         }
 
@@ -85,11 +94,14 @@ namespace Game.Tests
         {
             using (var session = new PlayerSession())
             {
-                string show = PlayerSession.LastShow(session.Run(Launch + "click ChallengeBtn\nclick Day0/DayLevels/DayLevelBtn1\nclick Day1/DayLevels/DayLevelBtn0\nwait 2\nshow"));
+                string output = session.Run(Launch + "click ChallengeBtn\nclick Day0/DayLevels/DayLevelBtn1\nclick Day1/DayLevels/DayLevelBtn0\nwait 2\nshow");
+                string show = PlayerSession.LastShow(output);
                 Assert.Contains("DailyChallengeView_ui", show);
                 Assert.Matches("Day1\n +DayNumText \"2\"\n +CountDownText \"\\d+:\\d+:\\d+\"", show);
                 Assert.DoesNotContain("CuttingGame_ui", show);
                 Assert.DoesNotContain("SubscriptionView_ui", show);
+                // The days are laid out once: the countdown's ticks on the same day rebuild nothing.
+                Assert.Equal(2, output.Split("currrentDay:1\n").Length);
             }
         }
 
@@ -141,6 +153,32 @@ namespace Game.Tests
                 Assert.Contains("Gold [button]\n        Text \"600\"", show);
                 Assert.Matches("TimeText \"(60:00|59:\\d\\d)\"", show);
                 Assert.DoesNotContain("GiftPopUp", show);
+            }
+        }
+
+        [Fact]
+        public void TheHourlyGiftCountdownStaysWhenTheLanguageChanges()
+        {
+            Root.GameReady = false;
+            Program.BuildScene(false);
+            Engine.Advance(3f);
+            Program.Run(new[] { "click", "LoginBonusView_ui/CloseBtn" });
+            Engine.Advance(3f);
+            Text time = GameObject.Find("MainView_ui/GiftBtn/TimeText").GetComponent<Text>();
+            Assert.Equal("Ready", time.text);
+
+            Program.Run(new[] { "click", "MainView_ui/GiftBtn" });
+            Program.Run(new[] { "click", "GiftPopUp/GetButton" });
+            Engine.Advance(1.5f);
+            Assert.Matches("^(60:00|59:\\d\\d)$", time.text);
+            try
+            {
+                LocalizationManager.Language = "Portuguese";
+                Assert.Matches("^(60:00|59:\\d\\d)$", time.text);
+            }
+            finally
+            {
+                LocalizationManager.Language = "English";
             }
         }
 
