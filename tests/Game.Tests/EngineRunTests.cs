@@ -1,10 +1,14 @@
+using System;
+using System.Linq;
+using com.puzzle.minigame.bases;
+using com.puzzle.minigame.manager;
 using DailyGift;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The game's own code that rests on the engine stand-in: PlayerPrefs.</summary>
+    /// <summary>The game's own code that rests on the engine stand-in: PlayerPrefs and audio sources.</summary>
     public class EngineRunTests : EngineTest
     {
         [Fact]
@@ -24,5 +28,36 @@ namespace Game.Tests
             Assert.Equal(0, DailyTools.UpdateHistory("gift").GetTodayTimes);
         }
 
+        static string[] Playing()
+        {
+            return MonoSingleton<AudioManager>.instance.GetComponentsInChildren<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+        }
+
+        [Fact]
+        public void TheBeachLoopLeavesCoinsAndEffectsASourceAndStopsWithTheSounds()
+        {
+            var audio = MonoSingleton<AudioManager>.instance;
+            GameSetting.InitConfig();
+            audio.InitAudio();
+
+            // A level starts before any sound has played; a stopped coin sound takes its source along.
+            audio.StopEffectMusic("Sfx_beach");
+            AudioManager.OnGoldChange();
+            audio.StopEffectMusic("Sfx_Coin");
+            AudioManager.OnGoldChange();
+            Assert.Equal(new[] { "Sfx_Coin" }, Playing());
+            Engine.Advance(1.5f);
+
+            // The launch's beach loop, then a coin and an effect beside it.
+            audio.PlayEffectMusicLoop("Sfx_beach");
+            AudioManager.OnGoldChange();
+            audio.PlayEffectMusic("Sfx_fracture");
+            Assert.Equal(new[] { "Sfx_Coin", "Sfx_beach", "Sfx_fracture" }, Playing());
+
+            // Switching sounds off, with idle sources after the loop's, stops the loop.
+            Engine.Advance(1.5f);
+            audio.UseSounds = false;
+            Assert.Empty(Playing());
+        }
     }
 }

@@ -144,6 +144,8 @@ namespace com.puzzle.minigame.manager
             }
             _lastPlaySoundTime = Time.time;
             cur.clip = clips[name];
+            // An idle source may be a loop stopped while sounds were off: a one-shot does not loop.
+            cur.loop = false;
             cur.Play();
         }
 
@@ -152,9 +154,16 @@ namespace com.puzzle.minigame.manager
             AudioSource cur = null;
             foreach (var item in effectSource)
             {
-                // Reuses a source already holding this clip, or any idle one; the last match in
-                // the list wins.
-                if (!item.isPlaying || item.clip.name.Equals(name))
+                // Source 0 is left to the clicks and coins of PlayEffectMusic(name, force). Reuses
+                // the source already holding this clip, else the last idle one.
+                if (item == effectSource[0])
+                    continue;
+                if (null != item.clip && item.clip.name.Equals(name))
+                {
+                    cur = item;
+                    break;
+                }
+                if (!item.isPlaying)
                     cur = item;
                
             }
@@ -191,7 +200,7 @@ namespace com.puzzle.minigame.manager
             AudioSource cur = null;
             foreach (var item in effectSource)
             {
-                if (!item.clip.name.Equals(name))
+                if (null == item.clip || !item.clip.name.Equals(name))
                     continue;
                 cur = item;
             }
