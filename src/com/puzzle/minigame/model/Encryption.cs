@@ -80,6 +80,9 @@ namespace com.puzzle.minigame.model
 
             int read = 0;
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            // The decoder keeps the bytes of a character split between two chunks.
+            System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+            char[] chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(buffersize)];
             // Reads 1024-byte chunks until Read returns 0.
             do
             {
@@ -94,6 +97,7 @@ namespace com.puzzle.minigame.model
                     catch (System.Exception e)
                     {
                         UnityEngine.Debug.LogError(e);
+                        throw;
                     }
 
                     ms.Write(buffer, 0, read);
@@ -101,7 +105,7 @@ namespace com.puzzle.minigame.model
                     // GetBuffer can be longer than the data written, so only ms.Length bytes are
                     // decoded.
                     buffer = ms.GetBuffer();
-                    sb.Append(System.Text.Encoding.UTF8.GetString(buffer, 0, (int)ms.Length));
+                    sb.Append(chars, 0, decoder.GetChars(buffer, 0, (int)ms.Length, chars, 0));
                 }
             } while (read > 0);
 
