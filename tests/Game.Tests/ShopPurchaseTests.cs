@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
@@ -32,6 +34,33 @@ namespace Game.Tests
             Engine.Step(1f / 60f);
         }
 
+        /// <summary>The store start with the analytics, in the order of Root's start.</summary>
+        void StoreWithStatistics()
+        {
+            Configs.InitConfig();
+            MonoSingleton<AudioManager>.instance.InitAudio();
+            MonoSingleton<StatisticsTools>.instance.InitTools();
+            RunToEnd(MonoSingleton<CSVTools>.instance.LoadData());
+            Engine.Advance(0.1f);
+            Store();
+        }
+
+        /// <summary>What the game logged (the analytics stand-in's calls among it) while the action ran.</summary>
+        static string Logged(Action action)
+        {
+            var console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            UnityEngine.Debug.Enabled = true;
+            try { action(); }
+            finally
+            {
+                UnityEngine.Debug.Enabled = false;
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
+
         [Fact]
         public void AnApprovedCoinPackGrantsItsGoldOnceAndARefusedOneGrantsNothing()
         {
@@ -51,18 +80,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnApprovedPackCountsInTheSpendingTierOfItsPrice()
+        {
+            StoreWithStatistics();
+
+            CodelessIAPStoreListener.ApproveNextPurchaseForTest("coin900");
+            string log = Logged(() =>
+            {
+                Buy(E_subscriptionType.Coin900);
+                MonoSingleton<StatisticsTools>.instance.OnOpenApp(false);
+            });
+            Assert.Contains("[Analytics] SetCustomDimension 1 0.99User", log);
+        }
+
+        [Fact]
         public void AnApprovedPlanGivesTheVipItemAndItIsTakenBackWhenThePlanEnds()
         {
-            Configs.InitConfig();
-            MonoSingleton<StatisticsTools>.instance.InitTools();
-            RunToEnd(MonoSingleton<CSVTools>.instance.LoadData());
-            Engine.Advance(0.1f);
-            Store();
+            StoreWithStatistics();
             var user = Model<MyUserData>.Instance;
             var vipItem = Utils.ItemDataBase.GetAll.First(x => x.itemJurisdiction == ItemJurisdictionBelone.VIP);
 
             CodelessIAPStoreListener.ApproveNextPurchaseForTest("vip.week");
-            Buy(E_subscriptionType.Vipweek);
+            string log = Logged(() => Buy(E_subscriptionType.Vipweek));
+            Assert.Contains("\"Iten:\":\"vip.week\"", log);
+            // A plan reported without its product, as PurchaseArgs allows.
+            MonoSingleton<StatisticsTools>.instance.OnPurchaseSuccess(new PurchaseArgs(ButtonType.Subscribe, 7.99f, null, null, EventConfigJsonItemType.IAP));
             Assert.True(user.IsVip);
             Assert.NotNull(user.GetBag(vipItem.ID, false));
 

@@ -279,25 +279,26 @@ namespace com.puzzle.minigame.manager
             var historyPaidMoney = Model<MyUserData>.Instance.PainHistory;
             historyPaidMoney = UnityEngine.Mathf.Max(0.0f, historyPaidMoney);
 
-            // Tiers are checked in rising order and the first match wins. For example, 0.5 gives
-            // 0.99User, 4.99 gives 5-9.99User, and 25 gives RichUser.
+            // Tiers are checked in rising order and the first match wins; each tier includes its
+            // upper price. For example, 0.99 gives 0.99User, 4.99 gives 1-4.99User, and 25 gives
+            // RichUser.
             if (historyPaidMoney == 0)
             {
                 this._eventController.SetCustomDimension(1, "FreeUser");
             }
-            else if (historyPaidMoney < 0.99f)
+            else if (historyPaidMoney <= 0.99f)
             {
                 this._eventController.SetCustomDimension(1, "0.99User");
             }
-            else if (historyPaidMoney < 4.99f)
+            else if (historyPaidMoney <= 4.99f)
             {
                 this._eventController.SetCustomDimension(1, "1-4.99User");
             }
-            else if(historyPaidMoney < 9.99f)
+            else if(historyPaidMoney <= 9.99f)
             {
                 this._eventController.SetCustomDimension(1, "5-9.99User");
             }
-            else if (historyPaidMoney < 19.99f)
+            else if (historyPaidMoney <= 19.99f)
             {
                 this._eventController.SetCustomDimension(1, "10-19.99User");
             }
@@ -648,9 +649,10 @@ namespace com.puzzle.minigame.manager
 
                 case FromType.Rewarded:
                     value = EventConfigJsonItemType.rewarded.ToString();
-                    // A rewarded coin grant that comes from the victory view is recorded as a
-                    // resource source twice: once here as FreeCoin and again below as Spin.
-                    this._eventController.AddResourceSourceEventWithFlowType("coin", args.value, "FreeCoin", "FreeCoin" + args.value);
+                    // A rewarded coin grant that comes from the victory view is recorded below as
+                    // Spin, so only other views record it here as FreeCoin.
+                    if (args.getView != ViewType.VictoryView)
+                        this._eventController.AddResourceSourceEventWithFlowType("coin", args.value, "FreeCoin", "FreeCoin" + args.value);
                     break;
 
                 case FromType.PaidMoney:
@@ -838,7 +840,7 @@ namespace com.puzzle.minigame.manager
 
                 case ButtonType.Subscribe:
                     this._eventController.LogEvent("af_purchase",
-                        GetDictionaryJson(new System.Collections.Generic.KeyValuePair<string, string>("Iten:", args.product.ToString()),
+                        GetDictionaryJson(new System.Collections.Generic.KeyValuePair<string, string>("Iten:", args.product == null ? string.Empty : args.product.definition.id),
                        new System.Collections.Generic.KeyValuePair<string, string>("af_revenue", args.painMoney.ToString())));
                     break;
 
