@@ -80,7 +80,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnApprovedPackCountsInTheSpendingTierOfItsPrice()
+        public void AnApprovedPackIsReportedAtItsPriceAndItsPriceCountsInItsSpendingTier()
         {
             StoreWithStatistics();
 
@@ -90,6 +90,7 @@ namespace Game.Tests
                 Buy(E_subscriptionType.Coin900);
                 MonoSingleton<StatisticsTools>.instance.OnOpenApp(false);
             });
+            Assert.Contains("[Analytics] Purchase USD 99 IAP Shop_Item1 ", log);
             Assert.Contains("[Analytics] SetCustomDimension 1 0.99User", log);
         }
 

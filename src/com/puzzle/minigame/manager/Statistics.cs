@@ -869,10 +869,10 @@ namespace com.puzzle.minigame.manager
             // parsed again to reach "json" and "signature".
             var node = SimpleJSON.JSON.Parse((string)SimpleJSON.JSON.Parse(json)["Payload"]);
 
-            // The store name is fixed as google_play. The local price is truncated to an int, so
-            // 4.99 is sent as 4.
+            // The store name is fixed as google_play. The local price is sent in cents, the int
+            // amount of the purchase event, so 4.99 is sent as 499.
             this._eventController.LogPurchaseEvent(args.product.metadata.isoCurrencyCode,
-                (int)args.product.metadata.localizedPrice, args.itemTypeForStatisEvent.ToString(),
+                (int)(args.product.metadata.localizedPrice * 100), args.itemTypeForStatisEvent.ToString(),
                 args.clickFrom.ToString(), "shopview", node["json"], "google_play", node["signature"]);
         }
 
