@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using com.puzzle.minigame;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.framework.models;
@@ -201,6 +202,9 @@ namespace Game.Tests
             Open(ViewType.FailView);
             Assert.Equal(PlayState.Fail, CuttingGameData.Instance.PlayState);
             Assert.Equal("Stage " + Model<MyUserData>.Instance.UserNowChapterIndex, TextOf("FailView_ui/BackGround/StageText"));
+            // A view's path whose first part names no node is looked up by its last part.
+            var findFirst = typeof(BaseView<FailView>).GetMethod("FindFirst", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Same(GameObject.Find("FailView_ui/BackGround/StageText").transform, findFirst.Invoke(BaseView<FailView>.instance, new object[] { "Dialog/StageText" }));
             Engine.Advance(2f);
             Assert.Equal("3 S", TextOf("FailView_ui/BackGround/RemainTimeText"));
             Click("FailView_ui/BackGround/NoButton");

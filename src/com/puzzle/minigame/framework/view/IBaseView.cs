@@ -330,8 +330,9 @@ namespace com.puzzle.minigame.framework.view
                 nameChain.Append(nameArr[i] + "/");
             }
             string sringNames = nameChain.ToString().TrimEnd('/');
-            // curNode is null when no node carries the first name, and then this call throws.
-            Transform result = curNode.Find(sringNames);
+            // curNode is null when no node carries the first name; the search by the last name
+            // below then decides.
+            Transform result = null != curNode ? curNode.Find(sringNames) : null;
             if (null != result)
             {
                 return result;
