@@ -150,7 +150,9 @@ namespace com.puzzle.minigame.framework.view
             S_name = temp[temp.Length - 1];
 
             // Creates a named system mutex; single is true only when no mutex with that name
-            // existed yet.
+            // existed yet. The handle of an earlier instance is released first.
+            if (null != mutex)
+                mutex.Dispose();
             mutex = new System.Threading.Mutex(false, S_name, out single);
             return single;
         }
@@ -467,8 +469,9 @@ namespace com.puzzle.minigame.framework.view
         /// </summary>
         private void OnDestroy()
         {
-            // Clears the static reference so the next instance access creates a new view.
-            if (BaseView<T>.m_Instance != null)
+            // Clears the static reference so the next instance access creates a new view; a
+            // duplicate destroyed in Awake leaves the live instance in place.
+            if (BaseView<T>.m_Instance == this)
             {
                 OnDestroyInstance();
                 BaseView<T>.m_Instance = null;
