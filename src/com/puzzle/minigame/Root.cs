@@ -109,7 +109,10 @@ namespace com.puzzle.minigame
             StartCoroutine(SyncVip());
 
             // Reuses an existing FireBaseSync on this object instead of adding a second one.
-            _sync = GetComponent<FireBaseSync>() ?? gameObject.AddComponent<FireBaseSync>();
+            // Unity's == also takes the editor's placeholder for a missing component as null.
+            _sync = GetComponent<FireBaseSync>();
+            if (null == _sync)
+                _sync = gameObject.AddComponent<FireBaseSync>();
             _sync.Init();
             
             StartCoroutine(StartLoading());
