@@ -210,8 +210,8 @@ namespace com.puzzle.minigame.manager
             try
             {
                 // Only the first network's units are used, and only interstitial and rewarded
-                // units are loaded. Any exception, such as missing config, is swallowed and
-                // nothing loads.
+                // units are loaded. Any exception, such as missing config, is logged and nothing
+                // loads.
                 List<AdUnit> adUnits = com.puzzle.minigame.tools.AdConfigLoaderByJson.adConfig.ads[0].units;
                 foreach (var adUnit in adUnits)
                 {
@@ -229,9 +229,9 @@ namespace com.puzzle.minigame.manager
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-             
+                DebugTools.LogError("[AdTools] no ads loaded: " + e);
             }
         }
 
@@ -621,14 +621,14 @@ namespace com.puzzle.minigame.manager
             }
 
             /// <summary>
-            /// Measures time since the last load recorded by OnLoad; before any load it counts from
+            /// Measures time since the last show recorded by OnPlay; before any show it counts from
             /// zero.
             /// </summary>
             public int getLastShowTimeYet
             {
                 get
                 {
-                    int yet = Utils.GetNowTimeStamp() - _lastLoadTimeStamp;
+                    int yet = Utils.GetNowTimeStamp() - _lastShowTimeStamp;
                     return yet;
                 }
             }
@@ -1085,9 +1085,9 @@ namespace com.puzzle.minigame.manager
 
         public static bool IsShownAD()
         {
-            // The list is created in the static constructor and its setter is private, so this
-            // checks only that the list exists, not that it holds an ad.
-            return null != ADPlayInfo.CurShownAd;
+            // The list is created in the static constructor and holds the ads shown and not yet
+            // closed.
+            return ADPlayInfo.CurShownAd.Count > 0;
         }
     }
 
