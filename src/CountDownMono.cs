@@ -78,11 +78,12 @@ public class CountDownMono : MonoSingleton<CountDownMono>
                 }
                 else
                 {
+                    // Removed before the call, so a callback may schedule its own callerId again.
+                    m_delayList.RemoveAt(i);
                     if (data.callback != null)
                     {
                         data.callback();
                     }
-                    m_delayList.RemoveAt(i);
 
                 }
 

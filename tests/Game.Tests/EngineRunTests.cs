@@ -1,10 +1,11 @@
+using System;
 using DailyGift;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The game's own code that rests on the engine stand-in: PlayerPrefs.</summary>
+    /// <summary>The game's own code that rests on the engine stand-in: PlayerPrefs and delayed calls.</summary>
     public class EngineRunTests : EngineTest
     {
         [Fact]
@@ -22,6 +23,17 @@ namespace Game.Tests
             Restart();
             Assert.True(DailyTools.TryGet("gift"));
             Assert.Equal(0, DailyTools.UpdateHistory("gift").GetTodayTimes);
+        }
+
+        [Fact]
+        public void ADelayedCallCanScheduleItselfAgainUnderItsId()
+        {
+            int calls = 0;
+            Action again = null;
+            again = () => { calls++; Utils.DelayCallByUpdate(7, 0.1f, again); };
+            Utils.DelayCallByUpdate(7, 0.1f, again);
+            for (int i = 0; i < 60; i++) Engine.Step(1f / 60f);
+            Assert.True(calls >= 3, calls + " calls");
         }
 
     }
