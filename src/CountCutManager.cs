@@ -69,7 +69,10 @@ public class CountCutManager : CSharpSingletion<CountCutManager>
     /// <param name="addedNum"></param>
     public void ExtendMaxCount(int addedNum)
     {
+        // The model keeps the level's own limit for Reset; only the live limit grows.
+        int origin = m_cutData.m_total;
         TotalCount += addedNum;
+        m_cutData.m_total = origin;
     }
     /// <summary>
     /// 刀数是否切完
@@ -100,7 +103,7 @@ public class CountCutManager : CSharpSingletion<CountCutManager>
     public void Reset()
     {
         CountBuffer = 0;
-        // Restores the limit kept in the model, which ExtendMaxCount also changed.
+        // Restores the limit kept in the model, which ExtendMaxCount leaves as it was.
         TotalCount = m_cutData.m_total;
        
     }

@@ -6,7 +6,7 @@ public class CuttingGameBulbEffect : MonoBehaviour
 {
     /// <summary>
     /// Moves and grows the bulb, then drains its fill over 5 seconds and calls BulbBack when it is
-    /// empty. Every call adds another click listener, and they pile up.
+    /// empty. Each call's click listener replaces the one before.
     /// </summary>
     public void BulbStart(System.Action onClick)
     {
@@ -17,6 +17,7 @@ public class CuttingGameBulbEffect : MonoBehaviour
         s.Append(trans.DOLocalMove(new Vector3(10,-390.5f), 1));
         s.Join(trans.DOScale(new Vector3(1.5f,1.5f,1.5f), 1f));
        var s2= s.Append(trans.Find("bulb_yellow").GetComponent<Image>().DOFillAmount(0, 5).OnComplete(BulbBack));
+       trans.GetComponent<Button>().onClick.RemoveAllListeners();
        trans.GetComponent<Button>().onClick.AddListener(() =>
        {
            s.Kill();
@@ -26,8 +27,8 @@ public class CuttingGameBulbEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends the bulb back to its corner and shrinks it to zero. The fill is refilled only if it
-    /// was not already empty.
+    /// Sends the bulb back to its corner and shrinks it to zero. The drained fill is refilled for
+    /// the next start.
     /// </summary>
     private void BulbBack()
     {
@@ -42,7 +43,7 @@ public class CuttingGameBulbEffect : MonoBehaviour
         Image fillImage = childImage.GetComponent<Image>();
         if (null != fillImage)
         {
-            if (fillImage.fillAmount > 0f)
+            if (fillImage.fillAmount < 1f)
             {
                 fillImage.fillAmount = 1f;
             }

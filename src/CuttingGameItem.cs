@@ -187,12 +187,12 @@ public class CuttingGameItem : MonoBehaviour
         {
             System.Text.StringBuilder bindInfo = new System.Text.StringBuilder();
             bool hasPlayer = false;
-            // Only the first attach id is checked, because of the break. That object must exist,
-            // since GetComponent is called on it directly.
+            // Only the first attach id is checked, because of the break. A skipped first object
+            // holds no player.
             foreach(int attachItemId in conf.AttachItemID)
             {
                 GameObject attachGameObj = GetItemById(attachItemId);
-                Character p = attachGameObj.GetComponent<Character>();
+                Character p = attachGameObj != null ? attachGameObj.GetComponent<Character>() : null;
                 if(p != null)
                 {
                     hasPlayer = true;
@@ -207,8 +207,10 @@ public class CuttingGameItem : MonoBehaviour
             foreach(int attachId in conf.AttachItemID)
             {
                 bindInfo.AppendFormat("[{0}]", attachId);
-                // The rope is the config item itself, looked up again for every attach id.
-                MyRope rope = GetItemById(conf.ItemIdInScene).GetComponent<MyRope>();
+                // The rope is the config item itself, looked up again for every attach id; a skipped
+                // one binds nothing.
+                GameObject ropeObj = GetItemById(conf.ItemIdInScene);
+                MyRope rope = null != ropeObj ? ropeObj.GetComponent<MyRope>() : null;
 
                 if (null != rope)
                 {
@@ -235,8 +237,12 @@ public class CuttingGameItem : MonoBehaviour
                         if (null != attachRigid)
                         {
                             // A bound target loses all its constraints and swings freely on the
-                            // rope.
-                            attachRigid.constraints = RigidbodyConstraints2D.None;
+                            // rope; one still frozen until the first cut gets them at its unfreeze.
+                            CuttingGameItem frozen = attachObj.GetComponent<CuttingGameItem>();
+                            if (null != frozen && frozen.freezeAtStart && attachRigid.constraints == RigidbodyConstraints2D.FreezeAll)
+                                frozen._originConstrain = RigidbodyConstraints2D.None;
+                            else
+                                attachRigid.constraints = RigidbodyConstraints2D.None;
                         }
                     }
 
@@ -362,8 +368,11 @@ public class CuttingGameItem : MonoBehaviour
         VanishGameGoods cutGameGoods = item.GetComponent<VanishGameGoods>();
         var ritem = item.GetComponent<Rigidbody2D>();
         // Kinematic items and joint parents are not moved by gravity, and neither are their child
-        // bodies. ritem is used before the null check further down, so these items must already
-        // have a Rigidbody2D.
+        // bodies. They and fixed-position items get their body here when the prefab has none.
+        if (null == ritem && (item.tag == "FixedItem" || i.Type == ChapterConfig.GameItemConfig.ItemType.JointParent || i.FixedPosition))
+        {
+            ritem = item.AddComponent<Rigidbody2D>();
+        }
         if (item.tag == "FixedItem" || i.Type == ChapterConfig.GameItemConfig.ItemType.JointParent)
         {
             ritem.bodyType = RigidbodyType2D.Kinematic;
@@ -409,7 +418,7 @@ public class CuttingGameItem : MonoBehaviour
             }
         }
 
-        // A body is added only at this point, after the fixed and patrol settings above have been
+        // Other items get their body only at this point, after the patrol settings above have been
         // applied.
         if (null == ritem)
         {

@@ -94,7 +94,7 @@ public class CuttingGameMask : MonoBehaviour
             targetMask.sprite = m;
         }
         
-        targetMask.gameObject.SetActive(this.enabled);
+        targetMask.gameObject.SetActive(enbale);
         ShowNode.SetActive(enbale);
     }
 

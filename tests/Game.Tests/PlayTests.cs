@@ -115,3 +115,90 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    using System.Collections.Generic;
+    using ChapterConfig;
+    using com.puzzle.minigame.bases;
+    using com.puzzle.minigame.framework.models;
+    using com.puzzle.minigame.model;
+    using UnityEngine;
+    using UnityEngine.UI;
+    using Info = ChapterConfig.GameItemConfig.ItemInfoConfig;
+    using Type = ChapterConfig.GameItemConfig.ItemType;
+
+    /// <summary>J2 and J4 in the test process: a level's items and ropes, its cut limit, mask and hint bulb.</summary>
+    public class LevelPartsTests : EngineTest
+    {
+        static GameObject Goods(string name) { return GameObject.Find("CutGameGit").transform.Find(name).gameObject; }
+
+        [Fact]
+        public void ItemsOnRopesStayFrozenUntilTheFirstCutAndMissingOrBodilessItemsStopNoRope()
+        {
+            Model<LayerManager>.Instance.Init();
+            new GameObject("SceneGoods");
+            Model<CuttingGameData>.Instance.CurrentChapterData = new ChapterConfigData
+            {
+                basicConfig = new BasicConfig { freezeStart = true },
+                itemConfig = new GameItemConfig { ItemsInfo = new List<Info> {
+                    new Info { ItemIdInScene = 2, ItemName = "Box", Type = Type.Item },
+                    new Info { ItemIdInScene = 3, ItemName = "Door", Type = Type.Item, FixedPosition = true, PositionY = 1 },
+                    new Info { ItemIdInScene = 4, ItemName = "Rope", Type = Type.Item, PositionY = 3, AttachItemID = new List<int> { 9, 2 } },
+                    new Info { ItemIdInScene = 9, ItemName = "NoSuchItem", Type = Type.Item } } }
+            };
+            CuttingGameItem.InitGoods();
+
+            // The door's prefab has no body: it gets one, held in place.
+            Assert.Equal(RigidbodyConstraints2D.FreezeAll, Goods("Door").GetComponent<Rigidbody2D>().constraints);
+            // The rope holds the box though its first item is missing; the box waits for the first cut.
+            Assert.NotNull(Goods("Rope").transform.Find("Rope 1"));
+            var box = Goods("Box").GetComponent<Rigidbody2D>();
+            Assert.Equal(RigidbodyConstraints2D.FreezeAll, box.constraints);
+            CuttingGameItem.TryUnFreezeItems(true);
+            Assert.Equal(RigidbodyConstraints2D.None, box.constraints);
+        }
+
+        [Fact]
+        public void ResetTakesTheCutLimitBackToTheLevelsOwnAfterExtraCuts()
+        {
+            var cuts = CSharpSingletion<CountCutManager>.Instance;
+            cuts.Init(0, null);
+            cuts.TotalCount = 2;
+            cuts.ExtendMaxCount(1);
+            Assert.Equal(3, cuts.TotalCount);
+            cuts.Reset();
+            Assert.Equal(2, cuts.TotalCount);
+        }
+
+        [Fact]
+        public void TheMaskNodeHidesAndTheHintBulbRefillsAndCallsOnlyItsLastClick()
+        {
+            var mask = new GameObject("Mask").AddComponent<CuttingGameMask>();
+            mask.MaskList = new Sprite[0];
+            mask.ShowNode = new GameObject("ShowNode");
+            mask.EnterMask = new GameObject("EnterMask").AddComponent<SpriteMask>();
+            mask.ExitMask = new GameObject("ExitMask").AddComponent<SpriteMask>();
+            mask.ToggleNodeVisible(true, true);
+            Assert.True(mask.EnterMask.gameObject.activeSelf);
+            mask.ToggleNodeVisible(true, false);
+            Assert.False(mask.EnterMask.gameObject.activeSelf);
+            Assert.False(mask.ShowNode.activeSelf);
+
+            var bulb = new GameObject("Bulb");
+            var button = bulb.AddComponent<Button>();
+            var fill = new GameObject("bulb_yellow").AddComponent<Image>();
+            fill.transform.SetParent(bulb.transform);
+            fill.fillAmount = 1;
+            var effect = bulb.AddComponent<CuttingGameBulbEffect>();
+            int first = 0, second = 0;
+            effect.BulbStart(() => first++);
+            for (int i = 0; i < 7 * 60; i++) Engine.Step(1f / 60f);
+            Assert.Equal(1f, fill.fillAmount);
+            effect.BulbStart(() => second++);
+            button.onClick.Invoke();
+            Assert.Equal(0, first);
+            Assert.Equal(1, second);
+        }
+    }
+}
