@@ -125,8 +125,7 @@ public class GameItemOperation : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts live editor items. Copy uses it as the new item's scene id, so ids can repeat after a
-    /// deletion.
+    /// Counts live editor items.
     /// </summary>
     public static int CurrentActiveGameOperationNumber { get; private set; }
 
@@ -164,9 +163,9 @@ public class GameItemOperation : MonoBehaviour
         op.Parents = new List<LinkTarget>();
         item.gameObject.name = gameObject.name;
         item.GetComponent<GameItemOperation>().itemInfo = CopyInfo();
-        // Awake on the clone has already raised the counter, so the copy takes the new count as
-        // its id.
-        item.GetComponent<GameItemOperation>().itemInfo.ItemIdInScene = CurrentActiveGameOperationNumber;
+        // Like an item made from the palette, the copy takes its instance id, which no live item
+        // shares.
+        item.GetComponent<GameItemOperation>().itemInfo.ItemIdInScene = item.GetComponent<GameItemOperation>().GetInstanceID();
         item.GetComponent<GameItemOperation>().Select();
         return item;
     }
@@ -201,7 +200,6 @@ public class GameItemOperation : MonoBehaviour
 
     private void Awake()
     {
-        // This runs before Copy assigns an id, so the new count is ready to be used as that id.
         CurrentActiveGameOperationNumber++;
         DestroyNoNeedCompInEditor();
     }

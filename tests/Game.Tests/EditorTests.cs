@@ -54,3 +54,23 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    using UnityEngine;
+
+    /// <summary>J26 in the test process: the editor's items.</summary>
+    public class EditorItemTests : EngineTest
+    {
+        [Fact]
+        public void ACopyAfterADeletionTakesAnIdNoLiveItemHas()
+        {
+            var box = new GameObject("Box").AddComponent<GameItemOperation>();
+            var other = new GameObject("Box").AddComponent<GameItemOperation>();
+            int first = box.Copy().GetComponent<GameItemOperation>().SceneID;
+            Object.Destroy(other.gameObject);
+            Engine.Step(1f / 60f);
+            Assert.NotEqual(first, box.Copy().GetComponent<GameItemOperation>().SceneID);
+        }
+    }
+}
