@@ -39,8 +39,8 @@ public class Patrol : MonoBehaviour
     {
         if (null == _r2D)
             return;
-        // Stores the last fixed step's displacement, not a per-second velocity.
-        _velocity = _r2D.position - _lastPosition;
+        // The last fixed step's displacement over the step: a per-second velocity.
+        _velocity = (_r2D.position - _lastPosition) / Time.fixedDeltaTime;
         _lastPosition = _r2D.position;
     }
 
@@ -76,8 +76,8 @@ public class Patrol : MonoBehaviour
         }
         Rigidbody2D rigidbody = collision.gameObject.GetComponent<Rigidbody2D>();
         Vector2 normalizeV = rigidbody.velocity;
-        // The rider is given the platform's vertical step per physics tick, so it follows the
-        // platform up and down.
+        // The rider is given the platform's vertical velocity, so it follows the platform up and
+        // down.
         normalizeV.y = _velocity.y;
         rigidbody.velocity = normalizeV;
 

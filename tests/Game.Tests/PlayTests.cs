@@ -160,6 +160,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnItemOnAPatrollingPlatformRisesWithIt()
+        {
+            var platform = new GameObject("Platform").AddComponent<Rigidbody2D>();
+            platform.gameObject.AddComponent<Patrol>().Init(new Info { PatrolToY = 3, PatrolCompleteTime = 1 });
+            var rider = new GameObject("Box").AddComponent<Rigidbody2D>();
+            rider.gameObject.AddComponent<IGameItem>();
+            // Physics steps, half way up.
+            for (int i = 0; i < 25; i++) Engine.Step(Time.fixedDeltaTime);
+            platform.gameObject.SendMessage("OnCollisionStay2D", new Collision2D { rigidbody = rider, contacts = new[] { new ContactPoint2D { normal = new Vector2(0, -1) } } });
+            Assert.InRange(rider.velocity.y, 2.9f, 3.1f);
+        }
+
+        [Fact]
         public void ResetTakesTheCutLimitBackToTheLevelsOwnAfterExtraCuts()
         {
             var cuts = CSharpSingletion<CountCutManager>.Instance;
