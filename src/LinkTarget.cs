@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Linq;
+using System.Collections.Generic;
 using com.puzzle.minigame.bases;
 using com.puzzle.minigame.manager;
 
@@ -19,6 +20,7 @@ public abstract class LinkTarget : MonoBehaviour
 
     private Sprite _sprite;
     private AnchoredJoint2D _myJoint;
+    private readonly HashSet<Slicer2D> _hookedSlicers = new HashSet<Slicer2D>();
 
     protected void SetLayer(GameObject obj, int order)
     {
@@ -136,13 +138,14 @@ public abstract class LinkTarget : MonoBehaviour
             var slicer = hits[i].transform.GetComponent<Slicer2D>();
             if (null != slicer)
             {
-                // Registering the slice callback on each Check means a slicer found again may
-                // receive SliceResult more than once.
+                // The slice callback is registered once a slicer, however often Check finds it
+                // again.
                 if (reCheck)
                 {
                     if (useAnchor)
                         AddSliceAnchor(slicer, GetComponent<Collider2D>());
-                    slicer.AddResultEvent(SliceResult);
+                    if (_hookedSlicers.Add(slicer))
+                        slicer.AddResultEvent(SliceResult);
                 }
 
                 // Only the first VanishGameGoods hit becomes the link target.
