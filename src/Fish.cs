@@ -5,6 +5,7 @@ using com.puzzle.minigame.game;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
 using com.puzzle.minigame.views;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -66,8 +67,8 @@ public class Fish : BasicTarget
         else
         {
             // Children are destroyed immediately so the new model is not shown next to the old one
-            // for a frame.
-            foreach (Transform child in showObj)
+            // for a frame; the loop runs over a copy, as each destroy shifts the children.
+            foreach (Transform child in showObj.Cast<Transform>().ToArray())
             {
                 if (child == showObj)
                     continue;

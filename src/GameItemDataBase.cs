@@ -186,7 +186,7 @@ public class GameItemDataBase : MonoBehaviour {
         // says.
         var defultItem = itemData.Where(item => item.itemJurisdiction == ItemJurisdictionBelone.Eternal);
         foreach (var item in defultItem) //直接添加永久拥有的fshion(皮肤更多是存在被销毁，然后重构后，数据丢包的问题)
-            item.state = new PlayerGameItemState(item.state.itemID, 1, 0, -1);
+            item.state = new PlayerGameItemState(item.ID, 1, 0, -1);
     }
     delegate bool CheackHandler(BasicGameItemsData data);
 }

@@ -40,7 +40,9 @@ public class GameItemManager : MonoBehaviour
 
   void OnDestroy()
   {
-    allActiveManager.Remove(type);
+    // A duplicate that was never registered leaves the registered manager in place.
+    if (allActiveManager.ContainsKey(type) && allActiveManager[type] == this)
+      allActiveManager.Remove(type);
   }
 
 

@@ -157,6 +157,9 @@ public class GameItemOperation : MonoBehaviour
     {
         var item = Instantiate(gameObject);
         var op = item.GetComponent<GameItemOperation>();
+        // The copy's Start builds its own selection marker, so the cloned one goes.
+        if (null != _select)
+            Destroy(item.transform.Find(_select.name).gameObject);
         // Instantiate copies the serialized lists, so they are replaced here to keep the copy free
         // of the source's links.
         op.attachTarget = new List<GameItemOperation>();
@@ -261,6 +264,7 @@ public class GameItemOperation : MonoBehaviour
         foreach (var p in Parents)
         {
             ClearAttach();
+            p.curParent.attachTarget.Remove(this);
         }
 
         foreach (var target in attachTarget)

@@ -90,6 +90,9 @@ public class HintTools : MonoBehaviour {
         {
             pathList.Add(path[i]);
         }
+        // A window too narrow to hold a point shows no finger, as an empty path does.
+        if (pathList.Count == 0)
+            return;
 
         // Only one finger animation exists at a time; a new call replaces the old one.
         GameObject.Destroy(spriteFinger);
@@ -100,7 +103,6 @@ public class HintTools : MonoBehaviour {
 		spriteRenderer.sprite = sprite;
 		Model<LayerManager>.Instance.SetLayer(spriteRenderer, LayerGroup.UILayer);
 		spriteRenderer.color = new Color(1, 1, 1, 0);
-		// An empty slice leaves pathList empty, and this line throws.
 		spriteFinger.transform.position = pathList[0];
 
 		Sequence s = DOTween.Sequence();

@@ -240,6 +240,8 @@ public class Magnet : MonoBehaviour
             MoveSwitch = moveSwitch;
             RigidBody2D = rigidBody2D;
             Collision = collision;
+            // Pulled at its own position until the first stay callback sets the center.
+            Center = gameObject.transform.position;
         }
     }
 }
