@@ -125,8 +125,7 @@ public class GameItemOperation : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts live editor items. Copy uses it as the new item's scene id, so ids can repeat after a
-    /// deletion.
+    /// Counts live editor items.
     /// </summary>
     public static int CurrentActiveGameOperationNumber { get; private set; }
 
@@ -158,15 +157,18 @@ public class GameItemOperation : MonoBehaviour
     {
         var item = Instantiate(gameObject);
         var op = item.GetComponent<GameItemOperation>();
+        // The copy's Start builds its own selection marker, so the cloned one goes.
+        if (null != _select)
+            Destroy(item.transform.Find(_select.name).gameObject);
         // Instantiate copies the serialized lists, so they are replaced here to keep the copy free
         // of the source's links.
         op.attachTarget = new List<GameItemOperation>();
         op.Parents = new List<LinkTarget>();
         item.gameObject.name = gameObject.name;
         item.GetComponent<GameItemOperation>().itemInfo = CopyInfo();
-        // Awake on the clone has already raised the counter, so the copy takes the new count as
-        // its id.
-        item.GetComponent<GameItemOperation>().itemInfo.ItemIdInScene = CurrentActiveGameOperationNumber;
+        // Like an item made from the palette, the copy takes its instance id, which no live item
+        // shares.
+        item.GetComponent<GameItemOperation>().itemInfo.ItemIdInScene = item.GetComponent<GameItemOperation>().GetInstanceID();
         item.GetComponent<GameItemOperation>().Select();
         return item;
     }
@@ -201,7 +203,6 @@ public class GameItemOperation : MonoBehaviour
 
     private void Awake()
     {
-        // This runs before Copy assigns an id, so the new count is ready to be used as that id.
         CurrentActiveGameOperationNumber++;
         DestroyNoNeedCompInEditor();
     }
@@ -263,6 +264,7 @@ public class GameItemOperation : MonoBehaviour
         foreach (var p in Parents)
         {
             ClearAttach();
+            p.curParent.attachTarget.Remove(this);
         }
 
         foreach (var target in attachTarget)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The game's own code that rests on the engine stand-in: PlayerPrefs, the frame loop and audio sources.</summary>
+    /// <summary>The game's own code that rests on the engine stand-in: PlayerPrefs, delayed calls, the frame loop and audio sources.</summary>
     public class EngineRunTests : EngineTest
     {
         [Fact]
@@ -27,7 +27,6 @@ namespace Game.Tests
             Assert.True(DailyTools.TryGet("gift"));
             Assert.Equal(0, DailyTools.UpdateHistory("gift").GetTodayTimes);
         }
-
 
         [Fact]
         public void ALoopingAnimationPlaysItsFramesAgainAndAgain()
@@ -79,6 +78,17 @@ namespace Game.Tests
             Engine.Advance(1.5f);
             audio.UseSounds = false;
             Assert.Empty(Playing());
+        }
+
+        [Fact]
+        public void ADelayedCallCanScheduleItselfAgainUnderItsId()
+        {
+            int calls = 0;
+            Action again = null;
+            again = () => { calls++; Utils.DelayCallByUpdate(7, 0.1f, again); };
+            Utils.DelayCallByUpdate(7, 0.1f, again);
+            for (int i = 0; i < 60; i++) Engine.Step(1f / 60f);
+            Assert.True(calls >= 3, calls + " calls");
         }
     }
 }
