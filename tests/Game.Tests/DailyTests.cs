@@ -160,11 +160,8 @@ namespace Game.Tests
         [Fact]
         public void TheHourlyGiftCountdownStaysWhenTheLanguageChanges()
         {
-            Root.GameReady = false;
-            Program.BuildScene(false);
-            Engine.Advance(3f);
-            Program.Run(new[] { "click", "LoginBonusView_ui/CloseBtn" });
-            Engine.Advance(3f);
+            Boot();
+            Engine.Advance(2.5f);
             Text time = GameObject.Find("MainView_ui/GiftBtn/TimeText").GetComponent<Text>();
             Assert.Equal("Ready", time.text);
 
@@ -232,17 +229,12 @@ namespace Game.Tests
     {
         static void Open(ViewType view) { CSharpSingletion<EventManager>.Instance.OpenView(view); Engine.Advance(0.5f); }
 
-        static void Click(string node) { Program.Run(new[] { "click", node }); Engine.Advance(0.5f); }
-
         static string TextOf(string node) { return GameObject.Find(node).GetComponent<Text>().text; }
 
         [Fact]
         public void FailSaleAndChallengeViewsOpenAndTheirButtonsWork()
         {
-            Root.GameReady = false;
-            Program.BuildScene(false);
-            Engine.Advance(3f);
-            Click("LoginBonusView_ui/CloseBtn");
+            Boot();
             BaseView<MainView>.instance.CloseView();
 
             Open(ViewType.FailView);

@@ -44,6 +44,18 @@ namespace Game.Tests
             typeof(CSVTools).GetProperty("IsReady").GetSetMethod(true).Invoke(null, new object[] { false });
         }
 
+        /// <summary>The player's start in the test process, up to MainView past the login bonus.</summary>
+        protected static void Boot()
+        {
+            com.puzzle.minigame.Root.GameReady = false;
+            Program.BuildScene(false);
+            Engine.Advance(3f);
+            Click("LoginBonusView_ui/CloseBtn");
+        }
+
+        /// <summary>The player's click command, then half a second of game time.</summary>
+        protected static void Click(string node) { Program.Run(new[] { "click", node }); Engine.Advance(0.5f); }
+
         /// <summary>Runs a coroutine of the game's on the frame loop until it ends.</summary>
         protected static void RunToEnd(IEnumerator routine)
         {

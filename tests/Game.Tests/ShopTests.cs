@@ -1,5 +1,4 @@
 using System.Linq;
-using com.puzzle.minigame;
 using com.puzzle.minigame.framework.models;
 using com.puzzle.minigame.manager;
 using com.puzzle.minigame.model;
@@ -65,14 +64,9 @@ namespace Game.Tests
         [Fact]
         public void BackFromAKnifeDrawTheDressingViewShowsTheKnifeWithoutTheCharacter()
         {
-            Root.GameReady = false;
-            Program.BuildScene(false);
-            Engine.Advance(3f);
-            foreach (string node in new[] { "LoginBonusView_ui/CloseBtn", "SubscriptionView_ui/QuitBtn", "SubscriptionView_ui/QuitBtn", "Dressing", "Knife" })
-            {
-                Program.Run(new[] { "click", node });
-                Engine.Advance(0.5f);
-            }
+            Boot();
+            foreach (string node in new[] { "SubscriptionView_ui/QuitBtn", "SubscriptionView_ui/QuitBtn", "Dressing", "Knife" })
+                Click(node);
             Model<MyUserData>.Instance.AddGold(1000, new CoinGetArgs(1000, FromType.Free, ViewType.DressingView));
             Program.Run(new[] { "click", "Stage/Buy" });
             Engine.Advance(10f);
