@@ -127,8 +127,8 @@ namespace com.puzzle.minigame.views
 
             if (null == Model<CuttingGameData>.Instance.CurrentChapterData)
                 return;
-            Vector2 cameraScreen = new Vector2((float) Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.screenWidthScale,
-                (float) Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.screenHeightScale);
+            Vector2 cameraScreen = new Vector2(Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.screenWidthScale,
+                Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.screenHeightScale);
             // Scales of 1 or less on both axes mean the level fits one screen and needs no follow.
             if (cameraScreen.x <= 1 && cameraScreen.y <= 1)
                 return;

@@ -173,7 +173,7 @@ namespace com.puzzle.minigame.views
 			Transform buttonParent = content.Find ("DayLevels").transform;
 			// Each day always has exactly five levels, matching the "/5" shown in the day text.
 			for (int i = 0; i < 5; i++) {
-				GameObject newButton = GameObject.Instantiate (_dayLevelBtn) as GameObject;
+				GameObject newButton = GameObject.Instantiate (_dayLevelBtn);
 				newButton.name = "DayLevelBtn" + i;
 				newButton.transform.SetParent (buttonParent);
 				newButton.transform.localScale = Vector2.one;

@@ -208,7 +208,7 @@ namespace com.puzzle.minigame.views
                     // Back is disabled during the delay so the view cannot close while the lottery
                     // call is pending.
                     _backBtn.enabled = false;
-                    GoldBtn.GetInstanceInScene().ShowGoldTextEffect((int)cost);
+                    GoldBtn.GetInstanceInScene().ShowGoldTextEffect(cost);
 
                     // Uses the string name, so renaming CallLotteryFunction would stop the lottery
                     // from opening without any compile error.
