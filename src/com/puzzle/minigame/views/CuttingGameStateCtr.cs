@@ -71,7 +71,7 @@ namespace com.puzzle.minigame.views
             }
             InitCameraFollow();
             // Config lineLimit is in units of 7 drawing length; a lineLimit of 3 allows 21.
-            Slicer2DController.instance.DrawLengthLimit = Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.lineLimit * 7f;
+            Slicer2DController.instance.DrawLengthLimit = Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.lineLimit * CuttingGameData.ScaleLimitLength;
             Slicer2DController.instance.ResetDrawingLength();
 
             if (Model<CuttingGameData>.Instance.CurrentChapterData.basicConfig.playerLimit != null)

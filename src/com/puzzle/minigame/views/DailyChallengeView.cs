@@ -172,7 +172,7 @@ namespace com.puzzle.minigame.views
 		{
 			Transform buttonParent = content.Find ("DayLevels").transform;
 			// Each day always has exactly five levels, matching the "/5" shown in the day text.
-			for (int i = 0; i < 5; i++) {
+			for (int i = 0; i < Utils.LevelsInDay; i++) {
 				GameObject newButton = GameObject.Instantiate (_dayLevelBtn);
 				newButton.name = "DayLevelBtn" + i;
 				newButton.transform.SetParent (buttonParent);
@@ -197,7 +197,7 @@ namespace com.puzzle.minigame.views
 		{
 			int clearNumber = Model<MyUserData>.Instance.GetUserChallengeChapterData ().GetClearedDayLevelNum(day);
 			// Each day has five levels, so the count shows as e.g. "3/5".
-			text.text = clearNumber.ToString () + "/" + 5;
+			text.text = clearNumber.ToString () + "/" + Utils.LevelsInDay;
 			UpdateTopicText ();
 		}
 		void UpdateTopicText()
@@ -209,7 +209,7 @@ namespace com.puzzle.minigame.views
 		{
 
 			// Flat level index across days, e.g. day 2 level 3 gives 3 + 2*5 = 13.
-			int btnIndex = thisDayIndex + dayIndex * 5;
+			int btnIndex = thisDayIndex + dayIndex * Utils.LevelsInDay;
 			//用户权限
 			if (thisDayIndex >= 2)
 			{
