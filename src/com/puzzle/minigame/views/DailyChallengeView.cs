@@ -148,12 +148,12 @@ namespace com.puzzle.minigame.views
 				dayLevelText.gameObject.SetActive (false);
 				countDownText.gameObject.SetActive (true);
 				unlockText.gameObject.SetActive (true);
-				CountDown (_c => {
+				CountDown (remainTime => {
 					// The row can be destroyed by a rebuild while the coroutine still runs, so the
 					// text is checked before use.
 					if (countDownText != null)
 					{
-						countDownText.text = (int)_c.TotalHours + ":" + _c.Minutes + ":" + _c.Seconds;
+						countDownText.text = (int)remainTime.TotalHours + ":" + remainTime.Minutes + ":" + remainTime.Seconds;
 					}
 					// Re-reads the login day each tick; when it rolls over, the new day is
 					// recorded and the whole list rebuilt.
@@ -262,29 +262,29 @@ namespace com.puzzle.minigame.views
 		{
 			if (count <= 0)
 				return;
-			int starTeem = 1;
-			for (; starTeem <= count; starTeem++) {
+			int star = 1;
+			for (; star <= count; star++) {
 				if (thisDayIndex < 2 && thisDayIndex >=0) {
 					parent.transform.Find ("DayLevelBg").gameObject.SetActive (true);
 
 				} else if (thisDayIndex >= 2) {
 					parent.transform.Find ("DayLevelBgVIP/Text").gameObject.SetActive (false);
 				}
-				parent.Find ("Star0" + starTeem.ToString()).gameObject.SetActive (true);
-				parent.Find ("Star0" + starTeem.ToString ()).GetComponent<Image> ().sprite = _starIcon;
+				parent.Find ("Star0" + star.ToString()).gameObject.SetActive (true);
+				parent.Find ("Star0" + star.ToString ()).GetComponent<Image> ().sprite = _starIcon;
 			}
 
 			// Continues from where the earned-star loop stopped, so slots after count up to 3 get
 			// the empty icon.
-			for (; starTeem <= 3; starTeem++) {
+			for (; star <= 3; star++) {
 				if (thisDayIndex < 2 && thisDayIndex >=0) {
 					parent.transform.Find ("DayLevelBg").gameObject.SetActive (true);
 
 				} else if (thisDayIndex >= 2) {
 					parent.transform.Find ("DayLevelBgVIP/Text").gameObject.SetActive (false);
 				}
-				parent.Find ("Star0"+starTeem.ToString()).gameObject.SetActive (true);
-				parent.Find ("Star0"+starTeem.ToString()).GetComponent<Image> ().sprite = _noStarIcon;
+				parent.Find ("Star0"+star.ToString()).gameObject.SetActive (true);
+				parent.Find ("Star0"+star.ToString()).GetComponent<Image> ().sprite = _noStarIcon;
 			}
 		}
 		public override void CloseView()
