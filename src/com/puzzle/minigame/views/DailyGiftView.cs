@@ -202,10 +202,10 @@ namespace com.puzzle.minigame.views
 				Model<MyUserData>.Instance.AddGold(bonus.CoinNumber, null, null);
 			}
 
-			GameItem.BasicGameItemsData dataj = Utils.GetItemData(bonus.ItemId);
-			if (dataj != null)
+			GameItem.BasicGameItemsData itemData = Utils.GetItemData(bonus.ItemId);
+			if (itemData != null)
 			{
-				Model<MyUserData>.Instance.AddItem(new ItemGetArgs(bonus.itemNumber, dataj, FromType.Free, ViewType.DailyGiftView, -1));
+				Model<MyUserData>.Instance.AddItem(new ItemGetArgs(bonus.itemNumber, itemData, FromType.Free, ViewType.DailyGiftView, -1));
 			}
 		}
 
@@ -304,9 +304,9 @@ namespace com.puzzle.minigame.views
 			if (info.Bonus.CoinNumber > 0)
 			{
 				int beforeGold = Model<MyUserData>.Instance.Gold;
-				int past = beforeGold + info.Bonus.CoinNumber;
-				var temp = _node[info.BonusIndex].ButtonNode.gameObject.AddComponent<GoldAddEffect>();
-				temp.ShowEffect(beforeGold, past, GoldBtn.GetInstanceInScene().textCompoent, null);
+				int afterGold = beforeGold + info.Bonus.CoinNumber;
+				var goldEffect = _node[info.BonusIndex].ButtonNode.gameObject.AddComponent<GoldAddEffect>();
+				goldEffect.ShowEffect(beforeGold, afterGold, GoldBtn.GetInstanceInScene().textCompoent, null);
 				// Closes after one second so the gold animation and marks stay visible briefly.
 				Invoke("CloseView", 1f);
 			}
@@ -347,15 +347,15 @@ namespace com.puzzle.minigame.views
 			private readonly Text _giftText;
 			private readonly Image _image;
 
-			public Node(Transform i)
+			public Node(Transform node)
 			{
-				ButtonNode = i;
-				_giftMask = i.Find("GiftMask");
-				_dayMask = i.Find("DayImage/DayMask");
-				_today = i.Find("Today");
-				_dayText = i.Find("DayImage/DayText").GetComponent<Text>();
-				_giftText = i.Find("GiftText").GetComponent<Text>();
-				_image = i.Find("ItemImage").GetComponent<Image>();
+				ButtonNode = node;
+				_giftMask = node.Find("GiftMask");
+				_dayMask = node.Find("DayImage/DayMask");
+				_today = node.Find("Today");
+				_dayText = node.Find("DayImage/DayText").GetComponent<Text>();
+				_giftText = node.Find("GiftText").GetComponent<Text>();
+				_image = node.Find("ItemImage").GetComponent<Image>();
 			}
 
 			public void Init(int day, string giftText, Sprite icon)
