@@ -224,9 +224,7 @@ namespace com.puzzle.minigame.views
 			{
 				return null;
 			}
-			DailyAttendanceInfoHistory history = JsonTools.Deserialize<DailyAttendanceInfoHistory>(historyInfo);
-
-			return history;
+			return JsonTools.Deserialize<DailyAttendanceInfoHistory>(historyInfo);
 		}
 
 		private void InitDailyGiftView()
@@ -269,8 +267,7 @@ namespace com.puzzle.minigame.views
 
 		private void UpdateLastSignInfo()
 		{
-			int nowDayIndex = DailyAttendanceTools.TotalDay2BonusIndex(_tools.SignHistory, _signBonus.Count);
-			UpdateUI(nowDayIndex);
+			UpdateUI(DailyAttendanceTools.TotalDay2BonusIndex(_tools.SignHistory, _signBonus.Count));
 		}
 
 		private void UpdateUI(int signDayIndex)

@@ -95,8 +95,7 @@ namespace com.puzzle.minigame.views
                 GameObject _go = GameObject.Instantiate(m_cell, m_content);
                 _go.SetActive(true);
 
-                var ts = CSharpSingletion<LoginBonusController>.Instance.GetRemainTime(_data.day);
-                _data.remainTime = ts;
+                _data.remainTime = CSharpSingletion<LoginBonusController>.Instance.GetRemainTime(_data.day);
                 Transform notReady = _go.transform.Find("NotReady");
                 Transform down = _go.transform.Find("Down");
                 Transform current = _go.transform.Find("Current");
