@@ -103,30 +103,30 @@ namespace com.puzzle.minigame.views
                 // Exactly one of the NotReady, Current and Down panels is active: awarded days
                 // show Down, today's unawarded day shows Current, and any other unawarded day
                 // shows NotReady.
-                bool show1 = _data.state != BonusState.Awarded && curDay != _data.day;
-                bool show2 = _data.state != BonusState.Awarded && curDay == _data.day;
-                bool show3 = _data.state == BonusState.Awarded;
+                bool showNotReady = _data.state != BonusState.Awarded && curDay != _data.day;
+                bool showCurrent = _data.state != BonusState.Awarded && curDay == _data.day;
+                bool showDown = _data.state == BonusState.Awarded;
 
-                notReady.gameObject.SetActive(show1);
-                current.gameObject.SetActive(show2);
-                down.gameObject.SetActive(show3);
+                notReady.gameObject.SetActive(showNotReady);
+                current.gameObject.SetActive(showCurrent);
+                down.gameObject.SetActive(showDown);
 
                 // The countdown appears only on the day right after the current login day. For
                 // example, with curDay 3 only day 4 shows BonusWait.
-                bool show0 = curDay == _data.day - 1;
+                bool showCountDown = curDay == _data.day - 1;
                 Transform countDownPanel = notReady.Find("BonusWait");
-                countDownPanel.gameObject.SetActive(show0);
+                countDownPanel.gameObject.SetActive(showCountDown);
 
                 // Days already passed (day below curDay) or days flagged WatchAD offer the ad
                 // button instead of the grey placeholder.
-                bool showwatchAD0 = curDay > _data.day || _data.state == BonusState.WatchAD;
+                bool showWatchAD = curDay > _data.day || _data.state == BonusState.WatchAD;
                 Button watchADBtn = notReady.Find("BonusWatchADBtn").GetComponent<Button>();
-                watchADBtn.gameObject.SetActive(showwatchAD0);
+                watchADBtn.gameObject.SetActive(showWatchAD);
 
                 GameObject bonusNotReadyGO = notReady.Find("BonusNotReady").gameObject; // 灰色状态, 可签到时间还没到时状态
                 // The grey placeholder shows only when neither the countdown nor the ad button is
                 // visible, so these three never appear together.
-                bonusNotReadyGO.SetActive(!show0 && !showwatchAD0);
+                bonusNotReadyGO.SetActive(!showCountDown && !showWatchAD);
 
                 Text title = _go.transform.Find("BonusDay").GetComponent<Text>();
                 title.text = "Day" + _data.day.ToString();
