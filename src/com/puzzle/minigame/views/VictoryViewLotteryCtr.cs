@@ -186,8 +186,8 @@ namespace com.puzzle.minigame.views
                 return;
             }
             
-            Sprite iconPath1 = MonoSingleton<PoolManager>.instance.LoadSprite("views/home", "ui-btn-coin@2x");
-            Sprite iconPath2 = Utils.GetItemIcon(Model<VictoryViewData>.Instance.LastLotteryBonus.ID);
+            Sprite coinIcon = MonoSingleton<PoolManager>.instance.LoadSprite("views/home", "ui-btn-coin@2x");
+            Sprite skinIcon = Utils.GetItemIcon(Model<VictoryViewData>.Instance.LastLotteryBonus.ID);
 
             anchorSprite = new Dictionary<RectTransform, Sprite>();
             anchorGoldValue =new Dictionary<RectTransform,int>();
@@ -198,15 +198,15 @@ namespace com.puzzle.minigame.views
             {
                 if (bonusCount == 0)
                 {
-                    anchorSprite.Add(rectTransform, iconPath2);
+                    anchorSprite.Add(rectTransform, skinIcon);
                     rectTransform.GetComponent<Image>().sprite = _lotterySkinBgForFirstPrize;
-                    rectTransform.GetChild(0).GetComponent<Image>().sprite = iconPath2;
+                    rectTransform.GetChild(0).GetComponent<Image>().sprite = skinIcon;
                 }
                 else
                 {
-                    anchorSprite.Add(rectTransform, iconPath1);
+                    anchorSprite.Add(rectTransform, coinIcon);
                     rectTransform.GetComponent<Image>().sprite = _lotterySkinBgForNormalPrize ;
-                    rectTransform.GetChild(0).GetComponent<Image>().sprite = iconPath1;
+                    rectTransform.GetChild(0).GetComponent<Image>().sprite = coinIcon;
                     // Coin slots move their icon and text up by 8 units on every call, so calling
                     // CreateBonus again on the same slots keeps shifting them.
                     Vector2 offect  = new Vector2(0f,8f);
@@ -214,23 +214,23 @@ namespace com.puzzle.minigame.views
                     (rectTransform.Find("Text") as RectTransform).anchoredPosition +=offect;
                 }
                 rectTransform.GetChild(0).GetComponent<Image>().SetNativeSize();
-                int goldTemple = GetGold(bonusCount);
+                int slotGold = GetGold(bonusCount);
                 Text text = rectTransform.GetComponentInChildren<Text>();
                 if (null != text)
                 {
                     // The skin slot reports 0 gold and shows no number.
-                    if (goldTemple == 0)
+                    if (slotGold == 0)
                     {
                         text.text = string.Empty;
                     }
                     else
                     {
-                        text.text = "+" + goldTemple;
+                        text.text = "+" + slotGold;
                     }
                 }
                 text.color = Color.black;
                 text.fontSize = 20;
-                anchorGoldValue.Add(rectTransform,goldTemple);
+                anchorGoldValue.Add(rectTransform,slotGold);
                 bonusCount++;
             }
             // Taken before the shuffle, so the winning slot follows its RectTransform, not its
@@ -238,23 +238,23 @@ namespace com.puzzle.minigame.views
             lastBonusAnchor = bonusAnchor[bonusLevel];
             
             //shuffle
-            List<object> tempLeft = new List<object>();
+            List<object> anchors = new List<object>();
             foreach (var rect in bonusAnchor)
             {
-                tempLeft.Add(rect);
+                anchors.Add(rect);
             }
             // The slots are reordered and then given the old positions in order, so the prizes
             // change places on screen while the positions stay fixed.
-            var rets = tempLeft.ToArray().GetDisruptedItems();
+            var shuffledAnchors = anchors.ToArray().GetDisruptedItems();
             Vector2[] pos=new Vector2[bonusAnchor.Count];
             for (int i = 0,length = bonusAnchor.Count; i < length; ++i)
             {
                 pos[i] = bonusAnchor[i].anchoredPosition;
             }
             bonusAnchor.Clear();
-            for (int i = 0,length = rets.Length; i < length; ++i)
+            for (int i = 0,length = shuffledAnchors.Length; i < length; ++i)
             {
-                bonusAnchor.Add(rets[i] as RectTransform);
+                bonusAnchor.Add(shuffledAnchors[i] as RectTransform);
             }
             for (int i = 0,length = bonusAnchor.Count; i < length; ++i)
             {
