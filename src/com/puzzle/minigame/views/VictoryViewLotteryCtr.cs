@@ -459,17 +459,17 @@ namespace com.puzzle.minigame.views
             float fastTime = VictoryViewData.LotteryFinalMakeSureTime;
 
             float delay = 0.5f;
-            Tweener t1 = DOTween.To(() => delay, x => delay = x, fastDelay, 1f);
-            Tweener t2 = DOTween.To(() => delay, x => delay = x, finallyDelay, 2f)
+            Tweener speedUp = DOTween.To(() => delay, x => delay = x, fastDelay, 1f);
+            Tweener slowDown = DOTween.To(() => delay, x => delay = x, finallyDelay, 2f)
                 .SetDelay(fastTime);
-            Tweener t3 = DOTween.To(() => delay, x => delay = x, finallyDelay *2f, .5f);
-            Sequence s = DOTween.Sequence();
-            s.Append(t1);
-            s.Append(t2.OnComplete(()=>
+            Tweener slowToStop = DOTween.To(() => delay, x => delay = x, finallyDelay *2f, .5f);
+            Sequence sequence = DOTween.Sequence();
+            sequence.Append(speedUp);
+            sequence.Append(slowDown.OnComplete(()=>
             {
                 finish = true;
             }));
-            s.Append(t3);
+            sequence.Append(slowToStop);
             for (int i = 0; ;)
             {
                 MonoSingleton<AudioManager>.instance.PlayEffectMusic(AudioSourceData.AudioSouceName.SPIN);
