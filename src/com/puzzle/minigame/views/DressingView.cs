@@ -493,11 +493,11 @@ namespace com.puzzle.minigame.views
 
             // 将当前装备的皮肤放在第一个
             var sortedItems = items.OrderBy(x => -x.state.itemNumber);
-            List<BasicGameItemsData> temp = new List<BasicGameItemsData>();
+            List<BasicGameItemsData> orderedItems = new List<BasicGameItemsData>();
             BasicGameItemsData quipping = null;
             foreach (BasicGameItemsData each in sortedItems)
             {
-                if (!temp.Contains(each))
+                if (!orderedItems.Contains(each))
                 {
                     if (Model<MyUserData>.Instance.IsEquipping(each))
                     {
@@ -505,15 +505,15 @@ namespace com.puzzle.minigame.views
                     }
                     else
                     {
-                        temp.Add(each);
+                        orderedItems.Add(each);
                     }
                 }
             }
             if (null != quipping)
             {
-                temp.Insert(0, quipping);
+                orderedItems.Insert(0, quipping);
             }
-            foreach (BasicGameItemsData each in temp)
+            foreach (BasicGameItemsData each in orderedItems)
             {
 
                 Sprite icon = null;
@@ -724,16 +724,16 @@ namespace com.puzzle.minigame.views
         // 页面滑动动画
         void ScrollAnimation(bool isRight = true)
         {
-            RectTransform scroll2Right = GameObject.Find("DressingView_ui/Page/AllSkinRect/Viewport/Content").GetComponent<RectTransform>();
+            RectTransform content = GameObject.Find("DressingView_ui/Page/AllSkinRect/Viewport/Content").GetComponent<RectTransform>();
             if (isRight)
             {
                 // One click moves the list by 286 units, the width given for one card; right moves
                 // content left (negative x).
-                scroll2Right.anchoredPosition = new Vector2(scroll2Right.anchoredPosition.x - 286, scroll2Right.anchoredPosition.y);
+                content.anchoredPosition = new Vector2(content.anchoredPosition.x - 286, content.anchoredPosition.y);
             }
             else
             {
-                scroll2Right.anchoredPosition = new Vector2(scroll2Right.anchoredPosition.x + 286, scroll2Right.anchoredPosition.y);
+                content.anchoredPosition = new Vector2(content.anchoredPosition.x + 286, content.anchoredPosition.y);
             }
         }
         private void Scroll2Right()
