@@ -351,16 +351,16 @@ namespace com.puzzle.minigame.views {
 
 		public void UpdateTexts() {
 			GoldBtn.UpdateTexts();
-			var tempIndex = 0;
+			var chapterIndex = 0;
 			if (Model<MyUserData>.Instance.isChallenge) {
-				tempIndex = Model<MyUserData>.Instance.UserNowChallengeChapterIndex;
+				chapterIndex = Model<MyUserData>.Instance.UserNowChallengeChapterIndex;
 			}
 			else {
-				tempIndex = Model<MyUserData>.Instance.UserNowChapterIndex;
+				chapterIndex = Model<MyUserData>.Instance.UserNowChapterIndex;
 			}
 
 			// The index is zero-based, so index 0 is shown as level 1.
-			GameObject.Find("LevelText").GetComponent<Text>().text = (tempIndex + 1).ToString();
+			GameObject.Find("LevelText").GetComponent<Text>().text = (chapterIndex + 1).ToString();
 		}
 
 		public void UpdateLineLimitUi(float curDrawLengthPercentOfLimit, int curStarNumber) {
@@ -578,11 +578,11 @@ namespace com.puzzle.minigame.views {
 				return false;
 			}
 
-			var ins = FindFirst("HintNotice");
-			if (null == ins) {
+			var hintNotice = FindFirst("HintNotice");
+			if (null == hintNotice) {
 				return false;
 			}
-			ins.gameObject.SetActive(true);
+			hintNotice.gameObject.SetActive(true);
 
 			// The hint hides itself after 4 seconds.
 			Utils.DelayCall(HideFingerAnimation, 4f);
@@ -590,11 +590,11 @@ namespace com.puzzle.minigame.views {
 		}
 
 		public void HideFingerAnimation() {
-			var ins = FindFirst("HintNotice");
-			if (null == ins) {
+			var hintNotice = FindFirst("HintNotice");
+			if (null == hintNotice) {
 				return;
 			}
-			ins.gameObject.SetActive(false);
+			hintNotice.gameObject.SetActive(false);
 		}
 
 		public GameObject GetBook()
