@@ -122,11 +122,11 @@ namespace com.puzzle.minigame.views
             if (lastBonus != null) return lastBonus;
             CreateBonusIndex(bonusSprites.Length);
             int index = 0;
-            foreach (BasicGameItemsData obj in _bonusDatasList)
+            foreach (BasicGameItemsData bonusData in _bonusDatasList)
             {
                 if (index == lastBonusIndex)
                 {
-                    lastBonus = obj;
+                    lastBonus = bonusData;
                     break;
                 }
                 ++index;
@@ -324,9 +324,9 @@ namespace com.puzzle.minigame.views
             bgContent.enabled = false;
             bonusContent.enabled = false;
 
-            foreach (var obj in brui)
+            foreach (var cell in brui)
             {
-                obj.SetNativeSize();
+                cell.SetNativeSize();
             }
 
             // The lowest cell is removed after its position has been read into resetPos. Ten cells
