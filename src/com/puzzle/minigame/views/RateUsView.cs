@@ -65,11 +65,11 @@ namespace com.puzzle.minigame.views
                 // 1, for example the third star gives 3.
                 int rate = i + 1;
 
-                Button number = _starImage[i].GetComponent<Button>();
+                Button starButton = _starImage[i].GetComponent<Button>();
 
-                if (null != number)
+                if (null != starButton)
                 {
-                    number.onClick.AddListener(() =>
+                    starButton.onClick.AddListener(() =>
                     {
                         UpdateRate(rate);
                     });
