@@ -148,12 +148,12 @@ namespace com.puzzle.minigame.views
 				dayLevelText.gameObject.SetActive (false);
 				countDownText.gameObject.SetActive (true);
 				unlockText.gameObject.SetActive (true);
-				CountDown (_c => {
+				CountDown (remainTime => {
 					// The row can be destroyed by a rebuild while the coroutine still runs, so the
 					// text is checked before use.
 					if (countDownText != null)
 					{
-						countDownText.text = (int)_c.TotalHours + ":" + _c.Minutes + ":" + _c.Seconds;
+						countDownText.text = (int)remainTime.TotalHours + ":" + remainTime.Minutes + ":" + remainTime.Seconds;
 					}
 					// Re-reads the login day each tick; when it rolls over, the new day is
 					// recorded and the whole list rebuilt.
@@ -172,8 +172,8 @@ namespace com.puzzle.minigame.views
 		{
 			Transform buttonParent = content.Find ("DayLevels").transform;
 			// Each day always has exactly five levels, matching the "/5" shown in the day text.
-			for (int i = 0; i < 5; i++) {
-				GameObject newButton = GameObject.Instantiate (_dayLevelBtn) as GameObject;
+			for (int i = 0; i < Utils.LevelsInDay; i++) {
+				GameObject newButton = GameObject.Instantiate (_dayLevelBtn);
 				newButton.name = "DayLevelBtn" + i;
 				newButton.transform.SetParent (buttonParent);
 				newButton.transform.localScale = Vector2.one;
@@ -197,7 +197,7 @@ namespace com.puzzle.minigame.views
 		{
 			int clearNumber = Model<MyUserData>.Instance.GetUserChallengeChapterData ().GetClearedDayLevelNum(day);
 			// Each day has five levels, so the count shows as e.g. "3/5".
-			text.text = clearNumber.ToString () + "/" + 5;
+			text.text = clearNumber.ToString () + "/" + Utils.LevelsInDay;
 			UpdateTopicText ();
 		}
 		void UpdateTopicText()
@@ -209,7 +209,7 @@ namespace com.puzzle.minigame.views
 		{
 
 			// Flat level index across days, e.g. day 2 level 3 gives 3 + 2*5 = 13.
-			int btnIndex = thisDayIndex + dayIndex * 5;
+			int btnIndex = thisDayIndex + dayIndex * Utils.LevelsInDay;
 			//用户权限
 			if (thisDayIndex >= 2)
 			{
@@ -262,29 +262,29 @@ namespace com.puzzle.minigame.views
 		{
 			if (count <= 0)
 				return;
-			int starTeem = 1;
-			for (; starTeem <= count; starTeem++) {
+			int star = 1;
+			for (; star <= count; star++) {
 				if (thisDayIndex < 2 && thisDayIndex >=0) {
 					parent.transform.Find ("DayLevelBg").gameObject.SetActive (true);
 
 				} else if (thisDayIndex >= 2) {
 					parent.transform.Find ("DayLevelBgVIP/Text").gameObject.SetActive (false);
 				}
-				parent.Find ("Star0" + starTeem.ToString()).gameObject.SetActive (true);
-				parent.Find ("Star0" + starTeem.ToString ()).GetComponent<Image> ().sprite = _starIcon;
+				parent.Find ("Star0" + star.ToString()).gameObject.SetActive (true);
+				parent.Find ("Star0" + star.ToString ()).GetComponent<Image> ().sprite = _starIcon;
 			}
 
 			// Continues from where the earned-star loop stopped, so slots after count up to 3 get
 			// the empty icon.
-			for (; starTeem <= 3; starTeem++) {
+			for (; star <= 3; star++) {
 				if (thisDayIndex < 2 && thisDayIndex >=0) {
 					parent.transform.Find ("DayLevelBg").gameObject.SetActive (true);
 
 				} else if (thisDayIndex >= 2) {
 					parent.transform.Find ("DayLevelBgVIP/Text").gameObject.SetActive (false);
 				}
-				parent.Find ("Star0"+starTeem.ToString()).gameObject.SetActive (true);
-				parent.Find ("Star0"+starTeem.ToString()).GetComponent<Image> ().sprite = _noStarIcon;
+				parent.Find ("Star0"+star.ToString()).gameObject.SetActive (true);
+				parent.Find ("Star0"+star.ToString()).GetComponent<Image> ().sprite = _noStarIcon;
 			}
 		}
 		public override void CloseView()
