@@ -34,15 +34,15 @@ namespace com.puzzle.minigame.framework.view
                 return null;
             }
 
-            var temp = node.GetComponent<IBaseView>();
+            var view = node.GetComponent<IBaseView>();
 
-            if (null == temp)
+            if (null == view)
             {
                 return FindViewRoot(node.parent);
             }
             else
             {
-                return temp;
+                return view;
             }
         }
     }
@@ -78,7 +78,7 @@ namespace com.puzzle.minigame.framework.view
 
         private Dictionary<string, List<Transform>> allChild;
 
-        private ResourceRequest _obj;
+        private ResourceRequest _request;
 
         protected abstract void InitView();
 
@@ -94,11 +94,11 @@ namespace com.puzzle.minigame.framework.view
                 if (BaseView<T>.m_Instance == null)
                 {
                     string className = typeof(T).ToString();
-                    string[] temp = className.Split('.');
+                    string[] nameParts = className.Split('.');
                     // S_name is the last dotted segment of the type name, for example "MainView"
                     // for "com.puzzle.minigame.views.MainView"; it is also the prefab name under
                     // prefabs/views.
-                    S_name = temp[temp.Length - 1];
+                    S_name = nameParts[nameParts.Length - 1];
                     lock (S_name)
                     {
                         if (null == BaseView<T>.m_Instance)
@@ -146,8 +146,8 @@ namespace com.puzzle.minigame.framework.view
             bool single;
 
             string className = typeof(T).ToString();
-            string[] temp = className.Split('.');
-            S_name = temp[temp.Length - 1];
+            string[] nameParts = className.Split('.');
+            S_name = nameParts[nameParts.Length - 1];
 
             // Creates a named system mutex; single is true only when no mutex with that name
             // existed yet. The handle of an earlier instance is released first.
@@ -295,7 +295,7 @@ namespace com.puzzle.minigame.framework.view
         /// <returns>The find.</returns>
         protected List<TF> Find<TF>()
         {
-            List<TF> temp = new List<TF>();
+            List<TF> components = new List<TF>();
 
             foreach (var item in this.allChild)
             {
@@ -305,12 +305,12 @@ namespace com.puzzle.minigame.framework.view
 
                     if (null != ui)
                     {
-                        temp.Add(ui);
+                        components.Add(ui);
                     }
                 }
             }
 
-            return temp;
+            return components;
         }
 
         /// <summary>
@@ -379,12 +379,12 @@ namespace com.puzzle.minigame.framework.view
 
         private Transform FindFirstByExtractName(string nodeName)
         {
-            List<Transform> temp = Find(nodeName);
-            if (temp == null || temp.Count == 0)
+            List<Transform> nodes = Find(nodeName);
+            if (nodes == null || nodes.Count == 0)
             {
                 return null;
             }
-            return temp[0];
+            return nodes[0];
         }
 
         /// <summary>
@@ -441,8 +441,8 @@ namespace com.puzzle.minigame.framework.view
             string path = "prefabs/views/" + S_name;
             // The asynchronous request's asset is read at once, so the load completes
             // synchronously here; a missing prefab leaves ViewRoot null.
-            _obj = Resources.LoadAsync(path, typeof(GameObject));
-            ViewRoot = Instantiate(_obj.asset) as GameObject;
+            _request = Resources.LoadAsync(path, typeof(GameObject));
+            ViewRoot = Instantiate(_request.asset) as GameObject;
             if (ViewRoot != null)
             {
                 ViewRoot.name = this.name + "_ui";
@@ -460,7 +460,7 @@ namespace com.puzzle.minigame.framework.view
             // Destroys the prefab right away so isOpenView reports false before the close
             // callbacks run.
             DestroyImmediate(ViewRoot);
-            _obj = null;
+            _request = null;
             Resources.UnloadUnusedAssets();
         }
 
