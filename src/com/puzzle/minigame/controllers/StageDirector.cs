@@ -154,9 +154,9 @@ namespace com.puzzle.minigame.controllers
                 doorPosition = playerPosition - Vector3.right * GameConsts.DistanceBetweenDoor * 2;
             }
 
-            GameObject door_obj =
+            GameObject doorPrefab =
                 MonoSingleton<PoolManager>.instance.LoadPrefab<GameObject>("goods/Item/Door");
-            GameObject doorObj = GameObject.Instantiate(door_obj,
+            GameObject doorObj = GameObject.Instantiate(doorPrefab,
                 Model<CuttingGameData>.Instance.m_player.transform.parent);
             doorObj.transform.localPosition = doorPosition;
             // This world-space shift uses only the player's x scale.
