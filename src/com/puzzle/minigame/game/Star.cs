@@ -28,11 +28,11 @@ namespace com.puzzle.minigame.game
 
                 // Set before the scan so this star counts itself.
                 hasEat = true;
-                Star[] fishes = Object.FindObjectsOfType<Star>();
+                Star[] stars = Object.FindObjectsOfType<Star>();
                 bool win = true;
-                foreach (Star fish in fishes)
+                foreach (Star star in stars)
                 {
-                    win &= fish.hasEat;
+                    win &= star.hasEat;
                 }
 
                 if (win)
