@@ -108,15 +108,15 @@ namespace com.puzzle.minigame.Models
         /// <param name="isSet"></param>
         public void ChangeState(int level, bool isSet)
         {
-            int num =
+            int index =
                     this.comicList.FindIndex((_d) =>
                     {
                         return _d.level == level;
                     });
             // An unknown level is ignored here. BonusViewData.ChangeState throws in that case.
-            if (num != -1)
+            if (index != -1)
             {
-                this.comicList[num].isShowed = isSet;
+                this.comicList[index].isShowed = isSet;
             }
         }
 
@@ -152,13 +152,13 @@ namespace com.puzzle.minigame.Models
                 ComicData comicData = null;
                 // GetData passes comicList itself, so an index found in data is valid for
                 // this.comicList.
-                int num = data.FindIndex((_d) =>
+                int index = data.FindIndex((_d) =>
                 {
                     return _d.level == level;
                 });
-                if (num != -1)
+                if (index != -1)
                 {
-                    comicData = this.comicList[num];
+                    comicData = this.comicList[index];
                 }
                 callback(comicData);
             });
