@@ -118,20 +118,20 @@ namespace com.puzzle.minigame.controllers
         /// <returns></returns>
         public DateTime CheckDate()
         {
-            // Despite its name, now ends up holding the saved first-login time. The first call
+            // startTime ends up holding the saved first-login time. The first call
             // stores the current time, since a missing key reads back empty.
-            DateTime now = DateTime.Now;
+            DateTime startTime = DateTime.Now;
             string jsonDate = PlayerPrefs.GetString(LOGIN_DATE_KEY);
             if (jsonDate != string.Empty)
             {
-                now = JsonUtility.FromJson<JsonDateTime>(jsonDate);
+                startTime = JsonUtility.FromJson<JsonDateTime>(jsonDate);
             }
             else
             {
-                PlayerPrefs.SetString(LOGIN_DATE_KEY, JsonUtility.ToJson((JsonDateTime) now));
+                PlayerPrefs.SetString(LOGIN_DATE_KEY, JsonUtility.ToJson((JsonDateTime) startTime));
             }
 
-            return now;
+            return startTime;
         }
 
         /// <summary>
