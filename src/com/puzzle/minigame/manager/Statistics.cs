@@ -574,13 +574,13 @@ namespace com.puzzle.minigame.manager
             {
                 case AchievementType.OnClearPageLastLevel:
                     // args.param is a zero-based page index; index 0 is logged as Chapter10001.
-                    var newpage = TransPage(args.param);
-                    this._eventController.LogEvent("CptComplete:Normal:Chapter" + newpage, string.Empty);
+                    var completedPage = TransPage(args.param);
+                    this._eventController.LogEvent("CptComplete:Normal:Chapter" + completedPage, string.Empty);
                     break;
 
                 case AchievementType.UnlockNewPage:
-                    var newpage1 = TransPage(args.param);
-                    this._eventController.LogEvent("CptUnlock:Normal:Chapter" + newpage1, string.Empty);
+                    var unlockedPage = TransPage(args.param);
+                    this._eventController.LogEvent("CptUnlock:Normal:Chapter" + unlockedPage, string.Empty);
                     break;
 
                 default:
@@ -692,26 +692,26 @@ namespace com.puzzle.minigame.manager
                new System.Collections.Generic.KeyValuePair<string, string>("coins", args.value.ToString())));
         }
 
-        public void OnReleaseCoin(CoinPainForArgs to)
+        public void OnReleaseCoin(CoinPainForArgs args)
         {
             if (!this._enable)
             {
                 return;
             }
 
-            switch (to.painFor)
+            switch (args.painFor)
             {
                 case PainFor.GameItem:
                     this._eventController.LogEvent("Coins_consume",
-                        GetDictionaryJson(new System.Collections.Generic.KeyValuePair<string, string>("bonus_type", to.painForParam.ToString()),
-                        new System.Collections.Generic.KeyValuePair<string, string>("coins", to.cost.ToString())));
+                        GetDictionaryJson(new System.Collections.Generic.KeyValuePair<string, string>("bonus_type", args.painForParam.ToString()),
+                        new System.Collections.Generic.KeyValuePair<string, string>("coins", args.cost.ToString())));
                     break;
 
                 case PainFor.UnlockPage:
                     // Page index plus 10000 with no +1, so index 2 gives "Chapter10002". This is
                     // one lower than TransPage would give.
-                    string value = (10000 + to.painForParam).ToString();
-                    this._eventController.AddResourceSinkEventWithFlowType("coin", to.cost, "UnlockChapter", "Chapter" + value);
+                    string value = (10000 + args.painForParam).ToString();
+                    this._eventController.AddResourceSinkEventWithFlowType("coin", args.cost, "UnlockChapter", "Chapter" + value);
                     break;
 
                 default:
@@ -728,7 +728,7 @@ namespace com.puzzle.minigame.manager
 
             // Dereferences itemData even though itemType tolerates null, so args.itemData must not
             // be null here.
-            var item = args.itemData.ID;
+            var itemId = args.itemData.ID;
             int consumeCoin = -1;
             string reason = string.Empty;
             // The coin costs are fixed here per item type and are not read from the args. Item
@@ -739,28 +739,28 @@ namespace com.puzzle.minigame.manager
                 case ItemType.Hat:
                     consumeCoin = 500;
                     reason = "DrawHat";
-                    this._eventController.AddResourceSinkEventWithFlowType("coin", 500, "DrawHat", "Hat" + item.ToString());
+                    this._eventController.AddResourceSinkEventWithFlowType("coin", 500, "DrawHat", "Hat" + itemId.ToString());
                     break;
 
                 //眼镜
                 case ItemType.Face:
                     consumeCoin = 1000;
                     reason = "DrawGlass";
-                    this._eventController.AddResourceSinkEventWithFlowType("coin", 1000, "DrawGlass", "Glass" + item);
+                    this._eventController.AddResourceSinkEventWithFlowType("coin", 1000, "DrawGlass", "Glass" + itemId);
                     break;
 
                 //刀具
                 case ItemType.Knife:
                     consumeCoin = 1500;
                     reason = "DrawWeapon";
-                    this._eventController.AddResourceSinkEventWithFlowType("coin", 1500, "DrawWeapon", "Weapon" + item);
+                    this._eventController.AddResourceSinkEventWithFlowType("coin", 1500, "DrawWeapon", "Weapon" + itemId);
                     break;
 
                 //人物
                 case ItemType.Character:
                     consumeCoin = 4000;
                     reason = "DrawRole";
-                    this._eventController.AddResourceSinkEventWithFlowType("coin", 4000, "DrawRole", "Role" + item.ToString());
+                    this._eventController.AddResourceSinkEventWithFlowType("coin", 4000, "DrawRole", "Role" + itemId.ToString());
                     break;
 
                 default:
