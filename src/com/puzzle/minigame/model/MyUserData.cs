@@ -456,7 +456,7 @@ namespace com.puzzle.minigame.model
         {
             get
             {
-                return UserNowChapterIndex / 10;
+                return UserNowChapterIndex / Utils.ChaptersInPage;
             }
         }
         /// <summary>
