@@ -268,8 +268,7 @@ namespace com.puzzle.minigame.manager
             AdUnit banner = com.puzzle.minigame.tools.AdConfigLoaderByJson.adConfig.ads[0].units.FirstOrDefault(x => x.AdType == AdType.BANNER);
             if (banner != null)
             {
-                string bannerName = banner.name;
-                _adController.RemoveBanner(bannerName);
+                _adController.RemoveBanner(banner.name);
             }
         }
 
@@ -628,8 +627,7 @@ namespace com.puzzle.minigame.manager
             {
                 get
                 {
-                    int yet = Utils.GetNowTimeStamp() - _lastShowTimeStamp;
-                    return yet;
+                    return Utils.GetNowTimeStamp() - _lastShowTimeStamp;
                 }
             }
             public void OnPlay(AdUnit lastPlay)

@@ -464,13 +464,11 @@ namespace com.puzzle.minigame.model
         /// </summary>
         public int UpdateStar(int chapterIndex, int star)
         {
-            int maxValue = userChapterData.SetStar(chapterIndex, star);
-            return maxValue;
+            return userChapterData.SetStar(chapterIndex, star);
         }
         public int UpdateChallengeStar(int chapterIndex, int star)
         {
-            int maxValue = userChallengeChapterData.SetStar(chapterIndex, star);
-            return maxValue;
+            return userChallengeChapterData.SetStar(chapterIndex, star);
         }
         public int GetUserStars(int chapter)
         {
