@@ -84,14 +84,14 @@ namespace com.puzzle.minigame.tools
             if (null != normalSpr && null != hintBtn.Button.image)
             {
                 hintBtn.Button.image.sprite = normalSpr;
-                Transform t = hintBtn.gameObject.transform.Find("Text");
-                if (t != null)
+                Transform label = hintBtn.gameObject.transform.Find("Text");
+                if (label != null)
                 {
-                    t.GetComponent<Text>().text = "Hint";
-                    t.GetComponent<Text>().fontSize = 23;
+                    label.GetComponent<Text>().text = "Hint";
+                    label.GetComponent<Text>().fontSize = 23;
                     // Shifts the label every time this runs, so calling it again moves the text
                     // further.
-                    t.localPosition = new Vector3(t.localPosition.x + 5, t.localPosition.y - 20, 0);
+                    label.localPosition = new Vector3(label.localPosition.x + 5, label.localPosition.y - 20, 0);
                 }
                 Text Notice = m_hint.transform.Find("HintText").GetComponent<Text>();
                 Notice.text = "FREE";
@@ -178,9 +178,9 @@ namespace com.puzzle.minigame.tools
         {
             Sprite normalSpr = PoolManager.instance.LoadSkin<Sprite>("UI_game_hint1@2x", E_imgPathType.hint);
             m_hint.Button.image.sprite = normalSpr;
-            Text MyText = m_hint.gameObject.transform.Find("Text").GetComponent<Text>();
-            MyText.text = Configs.instance.gameSetting.HintCoin.ToString();
-            MyText.fontSize = 30;
+            Text costText = m_hint.gameObject.transform.Find("Text").GetComponent<Text>();
+            costText.text = Configs.instance.gameSetting.HintCoin.ToString();
+            costText.fontSize = 30;
             Transform CoinImgs = m_hint.gameObject.transform.Find("CoinImgs");
             CoinImgs.gameObject.SetActive(true);
             Text Notice = m_hint.transform.Find("HintText").GetComponent<Text>();
@@ -198,9 +198,9 @@ namespace com.puzzle.minigame.tools
         {
             Sprite normalSpr = PoolManager.instance.LoadSkin<Sprite>("UI_game_hint2@2x", E_imgPathType.hint);
             m_hint.Button.image.sprite = normalSpr;
-            Text MyText = m_hint.gameObject.transform.Find("Text").GetComponent<Text>();
-            MyText.text = Configs.instance.gameSetting.HintCoin.ToString();
-            MyText.fontSize = 30;
+            Text costText = m_hint.gameObject.transform.Find("Text").GetComponent<Text>();
+            costText.text = Configs.instance.gameSetting.HintCoin.ToString();
+            costText.fontSize = 30;
 
             Transform CoinImgs = m_hint.gameObject.transform.Find("CoinImgs");
             CoinImgs.gameObject.SetActive(true);
