@@ -199,9 +199,9 @@ namespace com.puzzle.minigame.manager
 
             System.Collections.Generic.Dictionary<string, string> dic = new System.Collections.Generic.Dictionary<string, string>();
 
-            foreach (System.Collections.Generic.KeyValuePair<string, string> t in values)
+            foreach (System.Collections.Generic.KeyValuePair<string, string> pair in values)
             {
-                dic.Add(t.Key, t.Value);
+                dic.Add(pair.Key, pair.Value);
             }
 
             return JsonTools.Serialize(dic);
