@@ -15,10 +15,10 @@ namespace DailyGift
             if (historyStr != string.Empty)
             {
                 DailyInfo history = JsonTools.Deserialize<DailyInfo>(historyStr);
-                int lastLoginHour = (int)Utils.Stamp2Day(history.LastGetTimeStamp);
-                int nowHour = (int)Utils.Stamp2Day(Utils.GetNowTimeStamp());
+                int lastGetDay = (int)Utils.Stamp2Day(history.LastGetTimeStamp);
+                int today = (int)Utils.Stamp2Day(Utils.GetNowTimeStamp());
 
-                if (lastLoginHour == nowHour)
+                if (lastGetDay == today)
                 {
                     return false;
                 }
