@@ -15,8 +15,8 @@ namespace DailyGift
             if (historyStr != string.Empty)
             {
                 DailyInfo history = JsonTools.Deserialize<DailyInfo>(historyStr);
-                int lastGetDay = (int)Utils.Stamp2Day(history.LastGetTimeStamp);
-                int today = (int)Utils.Stamp2Day(Utils.GetNowTimeStamp());
+                int lastGetDay = Utils.Stamp2Day(history.LastGetTimeStamp);
+                int today = Utils.Stamp2Day(Utils.GetNowTimeStamp());
 
                 if (lastGetDay == today)
                 {

@@ -104,7 +104,7 @@ namespace Controller.Dressing
             LayerGroup layer = LayerGroup.UILayer;
             // Sorted 10 above the highest order in the UI layer so the doll draws over the
             // screen's other UI.
-            int orderInLayer = (int)(Model<LayerManager>.Instance.layerGroup[LayerGroup.UILayer].maxOrder + 10);
+            int orderInLayer = Model<LayerManager>.Instance.layerGroup[LayerGroup.UILayer].maxOrder + 10;
             SetGameObjectLayer(cat.transform, layer, orderInLayer);
         }
 

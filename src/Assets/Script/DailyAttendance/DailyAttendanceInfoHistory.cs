@@ -37,7 +37,7 @@ namespace Assets.Script.DailyAttendance
         /// </summary>
         public SignResultInfo Sign(int timeStamp)
         {
-            int signDayStamp = (int)Utils.Stamp2Day(timeStamp.ToString());
+            int signDayStamp = Utils.Stamp2Day(timeStamp.ToString());
 
             if(LastSignDay == signDayStamp)
             {
