@@ -128,9 +128,9 @@ namespace GameItem
         public BonusItem GetNextItemById(int id)
         {
             // An unknown id gives index -1, so nextNid is 0 and the first item is returned.
-            int num = this.m_items.FindIndex((BonusItem data) => { return data.ID == id; });
+            int index = this.m_items.FindIndex((BonusItem data) => { return data.ID == id; });
 
-            int nextNid = num + 1;
+            int nextNid = index + 1;
             BonusItem theData = null;
 
             // For the last item nextNid equals Count, so the result is null.
@@ -149,9 +149,9 @@ namespace GameItem
         public void OnGetBonus(int id)
         {
             // Expects id to be present. Index -1 from an unknown id makes the indexer throw.
-            int num = this.m_items.FindIndex((BonusItem data) => { return data.ID == id; });
+            int index = this.m_items.FindIndex((BonusItem data) => { return data.ID == id; });
             // This changes memory only. The file is updated when SaveData runs.
-            m_items[num].state = BonusState.Awarded;
+            m_items[index].state = BonusState.Awarded;
         }
 
         /// <summary>
@@ -186,8 +186,8 @@ namespace GameItem
         public void ChangeState(int day, int state)
         {
             // Matches the first item with this day. The day must exist, or the index -1 throws.
-            int num = this.m_items.FindIndex((BonusItem data) => { return data.day == day; });
-            m_items[num].state = (BonusState)state;
+            int index = this.m_items.FindIndex((BonusItem data) => { return data.day == day; });
+            m_items[index].state = (BonusState)state;
         }
     }
 }
