@@ -12,10 +12,10 @@ namespace com.puzzle.minigame.CatActor
             CollisionData data = new CollisionData();
             if (typeof(C) == typeof(Collision2D))
             {
-                var c = collision as Collision2D;
-                data.collision = c;
+                var collision2D = collision as Collision2D;
+                data.collision = collision2D;
                 data.actorType = E_collisionType.defaultActor;
-                MonoActor actor = c.gameObject.GetComponent<MonoActor>();
+                MonoActor actor = collision2D.gameObject.GetComponent<MonoActor>();
                 if (actor != null)
                 {
                     // Takes the type from the other actor's handler, so that handler needs
