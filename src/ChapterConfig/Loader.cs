@@ -184,15 +184,15 @@ namespace ChapterConfig
             {
                 return;
             }
-            string[] array = curInfoPtr[curPtr].Split(";".ToArray(), System.StringSplitOptions.RemoveEmptyEntries);
-            if (array.Length > 0)
+            string[] items = curInfoPtr[curPtr].Split(";".ToArray(), System.StringSplitOptions.RemoveEmptyEntries);
+            if (items.Length > 0)
             {
-                foreach (var item in array)
+                foreach (var item in items)
                 {
-                    TP temp = callback(item);
-                    if (!failValue.Equals(temp))
+                    TP value = callback(item);
+                    if (!failValue.Equals(value))
                     {
-                        info.Add(temp);
+                        info.Add(value);
                     }
                 }
                 curPtr++;
