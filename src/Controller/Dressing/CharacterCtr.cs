@@ -51,21 +51,21 @@ namespace Controller.Dressing
             m_characterDoll = null;
 
             CharacterData cData = Model<MyUserData>.Instance.Character;
-            GameObject gameObject = null;
+            GameObject prefab = null;
             if (-1 == dataID)
             {
                 // 沒有數據, 就是當前情況...
-                gameObject = cData.LoadPrefab();
+                prefab = cData.LoadPrefab();
             }
             else
             {
                 // 搜尋
                 cData = Utils.ItemDataBase.FirstOrDefault(x => { return x.ID == dataID; }) as CharacterData;
-                // If the ID is unknown, gameObject stays null and Instantiate fails. m_currentdata
+                // If the ID is unknown, prefab stays null and Instantiate fails. m_currentdata
                 // also stays unchanged on the -1 path.
                 if (null != cData)
                 {
-                    gameObject = CharacterData.LoadPrefab(cData);
+                    prefab = CharacterData.LoadPrefab(cData);
                 }
                 m_currentdata = cData;
             }
@@ -75,7 +75,7 @@ namespace Controller.Dressing
                 Debug.LogError("not find mat");
                 return;
             }
-            m_characterDoll = Object.Instantiate<GameObject>(gameObject, m_parent);
+            m_characterDoll = Object.Instantiate<GameObject>(prefab, m_parent);
             // Gameplay parts are removed so the preview doll cannot vanish or fall.
             Object.Destroy(m_characterDoll.GetComponent<VanishGameGoods>());
             Object.Destroy(m_characterDoll.GetComponent<Rigidbody2D>());
