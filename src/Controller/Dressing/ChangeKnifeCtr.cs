@@ -47,19 +47,19 @@ namespace Controller.Dressing
 
         public T GetCurrentWear<T>()
         {
-            T t;
+            T currentWear;
             // Only GameObject is supported; any other T gets a bare object cast, which throws
             // unless T accepts object.
             if (typeof(T).Name.Equals("GameObject"))
             {
-                t = (T)(object)m_curKnife;
+                currentWear = (T)(object)m_curKnife;
             }
             else
             {
-                t = (T)new object();
+                currentWear = (T)new object();
             }
 
-            return t;
+            return currentWear;
         }
 
         public void ClearWear()

@@ -159,21 +159,21 @@ namespace Controller.Dressing
         /// </summary>
         public T GetCurrentWear<T>()
         {
-            T obj;
+            T currentWear;
             if (typeof(T).Name.Equals("CharacterData"))
             {
-                obj = (T)(object)m_currentdata;
+                currentWear = (T)(object)m_currentdata;
             }
             else if (typeof(T).Name.Equals("GameObject"))
             {
-                obj = (T)(object)m_characterDoll;
+                currentWear = (T)(object)m_characterDoll;
             }
             else
             {
                 // Any other type gets a plain object, and the cast throws unless T is object.
-                obj = (T)new object();
+                currentWear = (T)new object();
             }
-            return obj;
+            return currentWear;
         }
         #endregion
 
