@@ -196,8 +196,7 @@ namespace ConfigSettings
                 GameObject[] objs = Resources.LoadAll<GameObject>("prefabs/config");
                 if(objs.Length > 0)
                 {
-                    GameObject obj = objs[0];
-                    GameObject configRoot = Instantiate<GameObject>(obj);
+                    GameObject configRoot = Instantiate<GameObject>(objs[0]);
                     config = configRoot.GetComponent<Configs>();
                 }
             }

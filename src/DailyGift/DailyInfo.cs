@@ -12,8 +12,7 @@ namespace DailyGift
         /// </summary>
         public int GetDayLapse()
         {
-            int dayLapse = (int)Utils.DayLapse(FirstGetTimeStamp, LastGetTimeStamp, true);
-            return dayLapse;
+            return (int)Utils.DayLapse(FirstGetTimeStamp, LastGetTimeStamp, true);
         }
     }
 }

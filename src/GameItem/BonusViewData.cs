@@ -115,9 +115,7 @@ namespace GameItem
         /// <param name="id">Identifier.</param>
         public BonusItem GetDataById(int id)
         {
-            var thedata = m_items.Find((BonusItem data) => { return data.ID == id; });
-
-            return thedata;
+            return m_items.Find((BonusItem data) => { return data.ID == id; });
         }
 
         /// <summary>

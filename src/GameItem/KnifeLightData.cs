@@ -33,8 +33,7 @@ namespace GameItem
             string path = "animator/UI/knifeLight/icon/";
             string Name = "Effects_Knife_" + 0;
 
-            GameObject theLight = Resources.Load(path + Name) as GameObject;
-            return theLight;
+            return Resources.Load(path + Name) as GameObject;
         }
 
         public static GameObject LoadPrefab(BasicGameItemsData basicData)
@@ -47,9 +46,7 @@ namespace GameItem
                 return LoadDefault();
             }
             // Looked up as "Knife/" plus resourcesName. "Blue" gives "Knife/Blue".
-            GameObject Effects = MonoSingleton<PoolManager>.instance.LoadEffects<GameObject>(string.Format("Knife/{0}", data.resourcesName));
-
-            return Effects;
+            return MonoSingleton<PoolManager>.instance.LoadEffects<GameObject>(string.Format("Knife/{0}", data.resourcesName));
         }
 
         public override GameObject LoadPrefab()

@@ -46,8 +46,7 @@ namespace Assets.Script.DailyAttendance
                 bonusIndex = bonusCount;
             }
 
-            int bonusIndexZero = bonusIndex - 1;
-            return bonusIndexZero;
+            return bonusIndex - 1;
         }
        
 
@@ -99,8 +98,7 @@ namespace Assets.Script.DailyAttendance
 
         public SignResultInfo SignNow()
         {
-            int timeStamp = Utils.GetNowTimeStamp();
-            return this.Sign(timeStamp);
+            return this.Sign(Utils.GetNowTimeStamp());
         }
     }
 }
