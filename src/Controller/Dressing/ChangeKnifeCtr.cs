@@ -40,8 +40,8 @@ namespace Controller.Dressing
             // world scale.
             curKnfe.GetComponent<ParticleSystem>().scalingMode = ParticleSystemScalingMode.Local;
 
-            Test_8 eh = m_curKnife.AddComponent<Test_8>();
-            eh.mul = 16;
+            Test_8 figureEight = m_curKnife.AddComponent<Test_8>();
+            figureEight.mul = 16;
         }
 
 
