@@ -40,26 +40,26 @@ namespace Controller.Dressing
             // world scale.
             curKnfe.GetComponent<ParticleSystem>().scalingMode = ParticleSystemScalingMode.Local;
 
-            Test_8 eh = m_curKnife.AddComponent<Test_8>();
-            eh.mul = 16;
+            Test_8 figureEight = m_curKnife.AddComponent<Test_8>();
+            figureEight.mul = 16;
         }
 
 
         public T GetCurrentWear<T>()
         {
-            T t;
+            T currentWear;
             // Only GameObject is supported; any other T gets a bare object cast, which throws
             // unless T accepts object.
             if (typeof(T).Name.Equals("GameObject"))
             {
-                t = (T)(object)m_curKnife;
+                currentWear = (T)(object)m_curKnife;
             }
             else
             {
-                t = (T)new object();
+                currentWear = (T)new object();
             }
 
-            return t;
+            return currentWear;
         }
 
         public void ClearWear()

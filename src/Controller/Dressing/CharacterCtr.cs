@@ -51,21 +51,21 @@ namespace Controller.Dressing
             m_characterDoll = null;
 
             CharacterData cData = Model<MyUserData>.Instance.Character;
-            GameObject gameObject = null;
+            GameObject prefab = null;
             if (-1 == dataID)
             {
                 // 沒有數據, 就是當前情況...
-                gameObject = cData.LoadPrefab();
+                prefab = cData.LoadPrefab();
             }
             else
             {
                 // 搜尋
                 cData = Utils.ItemDataBase.FirstOrDefault(x => { return x.ID == dataID; }) as CharacterData;
-                // If the ID is unknown, gameObject stays null and Instantiate fails. m_currentdata
+                // If the ID is unknown, prefab stays null and Instantiate fails. m_currentdata
                 // also stays unchanged on the -1 path.
                 if (null != cData)
                 {
-                    gameObject = CharacterData.LoadPrefab(cData);
+                    prefab = CharacterData.LoadPrefab(cData);
                 }
                 m_currentdata = cData;
             }
@@ -75,7 +75,7 @@ namespace Controller.Dressing
                 Debug.LogError("not find mat");
                 return;
             }
-            m_characterDoll = Object.Instantiate<GameObject>(gameObject, m_parent);
+            m_characterDoll = Object.Instantiate<GameObject>(prefab, m_parent);
             // Gameplay parts are removed so the preview doll cannot vanish or fall.
             Object.Destroy(m_characterDoll.GetComponent<VanishGameGoods>());
             Object.Destroy(m_characterDoll.GetComponent<Rigidbody2D>());
@@ -104,7 +104,7 @@ namespace Controller.Dressing
             LayerGroup layer = LayerGroup.UILayer;
             // Sorted 10 above the highest order in the UI layer so the doll draws over the
             // screen's other UI.
-            int orderInLayer = (int)(Model<LayerManager>.Instance.layerGroup[LayerGroup.UILayer].maxOrder + 10);
+            int orderInLayer = Model<LayerManager>.Instance.layerGroup[LayerGroup.UILayer].maxOrder + 10;
             SetGameObjectLayer(cat.transform, layer, orderInLayer);
         }
 
@@ -159,21 +159,21 @@ namespace Controller.Dressing
         /// </summary>
         public T GetCurrentWear<T>()
         {
-            T obj;
+            T currentWear;
             if (typeof(T).Name.Equals("CharacterData"))
             {
-                obj = (T)(object)m_currentdata;
+                currentWear = (T)(object)m_currentdata;
             }
             else if (typeof(T).Name.Equals("GameObject"))
             {
-                obj = (T)(object)m_characterDoll;
+                currentWear = (T)(object)m_characterDoll;
             }
             else
             {
                 // Any other type gets a plain object, and the cast throws unless T is object.
-                obj = (T)new object();
+                currentWear = (T)new object();
             }
-            return obj;
+            return currentWear;
         }
         #endregion
 
