@@ -347,7 +347,7 @@ public class CuttingGameItem : MonoBehaviour
             Model<CuttingGameData>.Instance.MaskAppear = new Vector3(i.PositionX, i.PositionY);
         }
         // The loaded prefab is cloned; only the clone is registered and placed.
-        item = Object.Instantiate(item) as GameObject;
+        item = Object.Instantiate(item);
         _allActiveGoods.Add(i.ItemIdInScene, item);
 
         MonoSingleton<CutGameGit>.instance.AddGoods(item);

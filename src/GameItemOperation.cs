@@ -468,7 +468,7 @@ public class GameItemOperation : MonoBehaviour
 
     public void SetLayer(int order, string layerName = "UI")
     {
-        if ((bool) gameObject.GetComponent<SpriteRenderer>())
+        if (gameObject.GetComponent<SpriteRenderer>())
         {
             gameObject.GetComponent<SpriteRenderer>().sortingLayerName = layerName;
             gameObject.GetComponent<SpriteRenderer>().sortingOrder = order;

@@ -125,7 +125,7 @@ public class GiftButton : MonoBehaviour {
         var timespan = getTimestamp - Model<MyUserData>.Instance.LastGetDailyGiftCoinTimeStamp;
         // Remaining seconds, never below zero. With a 3600 s delay and 3000 s elapsed this gives
         // 600.
-        var timeDelay = Mathf.Max(0, ConfigSettings.Configs.instance.shopSetting.DailyGiftSecondDelay - (int) timespan);
+        var timeDelay = Mathf.Max(0, ConfigSettings.Configs.instance.shopSetting.DailyGiftSecondDelay - timespan);
 
         canGetBonus = timeDelay == 0;
 

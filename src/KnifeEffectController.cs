@@ -61,7 +61,7 @@ public class KnifeEffectController : MonoBehaviour
         }
         if(prefab != null)
         {
-            prefab = Instantiate(prefab, transform) as GameObject;
+            prefab = Instantiate(prefab, transform);
             if(_pointer != null && _pointer != this.gameObject)
             {
                 // The old pointer is removed at once so two knife prefabs are never active

@@ -24,7 +24,7 @@ public class MyBomb : IGameItem {
     private void ShowEffect()
     {
         var prefab = MonoSingleton<PoolManager>.instance.LoadEffects<GameObject>("Effects_Boom");
-        var effect = Instantiate (prefab) as GameObject;
+        var effect = Instantiate (prefab);
         effect.transform.position = transform.position;
         Destroy (effect, 2);
     }
