@@ -12,17 +12,17 @@ public class Adaptation : MonoBehaviour
     /// </summary>
     public static void StartApaptation()
     {
-        float x1 = (float)(Screen.height);
-        float x2 = (float)(Screen.width);
-        float x3 = x1 / x2;
+        float screenHeight = (float)(Screen.height);
+        float screenWidth = (float)(Screen.width);
+        float aspectRatio = screenHeight / screenWidth;
 
         Camera[] cams = Camera.allCameras;
-        if (x3 > 1.8 && x3 < 2)
+        if (aspectRatio > 1.8 && aspectRatio < 2)
         {
             Camera.main.orthographicSize = 6f;
             screenPer = 2;
         }
-        else if (x3 >= 2)
+        else if (aspectRatio >= 2)
         {
             screenPer = 3;
             Camera.main.orthographicSize = 6f;
