@@ -93,18 +93,18 @@ public class GameItemManager : MonoBehaviour
     else
       curSelectIndex--;
 
-    int length = curSelectIndex;
+    int index = curSelectIndex;
     var items = FindObjectsOfType<GameItemOperation>();
 
     // Wrap around: with 3 items, index 3 becomes 0 and -1 becomes 2. With no items nothing is
     // selected.
-    if (length >= items.Length)
-      length = curSelectIndex = 0;
-    if (length < 0)
-      length = curSelectIndex = items.Length - 1;
+    if (index >= items.Length)
+      index = curSelectIndex = 0;
+    if (index < 0)
+      index = curSelectIndex = items.Length - 1;
 
-    if (length < items.Length && length >= 0)
-      items[length].Select();
+    if (index < items.Length && index >= 0)
+      items[index].Select();
   }
 
   void CreateBtn()
