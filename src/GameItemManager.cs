@@ -171,7 +171,7 @@ public class GameItemManager : MonoBehaviour
     itemSc.itemInfo.ItemName = go.name;
     itemSc.itemInfo.Type = type;
     itemSc.itemInfo.LayerName = defaultLayerName;
-    itemSc.itemInfo.SortInLayer = -5;
+    itemSc.itemInfo.SortInLayer = DEFAULT_ORDER_LAYER;
     // Joint parents sort at -4, one above other items.
     if (type == ChapterConfig.GameItemConfig.ItemType.JointParent)
       itemSc.itemInfo.SortInLayer += 1;
