@@ -70,8 +70,8 @@ public class GameItemManager : MonoBehaviour
     
     allBtnIcon = new Dictionary<string, Sprite>();
 
-    Sprite[] tempspr = MonoSingleton<PoolManager>.instance.LoadAll<Sprite>("levelEditor/Texture/BtnIcon");
-    foreach (var item in tempspr)
+    Sprite[] icons = MonoSingleton<PoolManager>.instance.LoadAll<Sprite>("levelEditor/Texture/BtnIcon");
+    foreach (var item in icons)
     {
       // Icon sprite names must be unique, since Add throws on a duplicate.
       allBtnIcon.Add(item.name,item);
@@ -127,14 +127,14 @@ public class GameItemManager : MonoBehaviour
         CreateItem(resources[index]);
       });
 
-      Sprite tempSpr = null;
+      Sprite icon = null;
       // Icons are matched by prefab name, falling back to the prefab's own sprite. With neither,
       // the button keeps its default image.
       if (allBtnIcon.ContainsKey(resources[index].name))
-        tempSpr = allBtnIcon[resources[index].name];
+        icon = allBtnIcon[resources[index].name];
 
-      if (null != tempSpr)
-        btn.GetComponent<UnityEngine.UI.Image>().sprite = tempSpr;
+      if (null != icon)
+        btn.GetComponent<UnityEngine.UI.Image>().sprite = icon;
       else if (!resources[index].GetComponent<SpriteRenderer>()) { continue; }
       else
         btn.GetComponent<UnityEngine.UI.Image>().sprite = resources[index].GetComponent<SpriteRenderer>().sprite;
