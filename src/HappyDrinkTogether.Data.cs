@@ -77,8 +77,8 @@ public class UserChapterData
     /// </summary>
     public int GetStarInPage(int pageIndex)
     {
-        var startIndex    = pageIndex * 10;
-        var endIndex      = (pageIndex + 1) * 10;
+        var startIndex    = pageIndex * Utils.ChaptersInPage;
+        var endIndex      = (pageIndex + 1) * Utils.ChaptersInPage;
         int star          = 0;
         for (int i = startIndex; i < endIndex; i++)
         {

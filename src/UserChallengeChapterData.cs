@@ -47,7 +47,7 @@ public class UserChallengeChapterData
             }
 
         }
-        int _levelLengthEIDayth = 5;
+        int _levelLengthEIDayth = Utils.LevelsInDay;
         for (int i = 0; i < _dayLength; i++)
         {
             for (int j = 0; j < _levelLengthEIDayth; j++)
@@ -188,7 +188,7 @@ public class UserChallengeChapterData
     public int GetClearedDayLevelNum(int dayIndex)
     {
         int clearedDayLevelNum = 0;
-        for (int j = 0; j < 5; j++)
+        for (int j = 0; j < Utils.LevelsInDay; j++)
         {
             if (ClearedArry[dayIndex, j])
             {
@@ -206,7 +206,7 @@ public class UserChallengeChapterData
         int clearedDayLevelNum = 0;
         for (int i = 0; i < 30; i++)
         {
-            for (int j = 0; j < 5; j++)
+            for (int j = 0; j < Utils.LevelsInDay; j++)
             {
                 if (ClearedArry[i, j])
                 {
