@@ -6,11 +6,11 @@ public class ImageAnimator : MonoBehaviour
     public Sprite[] Sprites;
     public float speed;
 
-    private Image spriterenderer;
+    private Image image;
 
     private void Start()
     {
-        spriterenderer = GetComponent<Image>();
+        image = GetComponent<Image>();
     }
 
     void Update()
@@ -19,6 +19,6 @@ public class ImageAnimator : MonoBehaviour
         // 12 mod 4 is 0... (12.5 truncates to 12, 12 mod 4 = 0, so frame 0). An empty Sprites
         // array makes the modulo throw.
         int index = (int) (Time.time * speed) % Sprites.Length;
-        spriterenderer.sprite = Sprites[index];
+        image.sprite = Sprites[index];
     }
 }

@@ -10,7 +10,7 @@ public class UGUIAnimation : MonoBehaviour, IEffectBase
     public float speed;//帧率控制
     public Sprite[] Sprites;
     float timer = 0;//计时器
-    Image spriterenderer;//渲染器
+    Image image;//渲染器
     bool play_switch = false;//开关
     int total_frame;
     public System.Action OnFinish;      //结束时回调
@@ -26,7 +26,7 @@ public class UGUIAnimation : MonoBehaviour, IEffectBase
     // Use this for initialization
     void Start()
     {
-        spriterenderer = GetComponent<Image>();
+        image = GetComponent<Image>();
         total_frame = Sprites.Length;
         // Any animation may be started; only_one is cleared when a non-looping playback stops,
         // so a finished non-looping animation is started only once.
@@ -53,7 +53,7 @@ public class UGUIAnimation : MonoBehaviour, IEffectBase
             int current_frame = (int)(timer * speed) % Sprites.Length;
             if (current_frame < total_frame)
             {//切换当前帧
-                spriterenderer.sprite = Sprites[current_frame];
+                image.sprite = Sprites[current_frame];
             }
             // Non-looping playback stops once the last frame has been shown; looping keeps going.
             play_switch &= ((current_frame != total_frame - 1) || play_loop);
