@@ -8,7 +8,7 @@ public class Patrol : MonoBehaviour
 {
 
     // variables
-    private ChapterConfig.GameItemConfig.ItemInfoConfig _iop;
+    private ChapterConfig.GameItemConfig.ItemInfoConfig _itemInfo;
     private Rigidbody2D _r2D;
     private Vector2 _lastPosition;
     private Vector2 _velocity;
@@ -16,9 +16,9 @@ public class Patrol : MonoBehaviour
     /// <summary>
     /// 初始化
     /// </summary>
-    public void Init(ChapterConfig.GameItemConfig.ItemInfoConfig i)
+    public void Init(ChapterConfig.GameItemConfig.ItemInfoConfig itemInfo)
     {
-        _iop = i;
+        _itemInfo = itemInfo;
         _r2D = gameObject.GetComponent<Rigidbody2D>();
         if (null == _r2D)
         {
@@ -99,33 +99,33 @@ public class Patrol : MonoBehaviour
         _r2D.bodyType = RigidbodyType2D.Kinematic;
         _r2D.useFullKinematicContacts = true;
         Vector2 originalPosition = _r2D.position;
-        Vector2 targetPosition = new Vector2(_iop.PatrolToX, _iop.PatrolToY);
+        Vector2 targetPosition = new Vector2(_itemInfo.PatrolToX, _itemInfo.PatrolToY);
         Tweener t1 = null;
         Tweener t2 = null;
-        t1 = _r2D.DOMove(targetPosition, _iop.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_iop.PatrolDelay);
+        t1 = _r2D.DOMove(targetPosition, _itemInfo.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_itemInfo.PatrolDelay);
         // The start position is captured before the tweens play, so the return leg ends where the
         // body began.
-        t2 = _r2D.DOMove(originalPosition, _iop.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_iop.PatrolDelay);
+        t2 = _r2D.DOMove(originalPosition, _itemInfo.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_itemInfo.PatrolDelay);
 
         Sequence sq = DOTween.Sequence();
         sq.Append(t1);
         sq.Append(t2);
         // -1 loops forever; otherwise the route runs once out and back.
-        sq.SetLoops(_iop.PatrolLoop ? -1 : 1);
+        sq.SetLoops(_itemInfo.PatrolLoop ? -1 : 1);
     }
 
     void MoveDefault()
     {
         Tweener t1 = null;
         Tweener t2 = null;
-        t1 = transform.DOMove(new Vector3(_iop.PatrolToX, _iop.PatrolToY), _iop.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_iop.PatrolDelay);
+        t1 = transform.DOMove(new Vector3(_itemInfo.PatrolToX, _itemInfo.PatrolToY), _itemInfo.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_itemInfo.PatrolDelay);
         // The current transform position is read now, before the tween starts, so it marks the
         // return point.
-        t2 = transform.DOMove(gameObject.transform.position, _iop.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_iop.PatrolDelay);
+        t2 = transform.DOMove(gameObject.transform.position, _itemInfo.PatrolCompleteTime).SetEase(Ease.Linear).SetDelay(_itemInfo.PatrolDelay);
 
         Sequence sq = DOTween.Sequence();
         sq.Append(t1);
         sq.Append(t2);
-        sq.SetLoops(_iop.PatrolLoop ? -1 : 1);
+        sq.SetLoops(_itemInfo.PatrolLoop ? -1 : 1);
     }
 }
