@@ -75,11 +75,11 @@ public class Patrol : MonoBehaviour
             return;
         }
         Rigidbody2D rigidbody = collision.gameObject.GetComponent<Rigidbody2D>();
-        Vector2 normalizeV = rigidbody.velocity;
+        Vector2 riderVelocity = rigidbody.velocity;
         // The rider is given the platform's vertical velocity, so it follows the platform up and
         // down.
-        normalizeV.y = _velocity.y;
-        rigidbody.velocity = normalizeV;
+        riderVelocity.y = _velocity.y;
+        rigidbody.velocity = riderVelocity;
 
     }
 
