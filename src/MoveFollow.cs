@@ -81,8 +81,8 @@ public class MoveFollow : MonoBehaviour
         // orthographicSize is half the height, and the width scales by the screen aspect; size 5
         // on 1920x1080 gives about 17.8x10.
         var cameraHeight = _camera.orthographicSize;
-        var cameraWition = ((float)Screen.width / (float)Screen.height);
-        var cameraWidth = cameraHeight * cameraWition;
+        var screenAspect = ((float)Screen.width / (float)Screen.height);
+        var cameraWidth = cameraHeight * screenAspect;
         _cameraRenderSize = new Vector2(){y=cameraHeight*2,x=cameraWidth*2};
     }
     Vector3 Check(Vector3 pos)
