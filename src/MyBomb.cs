@@ -43,18 +43,18 @@ public class MyBomb : IGameItem {
         // The vertex count is a shared static, so it is lowered only while the two circles are
         // built and set back to 25 at the end.
         Polygon2D.defaultCircleVerticesCount = 15;
-        var c = Polygon2D.Create (Polygon2D.PolygonType.Circle, radius);
+        var cutShape = Polygon2D.Create (Polygon2D.PolygonType.Circle, radius);
         // The removal circle is 25% wider than the cut circle, so pieces left just inside the
         // blast edge are also dropped.
-        var nouse = Polygon2D.Create (Polygon2D.PolygonType.Circle, radius * 1.25f);
+        var removeShape = Polygon2D.Create (Polygon2D.PolygonType.Circle, radius * 1.25f);
         
         var removecircle = new Polygon2D ();
-        foreach (Vector2D p in nouse.pointsList) {
+        foreach (Vector2D p in removeShape.pointsList) {
             removecircle.AddPoint (new Vector2D (p + cutposition));
         }
         
         var circle = new Polygon2D ();
-        foreach (Vector2D p in c.pointsList) {
+        foreach (Vector2D p in cutShape.pointsList) {
             circle.AddPoint (new Vector2D (p + cutposition));
         }
 
