@@ -118,18 +118,18 @@ public class ResourcesConfig : MonoSingleton<ResourcesConfig>
         {
             // Splitting on both '\r' and '\n' leaves empty entries between them, and those are
             // skipped below.
-            string[] values = massText.Split("\r\n".ToCharArray());
-            for (int i = 0; i < values.Length;i++ )
+            string[] lines = massText.Split("\r\n".ToCharArray());
+            for (int i = 0; i < lines.Length;i++ )
             {
-                if (string.IsNullOrEmpty(values[i]))
+                if (string.IsNullOrEmpty(lines[i]))
                 {
                     continue;
                 }
-                string[] valu = values[i].Split(',');
-                float mas;
+                string[] fields = lines[i].Split(',');
+                float parsedMass;
                 // A value that does not parse gives 0, and that 0 is applied as the mass.
-                float.TryParse(valu[1], out mas);
-                ChangeMass(valu[0], mas, false);
+                float.TryParse(fields[1], out parsedMass);
+                ChangeMass(fields[0], parsedMass, false);
             }
             Debug.Log("读取关卡编辑重力配置成功");
         }
