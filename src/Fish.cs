@@ -94,7 +94,7 @@ public class Fish : BasicTarget
                 var c = MonoSingleton<PoolManager>.instance.LoadPrefab<GameObject>($"character/{targetImageName}");
                 if (null != c)
                 {
-                    var homeTarget = Instantiate(c, showObj);
+                    Instantiate(c, showObj);
                 }
 
                 break;
@@ -130,9 +130,8 @@ public class Fish : BasicTarget
                 break;
         }
 
-        var goFish = MonoSingleton<PoolManager>.instance.LoadGameItem(ChapterConfig.GameItemConfig.ItemType.Enemy,
+        return MonoSingleton<PoolManager>.instance.LoadGameItem(ChapterConfig.GameItemConfig.ItemType.Enemy,
             prefabName);
-        return goFish;
     }
 
     private void TryFreezeR2D(GameObject go)

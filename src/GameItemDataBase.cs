@@ -33,8 +33,7 @@ public class GameItemDataBase : MonoBehaviour {
             Debug.LogError("you call GameItem DataBase Too fast!!");
             return new List<BasicGameItemsData>();
         }
-        var results = GetAll.Where(select);
-        return results.ToList();
+        return GetAll.Where(select).ToList();
     }
 
     public BasicGameItemsData FirstOrDefault(Func<BasicGameItemsData, bool> select) {

@@ -56,8 +56,7 @@ public class GiftButton : MonoBehaviour {
     {
         if (null == bonusTxt) return;
         var txt = bonus + (Model<MyUserData>.Instance.IsVip ? " x 2(vip)" : string.Empty);
-        var txtValue = "GET " + txt + " COINS";
-        bonusTxt.text = txtValue;
+        bonusTxt.text = "GET " + txt + " COINS";
     }
 
     private void InitButtons()

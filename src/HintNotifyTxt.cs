@@ -33,8 +33,7 @@ public class HintNotifyTxt : MonoBehaviour {
             return;
         }
         var key = "UserHint." + Model<MyUserData>.Instance.UserNowChapterIndex;
-        var value = LocalizationManager.Localize(key);
-        textComponent.text = value;
+        textComponent.text = LocalizationManager.Localize(key);
     }
 
     void OnDestroy()

@@ -98,11 +98,10 @@ public class Magnet : MonoBehaviour
                 {
                     case MagneticType.BlackHole:
                         // 推力
-                        float tmp = MagTorque;
                         // A lerp factor of 1 returns the cross product alone, a swirl force at
                         // right angles to the last pull direction.
                         Vector3 angleVelocity = Vector3.Lerp(item.RigidBody2D.velocity,
-                            Vector3.Cross(item.Force, new Vector3(0, 0, 0.1f)) * tmp, 1f);
+                            Vector3.Cross(item.Force, new Vector3(0, 0, 0.1f)) * MagTorque, 1f);
 
                         item.RigidBody2D.AddForce(angleVelocity);
                         // The pull direction is refreshed after the swirl, so each step's swirl
@@ -151,8 +150,7 @@ public class Magnet : MonoBehaviour
     {
         if (_goods == null)
             return null;
-        var obj = _goods.FirstOrDefault(x => x.GameObject.Equals(go));
-        return obj;
+        return _goods.FirstOrDefault(x => x.GameObject.Equals(go));
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
