@@ -43,8 +43,8 @@ public class GameItemDataBase : MonoBehaviour {
         // An empty search list matches every item, since the result starts true.
         return Where(item => {
             var result = true;
-            foreach (var item2 in serach)
-                result &= _cheacker[item2](item);
+            foreach (var searchType in serach)
+                result &= _cheacker[searchType](item);
             return result;
         });
 
@@ -53,8 +53,8 @@ public class GameItemDataBase : MonoBehaviour {
         // An empty search list matches nothing, since the result starts false.
         return Where(item => {
             var result = false;
-            foreach (var item2 in serach)
-                result |= _cheacker[item2](item);
+            foreach (var searchType in serach)
+                result |= _cheacker[searchType](item);
             return result;
         });
 
