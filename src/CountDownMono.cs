@@ -42,9 +42,9 @@ public class CountDownMono : MonoSingleton<CountDownMono>
     {
         // A request whose callerId is already pending is dropped. It does not replace the pending
         // one.
-        int num = m_delayList.FindIndex((DelayData _d) => { return _d.callerId == data.callerId; });
+        int pendingIndex = m_delayList.FindIndex((DelayData _d) => { return _d.callerId == data.callerId; });
 
-        if (num == -1)
+        if (pendingIndex == -1)
         {
             m_delayList.Add(data);
         }
