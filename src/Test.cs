@@ -20,14 +20,14 @@ public class Test : MonoBehaviour
             list["BundlePush"].Add("141");
             jsonString = JsonTools.Serialize(list);
             Debug.LogError(jsonString);
-            Dictionary<string, List<string>> list1 = JsonTools.Deserialize<Dictionary<string, List<string>>>(jsonString);
+            Dictionary<string, List<string>> parsed = JsonTools.Deserialize<Dictionary<string, List<string>>>(jsonString);
             // A null result skips the logging loop.
-            if (list1 != null)
-                foreach (var l1 in list1)
+            if (parsed != null)
+                foreach (var entry in parsed)
                 {
-                    foreach (var VARIABLE in l1.Value)
+                    foreach (var value in entry.Value)
                     {
-                        Debug.LogError(VARIABLE);
+                        Debug.LogError(value);
                     }
                 } 
 
