@@ -262,22 +262,22 @@ public class CuttingGameItem : MonoBehaviour
     /// and attacker role. It returns null for a null config, an id already spawned, a player while
     /// the game view is closed, or a prefab that cannot be found.
     /// </summary>
-    public static GameObject CreateItem(ChapterConfig.GameItemConfig.ItemInfoConfig i)
+    public static GameObject CreateItem(ChapterConfig.GameItemConfig.ItemInfoConfig itemInfo)
     {
-        if (i == null)
+        if (itemInfo == null)
         {
             DebugTools.LogError(string.Format("CuttingGame CreateItem ItemInfoConfig = nil"));
             return null;
         }
         // Duplicate scene ids are ignored, so the first entry with that id wins.
-        if (_allActiveGoods.ContainsKey(i.ItemIdInScene))
+        if (_allActiveGoods.ContainsKey(itemInfo.ItemIdInScene))
         {
             return null;
         }
 
-        string typePath = Utils.GetTypePath(i.Type);
+        string typePath = Utils.GetTypePath(itemInfo.Type);
         GameObject item;
-        if (i.Type == ChapterConfig.GameItemConfig.ItemType.Player)
+        if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Player)
         {
             if (!BaseView<CuttingGame>.instance.isOpenView)
             {
@@ -301,15 +301,15 @@ public class CuttingGameItem : MonoBehaviour
             item = prefab;
 
         }
-        else if (i.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
+        else if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
         {
             //      取得上一个进度的游戏，需要制作敌人的种类，并把敌人的资源名称进行替换
             string Tag = string.Empty;
             // "monkey" keeps its own name, while other enemies load a prefab picked by the
             // chapter's target type.
-            if (i.ItemName == "monkey")
+            if (itemInfo.ItemName == "monkey")
             {
-                Tag = i.ItemName;
+                Tag = itemInfo.ItemName;
             }
             else
             {
@@ -325,7 +325,7 @@ public class CuttingGameItem : MonoBehaviour
                         Tag = "key";
                         break;
                     default:
-                        Tag = i.ItemName;
+                        Tag = itemInfo.ItemName;
                         break;
                 }
             }
@@ -334,28 +334,28 @@ public class CuttingGameItem : MonoBehaviour
         else
         {
 
-            item = Resources.Load("prefabs/goods/" + typePath + "/" + i.ItemName) as GameObject;
+            item = Resources.Load("prefabs/goods/" + typePath + "/" + itemInfo.ItemName) as GameObject;
         }
         if (null == item)
         {
-            DebugTools.LogError(string.Format("CuttingGame Create item not find [{0}]", i.ItemName));
+            DebugTools.LogError(string.Format("CuttingGame Create item not find [{0}]", itemInfo.ItemName));
             return null;
         }
-        if (i.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
+        if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
         {
             // Remembers where the latest enemy was placed; each later enemy overwrites it.
-            Model<CuttingGameData>.Instance.MaskAppear = new Vector3(i.PositionX, i.PositionY);
+            Model<CuttingGameData>.Instance.MaskAppear = new Vector3(itemInfo.PositionX, itemInfo.PositionY);
         }
         // The loaded prefab is cloned; only the clone is registered and placed.
         item = Object.Instantiate(item);
-        _allActiveGoods.Add(i.ItemIdInScene, item);
+        _allActiveGoods.Add(itemInfo.ItemIdInScene, item);
 
         MonoSingleton<CutGameGit>.instance.AddGoods(item);
 
-        item.transform.position = new Vector3(i.PositionX, i.PositionY);
-        item.transform.localScale = new Vector3(i.LocalScaleX, i.LocalScaleY);
-        item.transform.rotation = Quaternion.Euler(new Vector3(0, 0, i.AngleZ));
-        item.gameObject.name = i.ItemName;
+        item.transform.position = new Vector3(itemInfo.PositionX, itemInfo.PositionY);
+        item.transform.localScale = new Vector3(itemInfo.LocalScaleX, itemInfo.LocalScaleY);
+        item.transform.rotation = Quaternion.Euler(new Vector3(0, 0, itemInfo.AngleZ));
+        item.gameObject.name = itemInfo.ItemName;
 
         // SpriteRenderer is tried first, then any Renderer.
         Renderer Rs = item.GetComponent<SpriteRenderer>();
@@ -364,16 +364,16 @@ public class CuttingGameItem : MonoBehaviour
         {
             Rs = item.GetComponent<Renderer>();
         }
-        Model<LayerManager>.Instance.SetLayer(Rs, LayerGroup.Default, i.SortInLayer);
+        Model<LayerManager>.Instance.SetLayer(Rs, LayerGroup.Default, itemInfo.SortInLayer);
         VanishGameGoods cutGameGoods = item.GetComponent<VanishGameGoods>();
         var ritem = item.GetComponent<Rigidbody2D>();
         // Kinematic items and joint parents are not moved by gravity, and neither are their child
         // bodies. They and fixed-position items get their body here when the prefab has none.
-        if (null == ritem && (item.tag == "FixedItem" || i.Type == ChapterConfig.GameItemConfig.ItemType.JointParent || i.FixedPosition))
+        if (null == ritem && (item.tag == "FixedItem" || itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.JointParent || itemInfo.FixedPosition))
         {
             ritem = item.AddComponent<Rigidbody2D>();
         }
-        if (item.tag == "FixedItem" || i.Type == ChapterConfig.GameItemConfig.ItemType.JointParent)
+        if (item.tag == "FixedItem" || itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.JointParent)
         {
             ritem.bodyType = RigidbodyType2D.Kinematic;
             foreach (Rigidbody2D child in item.GetComponentsInChildren<Rigidbody2D>())
@@ -381,7 +381,7 @@ public class CuttingGameItem : MonoBehaviour
                 child.bodyType = RigidbodyType2D.Kinematic;
             }
         }
-        if (i.FixedPosition)
+        if (itemInfo.FixedPosition)
         {
             ritem.constraints = RigidbodyConstraints2D.FreezeAll;
 
@@ -391,30 +391,30 @@ public class CuttingGameItem : MonoBehaviour
                 ritem.bodyType = RigidbodyType2D.Static;
             }
         }
-        if (Mathf.Abs(i.SelfRotateSpeed) > 0)
+        if (Mathf.Abs(itemInfo.SelfRotateSpeed) > 0)
         {
             if (item.GetComponent<Gear>())
             {
-                item.GetComponent<Gear>().rotatespeed = i.SelfRotateSpeed;
+                item.GetComponent<Gear>().rotatespeed = itemInfo.SelfRotateSpeed;
             }
         }
         // Enemies patrol through their Enemy fields, not through the Patrol component.
-        if (i.PatrolEnable && i.Type != ChapterConfig.GameItemConfig.ItemType.Enemy)
+        if (itemInfo.PatrolEnable && itemInfo.Type != ChapterConfig.GameItemConfig.ItemType.Enemy)
         {
-            item.AddComponent<Patrol>().Init(i);
+            item.AddComponent<Patrol>().Init(itemInfo);
         }
 
-        if (i.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
+        if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
         {
             Enemy enemy = item.GetComponent<Enemy>();
             if (enemy != null)
             {
-                enemy.m_duration = i.PatrolCompleteTime;
-                enemy.m_interval = i.PatrolDelay;
-                enemy.m_targetPosition = new Vector3(i.PatrolToX, i.PatrolToY);
-                enemy.m_isPatrol = i.PatrolEnable;
-                enemy.m_power = i.PatrolAttackPower;
-                enemy.m_attackAngle = i.PatrolAttackAngle;
+                enemy.m_duration = itemInfo.PatrolCompleteTime;
+                enemy.m_interval = itemInfo.PatrolDelay;
+                enemy.m_targetPosition = new Vector3(itemInfo.PatrolToX, itemInfo.PatrolToY);
+                enemy.m_isPatrol = itemInfo.PatrolEnable;
+                enemy.m_power = itemInfo.PatrolAttackPower;
+                enemy.m_attackAngle = itemInfo.PatrolAttackAngle;
             }
         }
 
@@ -424,7 +424,7 @@ public class CuttingGameItem : MonoBehaviour
         {
             ritem = item.AddComponent<Rigidbody2D>();
         }
-        if (i.Type == ChapterConfig.GameItemConfig.ItemType.Enemy || i.Type == ChapterConfig.GameItemConfig.ItemType.Player)
+        if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Enemy || itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Player)
         {
         }
         else
@@ -433,14 +433,14 @@ public class CuttingGameItem : MonoBehaviour
             ritem.mass *= Utils.GetMassScale(ritem.transform);
         }
 
-        if (i.Type == ChapterConfig.GameItemConfig.ItemType.Decorate)
+        if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Decorate)
         {
             // Decorations are shown only. Destroy takes effect at the end of the frame, so the
             // components still exist during this call.
             GameObject.Destroy(item.GetComponent<Rigidbody2D>());
             GameObject.Destroy(item.GetComponent<Collider2D>());
         }
-        if (i.Type == ChapterConfig.GameItemConfig.ItemType.Player)
+        if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Player)
         {
             // The player is scaled by the animation factor and sorted at order 2; this overrides
             // the configured SortInLayer.
@@ -449,37 +449,37 @@ public class CuttingGameItem : MonoBehaviour
         }
         // Enemies in Character-target chapters and the monkey get the same scale. The monkey is
         // sorted at 1 so it stays below the player.
-        if ((i.Type == ChapterConfig.GameItemConfig.ItemType.Enemy && Model<CuttingGameData>.Instance.GetTargetType == ChapterConfig.ChapterTargetType.Character) ||
-            i.ItemName == "monkey")
+        if ((itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Enemy && Model<CuttingGameData>.Instance.GetTargetType == ChapterConfig.ChapterTargetType.Character) ||
+            itemInfo.ItemName == "monkey")
         {
             item.transform.localScale = item.transform.localScale * GameConsts.PlayerAnimationScale;
             int layer = 2;
-            if (i.ItemName == "monkey")
+            if (itemInfo.ItemName == "monkey")
             {
                 layer = 1;
             }
             Model<LayerManager>.Instance.SetLayer(Rs, LayerGroup.Default, layer);
         }
-        if (i.Type != ChapterConfig.GameItemConfig.ItemType.Enemy)
+        if (itemInfo.Type != ChapterConfig.GameItemConfig.ItemType.Enemy)
         {
-            if (i.Type == ChapterConfig.GameItemConfig.ItemType.Player)
+            if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Player)
             {
             }
-            else if (i.IsAttacker != 0)
+            else if (itemInfo.IsAttacker != 0)
             {
                 AttackComponent ac = item.AddComponent<AttackComponent>();
                 ac.m_type = E_collisionType.attacks;
             }
         }
 
-        switch (i.Type)
+        switch (itemInfo.Type)
         {
             case ChapterConfig.GameItemConfig.ItemType.Player:
                 // Publishes the player, monkey or target for other game code to use.
                 Model<CuttingGameData>.Instance.m_player = item;
                 break;
             case ChapterConfig.GameItemConfig.ItemType.Enemy:
-                if (i.ItemName == "monkey")
+                if (itemInfo.ItemName == "monkey")
                 {
                     Model<CuttingGameData>.Instance.m_enemy = item;
                 }
