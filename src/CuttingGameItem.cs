@@ -304,32 +304,32 @@ public class CuttingGameItem : MonoBehaviour
         else if (itemInfo.Type == ChapterConfig.GameItemConfig.ItemType.Enemy)
         {
             //      取得上一个进度的游戏，需要制作敌人的种类，并把敌人的资源名称进行替换
-            string Tag = string.Empty;
+            string enemyName = string.Empty;
             // "monkey" keeps its own name, while other enemies load a prefab picked by the
             // chapter's target type.
             if (itemInfo.ItemName == "monkey")
             {
-                Tag = itemInfo.ItemName;
+                enemyName = itemInfo.ItemName;
             }
             else
             {
                 switch (Model<CuttingGameData>.Instance.GetTargetType)
                 {
                     case ChapterConfig.ChapterTargetType.Food:
-                        Tag = Model<MyUserData>.Instance.Character.GetTargetLike();
+                        enemyName = Model<MyUserData>.Instance.Character.GetTargetLike();
                         break;
                     case ChapterConfig.ChapterTargetType.Character:
-                        Tag = Model<MyUserData>.Instance.Character.GetTargetLike();
+                        enemyName = Model<MyUserData>.Instance.Character.GetTargetLike();
                         break;
                     case ChapterConfig.ChapterTargetType.KeyAndDoor:
-                        Tag = "key";
+                        enemyName = "key";
                         break;
                     default:
-                        Tag = itemInfo.ItemName;
+                        enemyName = itemInfo.ItemName;
                         break;
                 }
             }
-            item = PoolManager.instance.LoadGameItem(ChapterConfig.GameItemConfig.ItemType.Enemy, Tag);
+            item = PoolManager.instance.LoadGameItem(ChapterConfig.GameItemConfig.ItemType.Enemy, enemyName);
         }
         else
         {
