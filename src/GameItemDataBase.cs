@@ -33,8 +33,7 @@ public class GameItemDataBase : MonoBehaviour {
             Debug.LogError("you call GameItem DataBase Too fast!!");
             return new List<BasicGameItemsData>();
         }
-        var results = GetAll.Where(select);
-        return results.ToList();
+        return GetAll.Where(select).ToList();
     }
 
     public BasicGameItemsData FirstOrDefault(Func<BasicGameItemsData, bool> select) {
@@ -44,8 +43,8 @@ public class GameItemDataBase : MonoBehaviour {
         // An empty search list matches every item, since the result starts true.
         return Where(item => {
             var result = true;
-            foreach (var item2 in serach)
-                result &= _cheacker[item2](item);
+            foreach (var searchType in serach)
+                result &= _cheacker[searchType](item);
             return result;
         });
 
@@ -54,8 +53,8 @@ public class GameItemDataBase : MonoBehaviour {
         // An empty search list matches nothing, since the result starts false.
         return Where(item => {
             var result = false;
-            foreach (var item2 in serach)
-                result |= _cheacker[item2](item);
+            foreach (var searchType in serach)
+                result |= _cheacker[searchType](item);
             return result;
         });
 

@@ -70,8 +70,8 @@ public class GameItemManager : MonoBehaviour
     
     allBtnIcon = new Dictionary<string, Sprite>();
 
-    Sprite[] tempspr = MonoSingleton<PoolManager>.instance.LoadAll<Sprite>("levelEditor/Texture/BtnIcon");
-    foreach (var item in tempspr)
+    Sprite[] icons = MonoSingleton<PoolManager>.instance.LoadAll<Sprite>("levelEditor/Texture/BtnIcon");
+    foreach (var item in icons)
     {
       // Icon sprite names must be unique, since Add throws on a duplicate.
       allBtnIcon.Add(item.name,item);
@@ -93,18 +93,18 @@ public class GameItemManager : MonoBehaviour
     else
       curSelectIndex--;
 
-    int length = curSelectIndex;
+    int index = curSelectIndex;
     var items = FindObjectsOfType<GameItemOperation>();
 
     // Wrap around: with 3 items, index 3 becomes 0 and -1 becomes 2. With no items nothing is
     // selected.
-    if (length >= items.Length)
-      length = curSelectIndex = 0;
-    if (length < 0)
-      length = curSelectIndex = items.Length - 1;
+    if (index >= items.Length)
+      index = curSelectIndex = 0;
+    if (index < 0)
+      index = curSelectIndex = items.Length - 1;
 
-    if (length < items.Length && length >= 0)
-      items[length].Select();
+    if (index < items.Length && index >= 0)
+      items[index].Select();
   }
 
   void CreateBtn()
@@ -127,14 +127,14 @@ public class GameItemManager : MonoBehaviour
         CreateItem(resources[index]);
       });
 
-      Sprite tempSpr = null;
+      Sprite icon = null;
       // Icons are matched by prefab name, falling back to the prefab's own sprite. With neither,
       // the button keeps its default image.
       if (allBtnIcon.ContainsKey(resources[index].name))
-        tempSpr = allBtnIcon[resources[index].name];
+        icon = allBtnIcon[resources[index].name];
 
-      if (null != tempSpr)
-        btn.GetComponent<UnityEngine.UI.Image>().sprite = tempSpr;
+      if (null != icon)
+        btn.GetComponent<UnityEngine.UI.Image>().sprite = icon;
       else if (!resources[index].GetComponent<SpriteRenderer>()) { continue; }
       else
         btn.GetComponent<UnityEngine.UI.Image>().sprite = resources[index].GetComponent<SpriteRenderer>().sprite;
@@ -171,7 +171,7 @@ public class GameItemManager : MonoBehaviour
     itemSc.itemInfo.ItemName = go.name;
     itemSc.itemInfo.Type = type;
     itemSc.itemInfo.LayerName = defaultLayerName;
-    itemSc.itemInfo.SortInLayer = -5;
+    itemSc.itemInfo.SortInLayer = DEFAULT_ORDER_LAYER;
     // Joint parents sort at -4, one above other items.
     if (type == ChapterConfig.GameItemConfig.ItemType.JointParent)
       itemSc.itemInfo.SortInLayer += 1;

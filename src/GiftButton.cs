@@ -56,8 +56,7 @@ public class GiftButton : MonoBehaviour {
     {
         if (null == bonusTxt) return;
         var txt = bonus + (Model<MyUserData>.Instance.IsVip ? " x 2(vip)" : string.Empty);
-        var txtValue = "GET " + txt + " COINS";
-        bonusTxt.text = txtValue;
+        bonusTxt.text = "GET " + txt + " COINS";
     }
 
     private void InitButtons()
@@ -125,7 +124,7 @@ public class GiftButton : MonoBehaviour {
         var timespan = getTimestamp - Model<MyUserData>.Instance.LastGetDailyGiftCoinTimeStamp;
         // Remaining seconds, never below zero. With a 3600 s delay and 3000 s elapsed this gives
         // 600.
-        var timeDelay = Mathf.Max(0, ConfigSettings.Configs.instance.shopSetting.DailyGiftSecondDelay - (int) timespan);
+        var timeDelay = Mathf.Max(0, ConfigSettings.Configs.instance.shopSetting.DailyGiftSecondDelay - timespan);
 
         canGetBonus = timeDelay == 0;
 
